@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses base EnemyBullet behaviour unchanged.
+/// </summary>
+public class BossBulletAcidSplash : EnemyBullet
+{
+}

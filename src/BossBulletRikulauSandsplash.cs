@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Boss力竭子-沙浪
+/// </summary>
+public class BossBulletRikulauSandsplash : EnemyBullet {
+}

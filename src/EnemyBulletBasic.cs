@@ -1,0 +1,4 @@
+/// <summary>
+/// Uses all EnemyBullet behaviour unchanged.
+/// </summary>
+public class EnemyBulletBasic : EnemyBullet {}

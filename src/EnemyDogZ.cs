@@ -1,0 +1,6 @@
+/// <summary>
+/// Behaviour comes entirely from Enemy.
+/// </summary>
+public class EnemyDogZ : Enemy
+{
+}

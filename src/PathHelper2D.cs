@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PathHelper2D : Helper
+{
+	public Transform[] paths;
+}
