@@ -14,7 +14,7 @@ public sealed class AudioManager : MonoBehaviour {
     // Audio clips references.
     [SerializeField]
     [Header("FX")]
-    private AudioClip[] m_sounds = new AudioClip[100];
+    private AudioClip[] m_sounds = new AudioClip[(int)System.Linq.Enumerable.Max((SoundType[])System.Enum.GetValues(typeof(SoundType))) + 1];
 
     [Header("BGM")]
     [SerializeField]
@@ -264,7 +264,7 @@ public sealed class AudioManager : MonoBehaviour {
             default:
 
                 // The SoundType value is used directly as an index into m_sounds, so enum values
-                // must match the numbered sound files and stay below 100.
+                // must match the numbered sound files; m_sounds has a slot for every value.
                 if (m_sounds[(int)fx] != null)
                 {
                     m_soundPrimaryPlayer.PlayOneShot(m_sounds[(int)fx]);

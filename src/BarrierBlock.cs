@@ -71,7 +71,7 @@ public class BarrierBlock : Mechanism
 
 	private void OnTriggerEnter2D (Collider2D collision)
 	{
-		if (collision.CompareTag (TagManager.MainCamera)) 
+		if (collision.CompareTag (Tag.MainCamera)) 
 		{
 			isInScreen = true;
 		}
@@ -79,7 +79,7 @@ public class BarrierBlock : Mechanism
 
 	private void OnTriggerExit2D (Collider2D collision)
 	{
-		if (collision.CompareTag (TagManager.MainCamera)) 
+		if (collision.CompareTag (Tag.MainCamera)) 
 		{
 			isInScreen = false;
 		}
@@ -91,7 +91,7 @@ public class BarrierBlock : Mechanism
 	protected override void Initialize()
 	{
 		base.Initialize ();
-		tag = TagManager.Block;
+		tag = Tag.Block;
 
 		m_initialLife = m_life;
 

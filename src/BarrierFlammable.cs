@@ -78,7 +78,7 @@ public class BarrierFlammable : Mechanism
 	protected override void Initialize()
 	{
 		base.Initialize ();
-		tag = TagManager.Flammable;
+		tag = Tag.Flammable;
 
 		m_isOnceDestroy = true;
 		isBurning = false;

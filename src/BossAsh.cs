@@ -633,7 +633,7 @@ public sealed class BossAsh : Boss
 						{
 							Destroy();
 						}
-						else if (m_freezeTime > 0f && state == State.Normal)
+						else if (m_freezeTime > 0f && state == EnemyStateType.None)
 						{
 							StartFreezeState();
 						}
@@ -653,7 +653,7 @@ public sealed class BossAsh : Boss
 						{
 							Destroy();
 						}
-						else if (m_burnTime > 0f && state == State.Normal)
+						else if (m_burnTime > 0f && state == EnemyStateType.None)
 						{
 							StartBurnState();
 						}
@@ -673,7 +673,7 @@ public sealed class BossAsh : Boss
 						{
 							Destroy();
 						}
-						else if (m_palsyTime > 0f && state == State.Normal)
+						else if (m_palsyTime > 0f && state == EnemyStateType.None)
 						{
 							StartPalsyState();
 						}

@@ -776,7 +776,7 @@ public class BossBabusa : Boss
         {
             // Normal-weapon damage is clamped to 1..2. Other weapons use the computed value and
             // ignore the passed damage.
-            if (weapon == WeaponType.Normal)
+            if (weapon == WeaponType.Stand)
             {
                 damage = Mathf.Clamp(damage, 1, 2);
             }

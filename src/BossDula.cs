@@ -983,7 +983,7 @@ public class BossDula : Boss {
         if (!isDead) {
             // Strike hits deal 1 or 2 and every other weapon deals exactly 1. For example, a
             // Strike of 5 becomes 2, a Strike of 0 becomes 1, and a Light hit of 5 becomes 1.
-            if (weapon == WeaponType.Strike)
+            if (weapon == WeaponType.Stand)
                 damage = Mathf.Clamp(damage, 1, 2);
             else
                 damage = 1;

@@ -304,7 +304,7 @@ public class BossDuma : Boss
                 m_rigidbody2D.velocity = Vector2.zero;
                 m_animator.SetBool(m_animatorParameterID_Jump, false);
                 m_animator.SetBool(m_animatorParameterID_Crash, true);
-                CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 12f, bFade: true, 30f, 1f);
+                CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 12f, true, 30f, 1f);
                 EffectManager.instance.PlayEffect(EffectType.LandingDust, bottomPosition);
                 AudioManager.instance.PlaySound(SoundType.FX_Earthquake);
                 break;
@@ -471,14 +471,14 @@ public class BossDuma : Boss
                     // left edge gives -200.
                     if (centerPosition.x > m_roomCenterTrans.position.x)
                     {
-                        LookToRightSide(bRight: false);
+                        LookToRightSide(false);
                         num = Mathf.Abs(centerPosition.x - m_roomLeftTrans.position.x);
                         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y + 4f);
                         m_rigidbody2D.velocity = new Vector2(0f - num, m_jumpSpeed * 1f);
                     }
                     else
                     {
-                        LookToRightSide(bRight: true);
+                        LookToRightSide(true);
                         num = Mathf.Abs(centerPosition.x - m_roomRightTrans.position.x);
                         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y + 4f);
                         m_rigidbody2D.velocity = new Vector2(num, m_jumpSpeed * 1f);
@@ -632,7 +632,7 @@ public class BossDuma : Boss
         // same roll but is not checked here, so it takes damage normally.
         if (CurrentBehaviour == new Action(BehaviourAttack))
         {
-            if (weapon == WeaponType.Stream)
+            if (weapon == WeaponType.Stand)
             {
                 m_isStopByPlayerShot = true;
             }
@@ -641,7 +641,7 @@ public class BossDuma : Boss
         // Stream damage is clamped to 1..2 whatever the caller passes, e.g. 5 becomes 2 and 0
         // becomes 1; every other weapon ignores the passed damage and uses CalculateDamage
         // instead.
-        damage = ((weapon != WeaponType.Stream) ? CalculateDamage(weapon) : Mathf.Clamp(damage, 1, 2));
+        damage = ((weapon != WeaponType.Stand) ? CalculateDamage(weapon) : Mathf.Clamp(damage, 1, 2));
         // isBuffer is the invulnerability window after a hit; while it is set, no life is lost and
         // no weapon reaction runs, but the all-force achievement check and the Thunder stagger
         // below still run.
@@ -675,7 +675,7 @@ public class BossDuma : Boss
                     {
                         Destroy();
                     }
-                    else if (!(m_freezeTime <= 0f) && state == State.None && m_isOnceFreeze)
+                    else if (!(m_freezeTime <= 0f) && state == EnemyStateType.None && m_isOnceFreeze)
                     {
                         m_isOnceFreeze = false;
                         StartFreezeState();
@@ -696,7 +696,7 @@ public class BossDuma : Boss
                     {
                         Destroy();
                     }
-                    else if (!(m_burnTime <= 0f) && state == State.None)
+                    else if (!(m_burnTime <= 0f) && state == EnemyStateType.None)
                     {
                         StartBurnState();
                     }
@@ -721,7 +721,7 @@ public class BossDuma : Boss
                         CheckAchievement_HasDefeatByWeaknessForce();
                         Destroy();
                     }
-                    else if (!(m_palsyTime <= 0f) && state == State.None)
+                    else if (!(m_palsyTime <= 0f) && state == EnemyStateType.None)
                     {
                         StartPalsyState();
                     }
@@ -868,7 +868,7 @@ public class BossDuma : Boss
         {
             m_enemybulletIndex = 0;
         }
-        CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 8f, bFade: true, 30f, 0.75f);
+        CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 8f, true, 30f, 0.75f);
     }
 
     private void _PlayThumpDustEffectOnPosition0()

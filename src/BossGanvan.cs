@@ -775,7 +775,7 @@ public sealed class BossGanvan : Boss
         if (isDead == false)
         {
             //get attack type from weapon
-            if (weapon == WeaponType.Buster)
+            if (weapon == WeaponType.Stand)
             {
                 // Buster hits deal only 1 or 2. A 2 counts as a strong hit below and breaks the
                 // skill at once.
@@ -821,7 +821,7 @@ public sealed class BossGanvan : Boss
                             {
                                 Destroy();
                             }
-                            else if (m_freezeTime > 0 && state == State.None && m_isOnceFreeze)
+                            else if (m_freezeTime > 0 && state == EnemyStateType.None && m_isOnceFreeze)
                             {
                                 m_isOnceFreeze = false;
                                 StartFreezeState();
@@ -884,7 +884,7 @@ public sealed class BossGanvan : Boss
                             {
                                 Destroy();
                             }
-                            else if (m_burnTime > 0 && state == State.None)
+                            else if (m_burnTime > 0 && state == EnemyStateType.None)
                             {
                                 StartBurnState();
                             }
@@ -910,7 +910,7 @@ public sealed class BossGanvan : Boss
                             {
                                 Destroy();
                             }
-                            else if (m_palsyTime > 0 && state == State.None)
+                            else if (m_palsyTime > 0 && state == EnemyStateType.None)
                             {
                                 StartPalsyState();
                             }
@@ -998,7 +998,7 @@ public sealed class BossGanvan : Boss
                         AwaitToNextBehaviour(m_behaviourList[m_behaviourIndex]);
                     }
                 }
-                else if (weapon == WeaponType.Buster)
+                else if (weapon == WeaponType.Stand)
                 {
                     if (CurrentBehaviour == BehaviourSkill)
                     {

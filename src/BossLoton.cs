@@ -1064,7 +1064,7 @@ public class BossLoton : Boss {
                         {
                             Destroy();
                         }
-                        else if (m_freezeTime > 0 && state == EnemyStateType.Normal && m_isOnceFreeze)
+                        else if (m_freezeTime > 0 && state == EnemyStateType.None && m_isOnceFreeze)
                         {
                             m_isOnceFreeze = false;
                             StartFreezeState();
@@ -1089,7 +1089,7 @@ public class BossLoton : Boss {
                         {
                             Destroy();
                         }
-                        else if (m_burnTime > 0 && state == EnemyStateType.Normal)
+                        else if (m_burnTime > 0 && state == EnemyStateType.None)
                         {
                             StartBurnState();
                         }
@@ -1113,7 +1113,7 @@ public class BossLoton : Boss {
                         {
                             Destroy();
                         }
-                        else if (m_palsyTime > 0 && state == EnemyStateType.Normal)
+                        else if (m_palsyTime > 0 && state == EnemyStateType.None)
                         {
                             StartPalsyState();
                         }

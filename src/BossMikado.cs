@@ -732,7 +732,7 @@ public class BossMikado : Boss {
         if ( ! isDead ) {
             // Wind damage is clamped to 1 or 2 instead of going through CalculateDamage. For
             // example, a Wind hit worth 5 deals 2 and a 0 becomes 1.
-            if ( weapon == WeaponType.Wind )
+            if ( weapon == WeaponType.Stand )
                 damage = Mathf.Clamp (damage, 1, 2);
             else
                 damage = CalculateDamage (weapon);
@@ -762,7 +762,7 @@ public class BossMikado : Boss {
                         AudioManager.instance.PlaySound (SoundType.CANO_HitStand);
                         if ( isDead ) { Destroy (); }
                         else {
-                            if ( m_freezeTime > 0f && state == StateType.None)
+                            if ( m_freezeTime > 0f && state == EnemyStateType.None)
                             { if ( m_isOnceFreeze == true ) { m_isOnceFreeze = false; StartFreezeState (); } } } break;
                     case WeaponType.Acid : m_isDamagedByAcidForce = true;
                         AudioManager.instance.PlaySound (SoundType.CANO_HitStand);
@@ -770,7 +770,7 @@ public class BossMikado : Boss {
                     case WeaponType.Flame: m_isDamagedByFlameForce = true;
                         AudioManager.instance.PlaySound (SoundType.CANO_HitStand);
                         if ( isDead ) { Destroy (); }
-                        else { if ( m_burnTime > 0f && state == StateType.None) { StartBurnState(); } } break;
+                        else { if ( m_burnTime > 0f && state == EnemyStateType.None) { StartBurnState(); } } break;
                     case WeaponType.Storm: m_isDamagedByStormForce = true;
                                            m_wasNotDamagedByWeaknessForce = false;
                         AudioManager.instance.PlaySound (SoundType.CANO_HitStand);
@@ -779,7 +779,7 @@ public class BossMikado : Boss {
                     case WeaponType.Thunder : m_isDamagedByThunderForce = true;
                         AudioManager.instance.PlaySound (SoundType.CANO_HitStand);
                         if ( isDead ) { Destroy (); }
-                        else { if ( m_palsyTime > 0f && state == StateType.None) { StartPalsyState(); } } break;
+                        else { if ( m_palsyTime > 0f && state == EnemyStateType.None) { StartPalsyState(); } } break;
                     case WeaponType.Earth : m_isDamagedByEarthForce = true;
                         AudioManager.instance.PlaySound (SoundType.CANO_HitStand);
                         if ( isDead ) { Destroy (); } break;

@@ -1737,7 +1737,7 @@ public class BossPali : Boss
                         else
                         {
                             // 當 Boss 尚未死亡，施放效果
-                            if (m_freezeTime > 0f && state == State.None)
+                            if (m_freezeTime > 0f && state == EnemyStateType.None)
                             {
                                 // Ice freezes once per boss at most, only from the None state.
                                 if (m_isOnceFreeze)
@@ -1786,7 +1786,7 @@ public class BossPali : Boss
                         else
                         {
                             // 當 Boss 尚未死亡，施放效果
-                            if (m_burnTime > 0f && state == State.None)
+                            if (m_burnTime > 0f && state == EnemyStateType.None)
                             {
                                 StartBurnState();
                             }
@@ -1824,7 +1824,7 @@ public class BossPali : Boss
                         else
                         {
                             // 當 Boss 尚未死亡，施放效果
-                            if (m_palsyTime > 0f && state == State.None)
+                            if (m_palsyTime > 0f && state == EnemyStateType.None)
                             {
                                 StartPalsyState();
                             }

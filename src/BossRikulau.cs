@@ -188,9 +188,9 @@ public class BossRikulau : Boss
 			{
 				CurrentBehaviour = BehaviourSkill;
 			}
-			// A NONE entry in m_behaviourList overrides the random pick, so idle pauses come in
+			// A None entry in m_behaviourList overrides the random pick, so idle pauses come in
 			// the order the list sets while attacks stay random.
-			if (type == Behaviour.NONE)
+			if (type == Behaviour.None)
 			{
 				CurrentBehaviour = BehaviourNone;
 			}
@@ -842,7 +842,7 @@ public class BossRikulau : Boss
 			{
 				Destroy();
 			}
-			else if (m_freezeTime > 0f && state == State.NONE)
+			else if (m_freezeTime > 0f && state == EnemyStateType.None)
 			{
 				StartFreezeState();
 			}
@@ -862,7 +862,7 @@ public class BossRikulau : Boss
 			{
 				Destroy();
 			}
-			else if (m_burnTime > 0f && state == State.NONE)
+			else if (m_burnTime > 0f && state == EnemyStateType.None)
 			{
 				StartBurnState();
 			}
@@ -882,7 +882,7 @@ public class BossRikulau : Boss
 			{
 				Destroy();
 			}
-			else if (m_palsyTime > 0f && state == State.NONE)
+			else if (m_palsyTime > 0f && state == EnemyStateType.None)
 			{
 				StartPalsyState();
 			}
@@ -939,7 +939,7 @@ public class BossRikulau : Boss
 		// StopPlayback comes before the Die trigger so the death animation is the one that plays.
 		m_animator.StopPlayback();
 		m_animator.SetTrigger("Die");
-		CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 3f, lightDamp: false, 0f, 8f);
+		CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 3f, false, 0f, 8f);
 		StartCoroutine(DieEffectCoroutine());
 	}
 

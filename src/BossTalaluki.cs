@@ -840,7 +840,7 @@ public class BossTalaluki : Boss {
 
     public override void ApplyDamage(int damage, WeaponType weapon) {
         if (isDead == false) {
-            if (weapon == WeaponType.Stream) {
+            if (weapon == WeaponType.Stand) {
                 // Stream damage is always 1 or 2 and never goes through CalculateDamage.
                 damage = Mathf.Clamp(damage, 1, 2);
             } else {
@@ -884,7 +884,7 @@ public class BossTalaluki : Boss {
 
                         if (isDead == true) {
                             Destroy();
-                        } else if (m_freezeTime > 0f && state == State.None && m_isOnceFreeze == true) {
+                        } else if (m_freezeTime > 0f && state == EnemyStateType.None && m_isOnceFreeze == true) {
                             m_isOnceFreeze = false;
 
                             StartFreezeState();
@@ -908,7 +908,7 @@ public class BossTalaluki : Boss {
 
                         if (isDead == true) {
                             Destroy();
-                        } else if (m_burnTime > 0f && state == State.None) {
+                        } else if (m_burnTime > 0f && state == EnemyStateType.None) {
                             StartBurnState();
                         }
                         break;
@@ -930,7 +930,7 @@ public class BossTalaluki : Boss {
 
                         if (isDead == true) {
                             Destroy();
-                        } else if (m_palsyTime > 0f && state == State.None) {
+                        } else if (m_palsyTime > 0f && state == EnemyStateType.None) {
                             StartPalsyState();
                         }
                         break;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using AlphabetVirus;
-
 public class BossVari : Boss
 {
     [SerializeField]
@@ -1145,7 +1143,7 @@ public class BossVari : Boss
             // the slow flag, which case 2 of BehaviourAttack turns into 15% charge speed for 0.5s.
             if(m_isOnAttack == true)
             {
-                if(weapon == WeaponType.IronBall)
+                if(weapon == WeaponType.Stand)
                 {
                     // Each further IronBall hit only sets the flag again and does not reset the
                     // 0.5s timer, so a run of hits does not stretch one slowdown window.
@@ -1154,7 +1152,7 @@ public class BossVari : Boss
                 }
                 return;
             }
-            if (weapon == WeaponType.IronBall)
+            if (weapon == WeaponType.Stand)
             {
                 // IronBall damage is clamped to 1-2. Every other weapon's damage comes from
                 // CalculateDamage, and the damage passed in is ignored.

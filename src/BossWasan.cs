@@ -1049,7 +1049,7 @@ public class BossWasan : Boss
                         {
                             Destroy();
                         }
-                        else if (m_freezeTime > 0.0f && state == State.None)
+                        else if (m_freezeTime > 0.0f && state == EnemyStateType.None)
                         {
                             StartFreezeState();
                         }
@@ -1077,7 +1077,7 @@ public class BossWasan : Boss
                         {
                             Destroy();
                         }
-                        else if (m_burnTime > 0.0f && state == State.None)
+                        else if (m_burnTime > 0.0f && state == EnemyStateType.None)
                         {
                             StartBurnState();
                         }
@@ -1105,7 +1105,7 @@ public class BossWasan : Boss
                         {
                             Destroy();
                         }
-                        else if (m_palsyTime > 0.0f && state == State.None)
+                        else if (m_palsyTime > 0.0f && state == EnemyStateType.None)
                         {
                             StartPalsyState();
                         }

@@ -71,13 +71,13 @@ public class BulletFlameCharged : Bullet {
                 return;
             }
         }
-        if (other.gameObject.layer == GameVariable.EnemyLayer) {
+        if (other.gameObject.layer == Layer.Enemy) {
             int instanceID = other.transform.GetInstanceID ();
             // Enemies that are in water take no flame damage.
             if (!PlayDataCenter.instance.enemyDictionary[instanceID].isInWater)
                 PlayDataCenter.instance.ApplyDamageToEnemy (instanceID, damage, WeaponType.Flame);
         }
-        if (other.gameObject.layer == GameVariable.EnemyBulletLayer) {
+        if (other.gameObject.layer == Layer.EnemyBullet) {
             int instanceID = other.transform.GetInstanceID ();
             EnemyBullet target = PlayDataCenter.instance.enemybulletDictionary[instanceID];
             // Acid boss shots put the flame out instead of taking damage.

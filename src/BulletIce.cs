@@ -55,12 +55,12 @@ public class BulletIce : Bullet {
             PlayDataCenter.instance.ApplyDamageToBlock (instanceID, damage);
             EffectManager.instance.PlayEffect (EffectType.DestroyIce, transform.position);
             PutBullet ();
-        } else if (other.gameObject.layer == GameVariable.GroundLayer) {
+        } else if (other.gameObject.layer == Layer.Ground) {
             AudioManager.instance.PlaySound (SoundType.FX_IceBroken);
             EffectManager.instance.PlayEffect (EffectType.DestroyIce, transform.position);
             m_rigidbody2D.velocity = Vector2.zero;
             PutBullet ();
-        } else if (other.gameObject.layer == GameVariable.EnemyLayer) {
+        } else if (other.gameObject.layer == Layer.Enemy) {
             // 有护盾 -- 会被弹开
             int instanceID = other.transform.GetInstanceID ();
             // Damage is applied before the shield check, so shielded enemies are still hit.
@@ -80,7 +80,7 @@ public class BulletIce : Bullet {
             // 没有护盾--固定
             m_rigidbody2D.velocity = Vector2.zero;
             PutBullet ();
-        } else if (other.gameObject.layer == GameVariable.EnemyBulletLayer) {
+        } else if (other.gameObject.layer == Layer.EnemyBullet) {
             int instanceID = other.transform.GetInstanceID ();
             PlayDataCenter.instance.ApplyDamageToEnemybullet (instanceID, damage, WeaponType.Ice);
             // A shielded enemy shot breaks the ice. Unshielded ones are damaged and the ice flies

@@ -45,19 +45,19 @@ public class BulletIceCharged : Bullet {
     void OnTriggerEnter2D (Collider2D other) {
         if (other.CompareTag ("Water")) {
             m_isInWater = true;
-        } else if (other.gameObject.layer == GameVariable.EnemyLayer) {
+        } else if (other.gameObject.layer == Layer.Enemy) {
             int instanceID = other.transform.GetInstanceID ();
             PlayDataCenter.instance.ApplyDamageToEnemy (instanceID, damage, WeaponType.Ice);
             PutBullet ();
         }
-        else if (other.gameObject.layer == GameVariable.GroundLayer) {
+        else if (other.gameObject.layer == Layer.Ground) {
             m_rigidbody2D.velocity = Vector2.zero;
             m_rigidbody2D.gravityScale = 0;
             // A line 4 units to each side is probed. A spike is placed only when ground lies along
             // that line.
             m_bottomLeftPos = new Vector2 (transform.position.x - 4, transform.position.y);
             m_bottomRightPos = new Vector2 (transform.position.x + 4, transform.position.y);
-            if (Physics2D.Linecast (m_bottomLeftPos, m_bottomRightPos, GameVariable.GroundLayerMask)) {
+            if (Physics2D.Linecast (m_bottomLeftPos, m_bottomRightPos, 1 << Layer.Ground)) {
                 m_bulletIceSpikeList[0].gameObject.SetActive (true);
                 m_bulletIceSpikeList[0].transform.position = transform.position;
                 // The body is hidden so only the spike stays visible.
@@ -136,7 +136,7 @@ public class BulletIceCharged : Bullet {
         // active.
         m_bulletIceSpikeList[0].gameObject.SetActive (false);
         m_bulletIceSpikeList[0].gameObject.SetActive (true);
-        m_bulletIceSpikeList[0].SetBullet (isFaceRight);
+        m_bulletIceSpikeList[0].SetBullet (isFaceRight, 0f, 0f);
         // Spawn position is set after SetBullet, so it wins over any placement SetBullet makes.
         m_bulletIceSpikeList[0].transform.position = m_spawnIceSpikePosList[0].position;
 
@@ -145,24 +145,24 @@ public class BulletIceCharged : Bullet {
 
         m_bulletIceSpikeList[1].gameObject.SetActive (false);
         m_bulletIceSpikeList[1].gameObject.SetActive (true);
-        m_bulletIceSpikeList[1].SetBullet (isFaceRight);
+        m_bulletIceSpikeList[1].SetBullet (isFaceRight, 0f, 0f);
         m_bulletIceSpikeList[1].transform.position = m_spawnIceSpikePosList[1].position;
 
         m_bulletIceSpikeList[2].gameObject.SetActive (false);
         m_bulletIceSpikeList[2].gameObject.SetActive (true);
-        m_bulletIceSpikeList[2].SetBullet (isFaceRight);
+        m_bulletIceSpikeList[2].SetBullet (isFaceRight, 0f, 0f);
         m_bulletIceSpikeList[2].transform.position = m_spawnIceSpikePosList[2].position;
 
         yield return new WaitForSeconds (0.05f);
 
         m_bulletIceSpikeList[3].gameObject.SetActive (false);
         m_bulletIceSpikeList[3].gameObject.SetActive (true);
-        m_bulletIceSpikeList[3].SetBullet (isFaceRight);
+        m_bulletIceSpikeList[3].SetBullet (isFaceRight, 0f, 0f);
         m_bulletIceSpikeList[3].transform.position = m_spawnIceSpikePosList[3].position;
 
         m_bulletIceSpikeList[4].gameObject.SetActive (false);
         m_bulletIceSpikeList[4].gameObject.SetActive (true);
-        m_bulletIceSpikeList[4].SetBullet (isFaceRight);
+        m_bulletIceSpikeList[4].SetBullet (isFaceRight, 0f, 0f);
         m_bulletIceSpikeList[4].transform.position = m_spawnIceSpikePosList[4].position;
     }
 }

@@ -39,7 +39,7 @@ public class BulletIceSpike : Bullet {
             m_rigidbody2D.velocity = Vector2.zero;
             EffectManager.instance.PlayEffect (EffectType.DestroyIce, transform.position);
             gameObject.SetActive (false);
-        } else if (other.gameObject.layer == GameVariable.EnemyLayer) {
+        } else if (other.gameObject.layer == Layer.Enemy) {
             int instanceID = other.transform.GetInstanceID ();
             PlayDataCenter.instance.ApplyDamageToEnemy (instanceID, damage, WeaponType.Ice);
             EffectManager.instance.PlayEffect (EffectType.DestroyIce, transform.position);

@@ -14,11 +14,11 @@ public class BulletLight : Bullet {
 
     void OnTriggerEnter2D (Collider2D other) {
         if (m_isCanAttack) {
-            if (other.gameObject.layer == GameVariable.EnemyBulletLayer) {
+            if (other.gameObject.layer == Layer.EnemyBullet) {
                 int instanceID = other.transform.GetInstanceID ();
                 PlayDataCenter.instance.ApplyDamageToEnemybullet (instanceID, damage, WeaponType.Light);
             }
-            if (other.gameObject.layer == GameVariable.EnemyLayer) {
+            if (other.gameObject.layer == Layer.Enemy) {
                 int instanceID = other.transform.GetInstanceID ();
                 // 如果敌人没有在不可见范围内
                 if (PlayDataCenter.instance.enemyDictionary[instanceID].isInScreen) {

@@ -34,13 +34,13 @@ public class BulletSoundwave : Bullet {
                 transform.localScale = new Vector2 (1f, 1f);
                 m_rigidbody2D.velocity = new Vector2 (speedABS, speedABS);
             }
-        } else if (other.gameObject.layer == GameVariable.EnemyLayer) {
+        } else if (other.gameObject.layer == Layer.Enemy) {
             // A rebounded wave passes through enemies and their shots.
             if (m_isRebound) return;
             int instanceID = other.transform.GetInstanceID ();
             PlayDataCenter.instance.ApplyDamageToEnemy (instanceID, damage, WeaponType.Soundwave);
             PutBullet ();
-        } else if (other.gameObject.layer == GameVariable.EnemyBulletLayer) {
+        } else if (other.gameObject.layer == Layer.EnemyBullet) {
             if (m_isRebound) return;
             int instanceID = other.transform.GetInstanceID ();
             PlayDataCenter.instance.ApplyDamageToEnemybullet (instanceID, damage, WeaponType.Soundwave);
@@ -57,7 +57,7 @@ public class BulletSoundwave : Bullet {
                     m_rigidbody2D.velocity = new Vector2 (speedABS, speedABS);
                 }
             }
-        } else if (other.gameObject.layer == GameVariable.GroundLayer || other.CompareTag ("Block")) {
+        } else if (other.gameObject.layer == Layer.Ground || other.CompareTag ("Block")) {
             if (m_isRebound) return;
             if (m_bounceTimesCount > 0) {
                 // m_curDamage grows by one on each bounce.

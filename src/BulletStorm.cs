@@ -53,7 +53,7 @@ public class BulletStorm : Bullet
 			{
 				if(m_enemyList[i].isDead == false)
 				{
-					if(m_enemyList[i].gameObject.layer == (int)LayerIndex.Enemy)
+					if(m_enemyList[i].gameObject.layer == (int)Layer.Enemy)
 					{
 						// The first live shielded enemy in the list stops the whole pulse, so
 						// enemies after it in the list take no damage that pulse and the
@@ -100,7 +100,7 @@ public class BulletStorm : Bullet
 	/// <param name="other">触发器外的物体。</param>
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (other.gameObject.layer == (int)LayerIndex.Enemy)
+		if (other.gameObject.layer == (int)Layer.Enemy)
 		{
 			int _targetInstanceID = other.transform.GetInstanceID();
 			Enemy _enemy = PlayDataCenter.instance.enemyDictionary[_targetInstanceID];
@@ -131,7 +131,7 @@ public class BulletStorm : Bullet
 			this.PutBullet();
 		}
 
-		if(other.gameObject.layer == (int)LayerIndex.Enemy)
+		if(other.gameObject.layer == (int)Layer.Enemy)
 		{
 			Enemy _enemy = other.GetComponent<Enemy>();
 			m_enemyList.Remove(_enemy);

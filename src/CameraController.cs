@@ -272,6 +272,14 @@ public class CameraController : MonoBehaviour {
     }
 
     /// <summary>
+    /// Without a time length the shake lasts until the decrement brings the force to zero, e.g.
+    /// force 8 at 30 per second lasts about 0.27 seconds.
+    /// </summary>
+    public void ShakeCamera(CameraShakeType shakeType, float maxShakeForce, bool canShakeDecrement, float decreasingSpeed) {
+        ShakeCamera(shakeType, maxShakeForce, canShakeDecrement, decreasingSpeed, maxShakeForce / decreasingSpeed);
+    }
+
+    /// <summary>
     /// Default shake starts at force 16 and decays at 30 per second, reaching zero after about 0.53
     /// seconds.
     /// </summary>

@@ -36,7 +36,7 @@ public class CanyonBounceCloud : Mechanism
 
 	private void OnTriggerEnter2D (Collider2D other)
 	{
-		if (other.CompareTag (TagManager.Player))
+		if (other.CompareTag (Tag.Player))
 		{
 			AudioManager.instance.PlaySound (SoundType.FX_Jump); 
 			m_isOnceBehaviour = true;
@@ -52,7 +52,7 @@ public class CanyonBounceCloud : Mechanism
 		if (!isInArea)
 			return;
 
-		if (other.CompareTag (TagManager.Player))
+		if (other.CompareTag (Tag.Player))
 		{
 			// Above the centre the player is launched upward. Below it the player is pushed down
 			// by the full force.

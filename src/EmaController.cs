@@ -65,7 +65,7 @@ public sealed class EmaController : MonoBehaviour
     /// <summary>是否主角與此人在同一區域</summary>
     private bool isInArea { get { return m_areaIndex == CameraController.instance.currentAreaIndex; } }
     /// <summary>鏡頭邊界是否在移動</summary>
-    private bool isInTransition { get { return CameraAreaManager.instance.TransitionStage == TransitionType.None ? false : true; } }
+    private bool isInTransition { get { return CameraAreaManager.instance.TransitionStage == TransitionStage.None ? false : true; } }
     #endregion
 
     #endregion

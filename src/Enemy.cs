@@ -351,7 +351,7 @@ public abstract class Enemy : MonoBehaviour
     {
         get
         {
-            if (CameraAreaManager.instance.TransitionStage != CameraAreaManager.AreaStage.None)
+            if (CameraAreaManager.instance.TransitionStage != TransitionStage.None)
                 return true;
             else
                 return false;

@@ -1,6 +1,9 @@
 /// <summary>
-/// Behaviour comes entirely from Enemy.
+/// Behaviour comes entirely from Enemy; its none state does nothing.
 /// </summary>
 public class EnemyDogZ : Enemy
 {
+    protected override void OnNoneState()
+    {
+    }
 }

@@ -164,7 +164,7 @@ public class EnemyWasanArm : Enemy
 		{
 			m_bossBulletWasanTopHand.SetBullet(0f, 0f);
 			m_groundGameObjectList[m_nextGroundIndex].gameObject.SetActive(value: false);
-			CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 8f, isGradually: true, 30f);
+			CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 8f, true, 30f);
 			EffectManager.instance.PlayEffect(EffectType.DestroyBubble, m_groundGameObjectList[m_nextGroundIndex].transform.position);
 			EffectManager.instance.PlayEffect(EffectType.Bubble, m_groundGameObjectList[m_nextGroundIndex].transform.position);
 			EffectManager.instance.PlayEffect(EffectType.DieGlowRing, m_groundGameObjectList[m_nextGroundIndex].transform.position);

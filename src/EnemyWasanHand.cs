@@ -153,7 +153,7 @@ public class EnemyWasanHand : Enemy
 		if (m_bossBulletWasanSideHand.transform.position.x < m_roomLeftLimitPos.position.x)
 		{
 			AudioManager.instance.PlaySound(SoundType.FX_Earthquake);
-			CameraController.instance.ShakeCamera(CameraShakeType.Horizontal, 8f, isGradually: true, 30f);
+			CameraController.instance.ShakeCamera(CameraShakeType.Horizontal, 8f, true, 30f);
 			// Kept set for the whole return sweep and cleared in Behaviour3 once the right limit
 			// is passed.
 			m_bossBulletWasanSideHand.isOverSide = true;

@@ -33,7 +33,7 @@ public class EnvironmentRapid : MonoBehaviour
 	// 必須處於觸發狀態
 	private void OnTriggerEnter2D (Collider2D col)
 	{
-		if (col.CompareTag (TagManager.Player) && !m_player.isDead)
+		if (col.CompareTag (Tag.Player) && !m_player.isDead)
 		{
 			m_player.ApplyForce (force, true);
 		}
@@ -41,7 +41,7 @@ public class EnvironmentRapid : MonoBehaviour
 
 	private void OnTriggerStay2D (Collider2D col)
 	{
-		if (col.CompareTag (TagManager.Player) && !m_player.isDead)
+		if (col.CompareTag (Tag.Player) && !m_player.isDead)
 		{
 			m_player.ApplyForce (force, true);
 		}
@@ -49,7 +49,7 @@ public class EnvironmentRapid : MonoBehaviour
 
 	private void OnTriggerExit2D (Collider2D col)
 	{
-		if (col.CompareTag (TagManager.Player))
+		if (col.CompareTag (Tag.Player))
 		{
 			// Exit clears the force even when the player is dead.
 			m_player.ApplyForce (0f, false);

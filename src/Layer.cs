@@ -25,4 +25,10 @@ public static class Layer
     public const int EnemyBullet = 24;
     public const int Board = 25;
     public const int Treasure = 26;
+    // Other names the game uses for layers above: walls are ground, a shield that does not push
+    // bullets back sits on the enemy layer, and the player's (mascot's) shots are bullets.
+    public const int Wall = Ground;
+    public const int UnWallPushableShield = Enemy;
+    public const int MascotBullet = Bullet;
+    public const int MainCamera = Camera;
 }

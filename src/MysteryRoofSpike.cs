@@ -53,7 +53,7 @@ public class MysteryRoofSpike : Mechanism
 	protected void OnTriggerEnter2D (Collider2D other)
 	{
 		// isOnBuffer gives hit immunity, so the 8 damage applies once until the buffer clears.
-		if (other.CompareTag (TagManager.Player) && !m_player.isOnBuffer)
+		if (other.CompareTag (Tag.Player) && !m_player.isOnBuffer)
 		{
 			m_player.isOnHurt = true;
 			m_player.isOnBuffer = true;

@@ -15,7 +15,7 @@ public class PlatformBounce : Mechanism
 
 	private void OnTriggerEnter2D (Collider2D other)
 	{
-		if (other.CompareTag (TagManager.Player))
+		if (other.CompareTag (Tag.Player))
 		{ 
 			m_isOnceBehaviour = true;
 		}
@@ -23,7 +23,7 @@ public class PlatformBounce : Mechanism
 
 	private void OnTriggerStay2D (Collider2D other)
 	{
-		if (other.CompareTag (TagManager.Player))
+		if (other.CompareTag (Tag.Player))
 		{
 			// Above the pad's pivot the player bounces up. Below it the player is driven down at
 			// full force.

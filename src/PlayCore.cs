@@ -47,7 +47,7 @@ public class PlayCore : MonoBehaviour {
         get {
             // Any transition state other than None counts as in transition; pause and dog calls
             // are ignored in PlayState while this is true.
-            return CameraAreaManager.instance.TransitionStage == TransitionStateType.None ? false : true;
+            return CameraAreaManager.instance.TransitionStage == TransitionStage.None ? false : true;
         }
     }
 
@@ -520,10 +520,10 @@ public class PlayCore : MonoBehaviour {
 
                 if( GameDataCenter.Life <= 0 ) {
                     int gameflowState = (int)GameManager.instance.gameflowState;
-                    int mysteryState = (int)GameManager.GameflowState.Mystery;
+                    int mysteryState = (int)GameflowState.Clear8thStage;
                     
-                    // Depends on GameflowState enum order: any state at or after Mystery goes to
-                    // Continue, any earlier state goes to Save.
+                    // Depends on GameflowState enum order: any state at or after Clear8thStage (the
+                    // fortress stages) goes to Continue, any earlier state goes to Save.
                     if( gameflowState >= mysteryState ) {
                         CurrentState = FadeToContinueMenuState;
                     } else {

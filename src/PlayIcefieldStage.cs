@@ -30,8 +30,8 @@ public class PlayIcefieldStage : PlayCore
 			m_stateTimer = 0.0f;
 			// Both flags must be set before UpdateGameState so the saved game state includes this
 			// clear and the earned weapon.
-			GameDataCenter.isStageClear[Stage.Icefield] = true;
-			GameDataCenter.isWeaponGet[Stage.Icefield] = true;
+			GameDataCenter.isStageClear[1] = true;
+			GameDataCenter.isWeaponGet[1] = true;
 			GameManager.instance.UpdateGameState();
 			FadeController.instance.FadeOut();
 			CurrentState = FadeToGetForceMenuState;

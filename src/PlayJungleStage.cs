@@ -34,8 +34,8 @@ public class PlayJungleStage : PlayCore
 		{
 			m_stateTimer = 0.0f;
 			// Clear and weapon flags are written before UpdateGameState so the update sees them.
-			GameDataCenter.isStageClear[Stage.Jungle] = true;
-			GameDataCenter.isWeaponGet[Stage.Jungle] = true;
+			GameDataCenter.isStageClear[8] = true;
+			GameDataCenter.isWeaponGet[8] = true;
 			GameManager.instance.UpdateGameState();
 			FadeController.instance.FadeOut();
 			CurrentState = FadeToGetForceMenuState;

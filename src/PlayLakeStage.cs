@@ -84,7 +84,7 @@ public class PlayLakeStage : PlayCore
 		else
 		{
 			m_stateTimer = 0.0f;
-			GameDataCenter.isStageClear[Stage.Lake] = true;
+			GameDataCenter.isStageClear[9] = true;
 			// This stage sets a gameflow state instead of granting a weapon, and leads to the
 			// fortress menu rather than the weapon menu.
 			GameManager.instance.SetGameflowState(GameflowState.Clear9thStage);

@@ -25,7 +25,7 @@ public class PlayPrototypeStage : PlayCore
 		{
 			m_stateTimer = 0.0f;
 			// This stage grants no weapon and leads to the save menu.
-			GameDataCenter.isStageClear[Stage.Prototype] = true;
+			GameDataCenter.isStageClear[0] = true;
 			FadeController.instance.FadeOut();
 			CurrentState = FadeToSaveMenuState;
 		}

@@ -57,7 +57,7 @@ public class PlayerMainController : MonoBehaviour
 		{
 			// Any transition stage other than the enum's default value counts as being in a
 			// transition.
-			if( CameraAreaManager.instance.TransitionStage == default( TransitionType ) )
+			if( CameraAreaManager.instance.TransitionStage == TransitionStage.None )
 				return false;
 			else
 				return true;

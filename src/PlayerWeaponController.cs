@@ -223,10 +223,10 @@ public sealed class PlayerWeaponController : MonoBehaviour {
     /// Gets a flag indicating whether the state in transition or not.
     /// </summary>
     private bool isInTransition {
-        // Any transition stage other than Begin counts as being in transition, so Begin is the
+        // Any transition stage other than None counts as being in transition, so None is the
         // only stage in which shots can fire.
         get {
-            if (CameraAreaManager.instance.TransitionStage == CameraAreaManager.Transition.Begin) {
+            if (CameraAreaManager.instance.TransitionStage == TransitionStage.None) {
                 return false;
             } else return true;
         }

@@ -156,25 +156,25 @@ public class SaveDataManager : MonoBehaviour
 		GameDataCenter.soundVolume = currentSystemSaveData.soundVolume;
 
 		// There is no range check, so a number with no KeyCode member is passed through as is.
-		InputController.SetKey(InputController.Up, (KeyCode)currentSystemSaveData.inputUpByKey);
-		InputController.SetKey(InputController.Down, (KeyCode)currentSystemSaveData.inputDownByKey);
-		InputController.SetKey(InputController.Left, (KeyCode)currentSystemSaveData.inputLeftByKey);
-		InputController.SetKey(InputController.Right, (KeyCode)currentSystemSaveData.inputRightByKey);
-		InputController.SetKey(InputController.Shot, (KeyCode)currentSystemSaveData.inputShotByKey);
-		InputController.SetKey(InputController.Jump, (KeyCode)currentSystemSaveData.inputJumpByKey);
-		InputController.SetKey(InputController.Slide, (KeyCode)currentSystemSaveData.inputSlideByKey);
-		InputController.SetKey(InputController.Pause, (KeyCode)currentSystemSaveData.inputPauseByKey);
-		InputController.SetKey(InputController.Call, (KeyCode)currentSystemSaveData.inputCallByKey);
-		InputController.SetKey(InputController.Prev, (KeyCode)currentSystemSaveData.inputPrevByKey);
-		InputController.SetKey(InputController.Next, (KeyCode)currentSystemSaveData.inputNextByKey);
+		InputController.SetKey(InputController.ActionType.Up, (KeyCode)currentSystemSaveData.inputUpByKey);
+		InputController.SetKey(InputController.ActionType.Down, (KeyCode)currentSystemSaveData.inputDownByKey);
+		InputController.SetKey(InputController.ActionType.Left, (KeyCode)currentSystemSaveData.inputLeftByKey);
+		InputController.SetKey(InputController.ActionType.Right, (KeyCode)currentSystemSaveData.inputRightByKey);
+		InputController.SetKey(InputController.ActionType.Shot, (KeyCode)currentSystemSaveData.inputShotByKey);
+		InputController.SetKey(InputController.ActionType.Jump, (KeyCode)currentSystemSaveData.inputJumpByKey);
+		InputController.SetKey(InputController.ActionType.Slide, (KeyCode)currentSystemSaveData.inputSlideByKey);
+		InputController.SetKey(InputController.ActionType.Pause, (KeyCode)currentSystemSaveData.inputPauseByKey);
+		InputController.SetKey(InputController.ActionType.Call, (KeyCode)currentSystemSaveData.inputCallByKey);
+		InputController.SetKey(InputController.ActionType.Prev, (KeyCode)currentSystemSaveData.inputPrevByKey);
+		InputController.SetKey(InputController.ActionType.Next, (KeyCode)currentSystemSaveData.inputNextByKey);
 
-		InputController.SetKey(InputController.ShotByButton, (KeyCode)currentSystemSaveData.inputShotByButton);
-		InputController.SetKey(InputController.JumpByButton, (KeyCode)currentSystemSaveData.inputJumpByButton);
-		InputController.SetKey(InputController.SlideByButton, (KeyCode)currentSystemSaveData.inputSlideByButton);
-		InputController.SetKey(InputController.PauseByButton, (KeyCode)currentSystemSaveData.inputPauseByButton);
-		InputController.SetKey(InputController.CallByButton, (KeyCode)currentSystemSaveData.inputCallByButton);
-		InputController.SetKey(InputController.PrevByButton, (KeyCode)currentSystemSaveData.inputPrevByButton);
-		InputController.SetKey(InputController.NextByButton, (KeyCode)currentSystemSaveData.inputNextByButton);
+		InputController.SetKey(InputController.ActionType.ShotByButton, (KeyCode)currentSystemSaveData.inputShotByButton);
+		InputController.SetKey(InputController.ActionType.JumpByButton, (KeyCode)currentSystemSaveData.inputJumpByButton);
+		InputController.SetKey(InputController.ActionType.SlideByButton, (KeyCode)currentSystemSaveData.inputSlideByButton);
+		InputController.SetKey(InputController.ActionType.PauseByButton, (KeyCode)currentSystemSaveData.inputPauseByButton);
+		InputController.SetKey(InputController.ActionType.CallByButton, (KeyCode)currentSystemSaveData.inputCallByButton);
+		InputController.SetKey(InputController.ActionType.PrevByButton, (KeyCode)currentSystemSaveData.inputPrevByButton);
+		InputController.SetKey(InputController.ActionType.NextByButton, (KeyCode)currentSystemSaveData.inputNextByButton);
 	}
 
 	public void SaveSaveDataToSlot(int slot)

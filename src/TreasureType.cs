@@ -11,4 +11,5 @@ public enum TreasureType
 	LittleRecovery,
 	MoreRecovery,
 	FullRecovery,
+	None,
 }

@@ -8,7 +8,7 @@ public class TriggerHelper : MonoBehaviour
 	private void OnTriggerEnter2D (Collider2D other)
 	{
 		// The null check lets the trigger fire harmlessly when no handler has been attached.
-		if (other.CompareTag (TagManager.Player) && OnPlayerEnterTrigger != null) 
+		if (other.CompareTag (Tag.Player) && OnPlayerEnterTrigger != null) 
 		{
 			OnPlayerEnterTrigger ();
 		}
