@@ -1,0 +1,483 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The host's part of the engine: boots the first scene, builds every scene the game loads from
+/// a table of that scene's own scripts, fills serialized references as a scene or prefab would
+/// hold them, and presses keys. Program and the tests both use it.
+/// </summary>
+public static class GameHost
+{
+    /// <summary>Components the host put in a scene (placeholders too); Fill reuses them.</summary>
+    private static readonly List<Component> m_built = new List<Component>();
+
+    /// <summary>Placeholders below this many levels of filling are left null.</summary>
+    private const int m_maxDepth = 3;
+
+    private static readonly Assembly m_gameAssembly = typeof(GameManager).Assembly;
+    private static readonly Assembly m_engineAssembly = typeof(GameObject).Assembly;
+
+    /// <summary>
+    /// Arrays whose field initializer is shorter than the count the code indexes.
+    /// GameInitializer's cursor moves m_languageTrans[m_curIndex] up to index 7 (CheckLanguageState).
+    /// </summary>
+    private static readonly Dictionary<string, int> m_fixedCounts = new Dictionary<string, int>
+    {
+        { "GameInitializer.m_languageTrans", 8 },
+    };
+
+    /// <summary>
+    /// Engine components a game class gets from its own object (GetComponent, collider2D,
+    /// rigidbody2D) without a RequireComponent; added before it wherever the host makes one.
+    /// </summary>
+    private static readonly Dictionary<Type, Type[]> m_companions = new Dictionary<Type, Type[]>
+    {
+        { typeof(BossTrigger),   new[] { typeof(BoxCollider2D) } },
+        { typeof(CameraTrigger), new[] { typeof(BoxCollider2D) } },
+        { typeof(BossGate),      new[] { typeof(Animator) } },
+        { typeof(DogController), new[] { typeof(Rigidbody2D) } },
+        { typeof(BossShadow),    new[] { typeof(Rigidbody2D) } },
+    };
+
+    /// <summary>Each stage's PlayCore subclass and its boss (PlayCore.m_boss), in StageType order.</summary>
+    private static readonly Type[,] m_stages =
+    {
+        { typeof(PlayPrototypeStage), typeof(BossShadow) },
+        { typeof(PlayIcefieldStage),  typeof(BossAsh) },
+        { typeof(PlayWetlandStage),   typeof(BossDagula) },
+        { typeof(PlayVolcanoStage),   typeof(BossGanvan) },
+        { typeof(PlayWildnessStage),  typeof(BossPali) },
+        { typeof(PlayTempleStage),    typeof(BossMikado) },
+        { typeof(PlayCanyonStage),    typeof(BossDuma) },
+        { typeof(PlayCaveStage),      typeof(BossTalaluki) },
+        { typeof(PlayJungleStage),    typeof(BossLoton) },
+        { typeof(PlayLakeStage),      typeof(BossWasan) },
+        { typeof(PlayDesertStage),    typeof(BossRikulau) },
+        { typeof(PlayRuinsStage),     typeof(BossBabusa) },
+        { typeof(PlayMestryStage),    typeof(BossVari) },
+    };
+
+    /// <summary>The non-stage scenes' own scripts, one object each, in Awake order.</summary>
+    private static readonly Dictionary<SceneType, Type[]> m_menus = new Dictionary<SceneType, Type[]>
+    {
+        { SceneType.Prologue,        new[] { typeof(CutscenePrologueController) } },
+        { SceneType.FortnessEvent,   new[] { typeof(CutsceneFortnessController) } },
+        { SceneType.EndingEvent,     new[] { typeof(CutsceneEndingController) } },
+        { SceneType.CreditsEvent,    new[] { typeof(CutsceneCreditController) } },
+        { SceneType.CreditsList,     new[] { typeof(UICredits) } },
+        { SceneType.SecretEvent,     new[] { typeof(CutsceneSecretController) } },
+        { SceneType.TitleMenu,       new[] { typeof(TitleCheat), typeof(UITitleMenu) } },
+        { SceneType.SelectStageMenu, new[] { typeof(UISelectStageMenu) } },
+        { SceneType.LoadMenu,        new[] { typeof(UILoadMenu) } },
+        { SceneType.OptionMenu,      new[] { typeof(UIOptionMenu) } },
+        { SceneType.SaveMenu,        new[] { typeof(UISaveMenu) } },
+        { SceneType.GetForceMenu,    new[] { typeof(UIGetForce) } },
+        { SceneType.ContinueMenu,    new[] { typeof(UIContinueMenu) } },
+        { SceneType.FortnessMenu,    new[] { typeof(UIFortness) } },
+        { SceneType.ResultMenu,      new[] { typeof(UIResultMenu) } },
+        { SceneType.TrialMenu,       new[] { typeof(UITrialMenu) } },
+    };
+
+    /// <summary>
+    /// Starts the game as the engine does: a clean engine, then scene 0 (SceneType.Initial).
+    /// </summary>
+    public static void Boot()
+    {
+        Engine.Reset();
+        m_built.Clear();
+        Engine.sceneBuilder = BuildScene;
+        Engine.prepare = Fill;
+        Engine.sceneIndex = (int)SceneType.Initial;
+        BuildScene((int)SceneType.Initial);
+    }
+
+    /// <summary>
+    /// Builds the scene with that build index (SceneType's order): its objects are made inactive,
+    /// their serialized references filled, then they are activated in the order their Awake calls
+    /// need.
+    /// </summary>
+    public static void BuildScene(int index)
+    {
+        var scene = (SceneType)index;
+        Engine.Print("== scene " + index + " " + scene + " ==");
+        m_built.RemoveAll(c => c == null);
+
+        var objects = new List<GameObject>();
+        if (scene == SceneType.Initial)
+        {
+            // Managers that live across scenes. GameDataCenter before SaveDataManager (whose Awake
+            // saves GameDataCenter's values) and VibrationController before GameDataCenter's
+            // enableVibration setter; InputController's bindings are saved by SaveDataManager too.
+            foreach (var t in new[] { typeof(InputController), typeof(VibrationController), typeof(AchievementHandler),
+                                      typeof(GameDataCenter), typeof(SaveDataManager), typeof(AudioManager),
+                                      typeof(FadeController), typeof(SceneManager), typeof(GameManager),
+                                      typeof(Debuger), typeof(FPS), typeof(GameInitializer) })
+                objects.Add(Make(t.Name, t));
+            AddLanguageMenu(objects[objects.Count - 1].GetComponent<GameInitializer>());
+        }
+        else if (m_menus.TryGetValue(scene, out var types))
+        {
+            foreach (var t in types)
+                objects.Add(Make(t.Name, t));
+        }
+        else if (scene >= SceneType.PrototypeStage && scene <= SceneType.MysteryStage)
+        {
+            BuildStage(index - (int)SceneType.PrototypeStage, objects);
+        }
+
+        foreach (var go in objects)
+            foreach (var c in go.GetComponents<Component>())
+                Fill(c);
+        foreach (var go in objects)
+            go.SetActive(true);
+    }
+
+    /// <summary>
+    /// GameInitializer's language menu, hidden in the scene until its Start shows it on a first
+    /// launch: one label a language in Option.Language's order, its text shown when it is.
+    /// </summary>
+    private static void AddLanguageMenu(GameInitializer initializer)
+    {
+        var menu = new GameObject("m_languageMenu");
+        menu.SetActive(false);
+        menu.transform.parent = initializer.transform;
+        var labels = new Transform[m_fixedCounts["GameInitializer.m_languageTrans"]];
+        for (int i = 0; i < labels.Length; i++)
+        {
+            var label = new GameObject("m_languageTrans");
+            label.transform.parent = menu.transform;
+            label.transform.localPosition = new Vector3(0f, -16f * i, 0f);
+            label.AddComponent<UILabel>();
+            label.AddComponent<SceneText>().text = Enum.GetName(typeof(Option.Language), i);
+            labels[i] = label.transform;
+        }
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(GameInitializer).GetField("m_languageMenu", flags).SetValue(initializer, menu);
+        typeof(GameInitializer).GetField("m_languageTrans", flags).SetValue(initializer, labels);
+    }
+
+    /// <summary>A scene label's fixed text, shown when its object first is.</summary>
+    private sealed class SceneText : MonoBehaviour
+    {
+        public string text;
+
+        private void OnEnable()
+        {
+            if (text != null)
+                GetComponent<UILabel>().text = text;
+        }
+    }
+
+    /// <summary>
+    /// A stage scene: what PlayCore, the player, the camera and the HUD find on each other.
+    /// PlayDataCenter, WeaponDataCenter and EffectManager wake before the player, who reads them;
+    /// the camera after CameraAreaManager and before the player (Camera.main); the stage script last.
+    /// </summary>
+    private static void BuildStage(int stage, List<GameObject> objects)
+    {
+        // PlayDataCenter parents its pooled items under the active object named "Items".
+        new GameObject("Items");
+
+        // First: pooled bullets and effects reach CameraAreaManager.instance, which makes a blank
+        // one when none is live.
+        objects.Add(Make("CameraAreaManager", typeof(CameraAreaManager)));
+        objects.Add(Make("PlayDataCenter", typeof(PlayDataCenter)));
+        if (WeaponDataCenter.instance == null)
+            objects.Add(Make("WeaponDataCenter", typeof(WeaponDataCenter)));
+        if (EffectManager.instance == null)
+            objects.Add(Make("EffectManager", typeof(EffectManager)));
+
+        var camera = Make("Main Camera", typeof(Camera), typeof(BoxCollider2D), typeof(CameraController));
+        camera.tag = Tag.MainCamera;
+        camera.layer = Layer.Camera;
+        camera.GetComponent<Camera>().orthographicSize = 100f;
+        var view = camera.GetComponent<BoxCollider2D>();
+        view.isTrigger = true;
+        view.size = new Vector2(320f, 200f);
+        objects.Add(camera);
+
+        var player = Make("Player", typeof(BoxCollider2D), typeof(PlayerAttribute), typeof(PlayerColorController),
+                          typeof(PlayerMovementController), typeof(PlayerWeaponController), typeof(PlayerMainController));
+        player.tag = Tag.Player;
+        player.layer = Layer.Player;
+        // UIWeaponSwitcher finds "Player/ReferPoints/WeaponIconPosition".
+        var refer = new GameObject("ReferPoints");
+        refer.transform.parent = player.transform;
+        new GameObject("WeaponIconPosition").transform.parent = refer.transform;
+        objects.Add(player);
+        objects.Add(Make("Dog", typeof(DogController)));
+        objects.Add(Make("Ema", typeof(EmaController)));
+
+        objects.Add(Make(m_stages[stage, 1].Name, m_stages[stage, 1]));
+        objects.Add(Make("UIPlayStatus", typeof(UIPlayStatus)));
+        objects.Add(Make("UIWeaponSwitcher", typeof(UIWeaponSwitcher)));
+        objects.Add(Make("UIPlayMenu", typeof(UIPlayMenu)));
+        objects.Add(Make("UIPlayMainController", typeof(UIPlayMainController)));
+
+        // The map is art the code does not hold: one camera area from the start point rightwards,
+        // every checkpoint starting there, and a floor under the player's start.
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        var cameraStart = new GameObject("CameraStartPoint").transform;
+        var cameraEnd = new GameObject("CameraEndPoint").transform;
+        cameraEnd.position = new Vector3(2000f, 0f, 0f);
+        var playerStart = new GameObject("PlayerStartPoint").transform;
+        playerStart.position = new Vector3(-100f, -60f, 0f);
+        var floor = new GameObject("Ground");
+        floor.layer = Layer.Ground;
+        var floorCollider = floor.AddComponent<BoxCollider2D>();
+        floorCollider.size = new Vector2(4400f, 16f);
+        floor.transform.position = new Vector3(900f, -88f, 0f);
+
+        var areas = objects.Find(o => o.name == "CameraAreaManager").GetComponent<CameraAreaManager>();
+        areas.m_CameraStartPoint = cameraStart;
+        areas.m_CameraAreaDataList.Add(new CameraAreaData { m_Points = new[] { cameraStart, cameraEnd } });
+
+        var core = Make(m_stages[stage, 0].Name, m_stages[stage, 0]);
+        var play = core.GetComponent<PlayCore>();
+        typeof(PlayCore).GetField("m_stage", flags).SetValue(play, (StageType)stage);
+        typeof(PlayCore).GetField("m_boss", flags).SetValue(play, objects.Find(o => o.name == m_stages[stage, 1].Name).GetComponent<Boss>());
+        foreach (var name in new[] { "m_areaStart", "m_areaFirst", "m_areaSecond", "m_areaThird", "m_areaGate" })
+            typeof(PlayCore).GetField(name, flags).SetValue(play, new PlayCore.Area { cameraPosition = cameraStart, playerPosition = playerStart });
+        objects.Add(core);
+    }
+
+    /// <summary>An inactive scene object carrying these components (added in this order).</summary>
+    private static GameObject Make(string name, params Type[] types)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        foreach (var t in types)
+            AddComponent(go, t);
+        return go;
+    }
+
+    private static Component AddComponent(GameObject go, Type t)
+    {
+        if (m_companions.TryGetValue(t, out var companions))
+            foreach (var companion in companions)
+                if (go.GetComponent(companion) == null)
+                    AddComponent(go, companion);
+        var add = typeof(GameObject).GetMethods()
+            .First(m => m.Name == "AddComponent" && m.IsGenericMethodDefinition && m.GetParameters().Length == 0);
+        var c = (Component)add.MakeGenericMethod(t).Invoke(go, null);
+        m_built.Add(c);
+        return c;
+    }
+
+    /// <summary>
+    /// Fills a component's serialized references as a scene would hold them, before its Awake:
+    /// a null GameObject/Transform/Component field gets the scene's one live object of that game
+    /// class, or else a blank child object named after the field carrying that component.
+    /// </summary>
+    public static void Fill(Component c)
+    {
+        // A prefab asset's components (from Engine.prepare) are not scene objects: neither they
+        // nor their placeholders are offered for reuse.
+        bool prefab = !m_built.Any(b => b != null && b.gameObject == c.gameObject);
+        int count = m_built.Count;
+        if (c is Transform && c.GetComponent<MonoBehaviour>() == null)
+        {
+            // Only a prefab asset comes here bare (scene objects carry their scripts). One named
+            // after no game class (ItemZon, BossBulletLightMega, IceSpike) carries the class its
+            // name starts with (Item, BossBulletLight), else the shortest one ending with its name
+            // (BulletIceSpike), as the prefab would.
+            var name = c.gameObject.name;
+            var scripts = m_gameAssembly.GetTypes()
+                .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && t.Name.Length >= 4).ToList();
+            var script = scripts.Where(t => name.StartsWith(t.Name, StringComparison.Ordinal))
+                                .OrderByDescending(t => t.Name.Length).FirstOrDefault() ??
+                         scripts.Where(t => t.Name.EndsWith(name, StringComparison.Ordinal))
+                                .OrderBy(t => t.Name.Length).FirstOrDefault();
+            if (script != null)
+                c = AddComponent(c.gameObject, script);
+        }
+        Fill(c, c, c.gameObject, 0);
+        if (prefab)
+            m_built.RemoveRange(count, m_built.Count - count);
+    }
+
+    private static void Fill(object target, Component self, GameObject owner, int depth)
+    {
+        for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+        {
+            if (t.Assembly == m_engineAssembly)
+                break;
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || f.IsNotSerialized)
+                    continue;
+                bool serialized = f.IsDefined(typeof(SerializeField), true) ||
+                                  (f.IsPublic && !f.IsDefined(typeof(HideInInspector), true));
+                if (!serialized)
+                    continue;
+
+                var ft = f.FieldType;
+                if (ft.IsArray)
+                {
+                    var et = ft.GetElementType();
+                    if (!IsReference(et) && !IsPlain(et))
+                        continue;
+                    var array = (Array)f.GetValue(target);
+                    if (array == null)
+                    {
+                        m_fixedCounts.TryGetValue(t.Name + "." + f.Name, out int count);
+                        array = Array.CreateInstance(et, count);
+                    }
+                    else if (m_fixedCounts.TryGetValue(t.Name + "." + f.Name, out int count) && array.Length < count)
+                    {
+                        var longer = Array.CreateInstance(et, count);
+                        Array.Copy(array, longer, array.Length);
+                        array = longer;
+                    }
+                    for (int i = 0; i < array.Length; i++)
+                    {
+                        var v = array.GetValue(i);
+                        if (IsReference(et) && IsNull(v))
+                            array.SetValue(Placeholder(et, f.Name, self, owner, depth), i);
+                        else if (IsPlain(et))
+                            array.SetValue(FillPlain(v, et, self, owner, depth), i);
+                    }
+                    f.SetValue(target, array);
+                }
+                else if (IsReference(ft))
+                {
+                    if (IsNull(f.GetValue(target)))
+                        f.SetValue(target, Placeholder(ft, f.Name, self, owner, depth));
+                }
+                else if (IsPlain(ft))
+                {
+                    f.SetValue(target, FillPlain(f.GetValue(target), ft, self, owner, depth));
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A serializable plain class or struct of the game's (PlayCore.Area, UIMenuItem, Music): a
+    /// scene holds an instance with its references filled, so a null one is created.
+    /// </summary>
+    private static object FillPlain(object value, Type t, Component self, GameObject owner, int depth)
+    {
+        if (value == null)
+            value = Activator.CreateInstance(t);
+        if (depth < m_maxDepth)
+            Fill(value, self, owner, depth + 1);
+        return value;
+    }
+
+    private static bool IsReference(Type t)
+    {
+        return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+    }
+
+    private static bool IsPlain(Type t)
+    {
+        return t.Assembly == m_gameAssembly && t.IsDefined(typeof(SerializableAttribute), false) &&
+               !t.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(t);
+    }
+
+    private static bool IsNull(object v)
+    {
+        return v == null || (v is UnityEngine.Object o && o == null);
+    }
+
+    /// <summary>
+    /// The scene's one live object of the field's game class, else a new blank child of the owner
+    /// named after the field. An abstract field type (Boss m_bossVari) takes the game class named
+    /// after the field when there is one.
+    /// </summary>
+    private static object Placeholder(Type ft, string fieldName, Component self, GameObject owner, int depth)
+    {
+        var want = ft;
+        if (want.IsAbstract)
+        {
+            var named = m_gameAssembly.GetType(Capitalize(fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName));
+            if (named != null && !named.IsAbstract && ft.IsAssignableFrom(named))
+                want = named;
+        }
+
+        if (ft == typeof(GameObject) && self is WeaponDataCenter && fieldName.EndsWith("Prefab"))
+        {
+            // WeaponDataCenter's bullet prefabs (m_iceChargedPrefab: the BulletIceCharged prefab).
+            return Resources.Load("Prefabs/Bullet/Bullet" + Capitalize(fieldName.Substring(2, fieldName.Length - 8)));
+        }
+        if (want == typeof(GameObject) || want == typeof(Transform))
+        {
+            // A scene object named as the field is (m_player: "Player").
+            var bare = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
+            var named = m_built.Where(c => c != null && c.transform.parent == null &&
+                                           string.Equals(c.gameObject.name, bare, StringComparison.OrdinalIgnoreCase))
+                               .Select(c => c.gameObject).Distinct().ToList();
+            if (named.Count == 1 && named[0] != self.gameObject)
+                return want == typeof(GameObject) ? (object)named[0] : named[0].transform;
+        }
+        else if (want.Assembly != m_engineAssembly)
+        {
+            var live = Live(want).Where(c => c != self).ToList();
+            if (live.Count == 1)
+                return live[0];
+        }
+        if (want.IsAbstract || depth >= m_maxDepth)
+            return null;
+
+        var go = new GameObject(fieldName);
+        go.SetActive(false);
+        go.transform.parent = owner.transform;
+        Component made = null;
+        if (want != typeof(GameObject) && want != typeof(Transform))
+        {
+            made = AddComponent(go, want);
+            if (want.Assembly == m_gameAssembly)
+                Fill(made, made, go, depth + 1);
+        }
+        go.SetActive(true);
+        if (ft == typeof(GameObject))
+            return go;
+        if (ft == typeof(Transform))
+            return go.transform;
+        return made;
+    }
+
+    private static List<Component> Live(Type t)
+    {
+        var found = m_built.Where(c => c != null && t.IsInstanceOfType(c)).ToList();
+        var find = typeof(UnityEngine.Object).GetMethods()
+            .FirstOrDefault(m => m.Name == "FindObjectsOfType" && m.IsGenericMethodDefinition && m.GetParameters().Length == 0);
+        if (find != null)
+            foreach (Component c in (Array)find.MakeGenericMethod(t).Invoke(null, null))
+                if (!found.Contains(c))
+                    found.Add(c);
+        return found;
+    }
+
+    private static string Capitalize(string s)
+    {
+        return s.Length == 0 ? s : char.ToUpperInvariant(s[0]) + s.Substring(1);
+    }
+
+    /// <summary>Presses the key for one frame.</summary>
+    public static void Press(KeyCode key)
+    {
+        Input.Press(key);
+        Engine.Step();
+        Input.Release(key);
+    }
+
+    /// <summary>Holds the key down for that many frames, then releases it.</summary>
+    public static void Hold(KeyCode key, int frames)
+    {
+        Input.Press(key);
+        Wait(frames);
+        Input.Release(key);
+    }
+
+    /// <summary>Runs that many frames, stopping early once the game quits.</summary>
+    public static void Wait(int frames)
+    {
+        for (int i = 0; i < frames && !Engine.quitRequested; i++)
+            Engine.Step();
+    }
+}
