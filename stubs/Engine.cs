@@ -27,6 +27,8 @@ namespace UnityEngine
         /// <summary>Where the stand-in "renders" (scene loads, label texts).</summary>
         public static System.IO.TextWriter output = Console.Out;
         public static bool quitRequested;
+        /// <summary>Exceptions thrown by messages and coroutines since the last Reset (logged and passed over, as the engine does).</summary>
+        public static readonly List<Exception> exceptions = new List<Exception>();
 
         public static void Print(string line) { output.WriteLine(line); }
 
@@ -39,6 +41,7 @@ namespace UnityEngine
                 foreach (Component c in go.m_components) c.m_destroyed = true;
             }
             s_gameObjects.Clear();
+            exceptions.Clear();
             s_behaviours.Clear();
             s_coroutines.Clear();
             s_pendingDestroy.Clear();
@@ -140,6 +143,7 @@ namespace UnityEngine
 
         static void LogException(Exception e, string where)
         {
+            exceptions.Add(e);
             Console.Error.WriteLine("[exception] " + where + ": " + e);
         }
 

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in and the game keep static state: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: each test gets its own data folder (Application.persistentDataPath) and
+/// boots the game through the start's own code (GameHost), as a player's run does.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly StringWriter screen = new StringWriter();
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        Engine.output = screen;
+    }
+
+    /// <summary>Boots the first scene, as the start does.</summary>
+    protected void Boot() { GameHost.Boot(); }
+
+    /// <summary>Boots, then has the game load that scene and runs its first frame.</summary>
+    protected void BootInto(SceneType scene)
+    {
+        Boot();
+        SceneManager.instance.LoadLevel(scene);
+        GameHost.Wait(1);
+    }
+
+    protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    protected static SceneType scene { get { return (SceneType)Engine.sceneIndex; } }
+
+    /// <summary>Runs frames until the condition holds (at most max frames); true if it held.</summary>
+    protected static bool WaitFor(Func<bool> condition, int max = 1200)
+    {
+        for (int i = 0; i < max && !condition(); i++)
+            GameHost.Wait(1);
+        return condition();
+    }
+
+    protected static void AssertNoExceptions() { Assert.Empty(Engine.exceptions); }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Engine.output = Console.Out;
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+}
