@@ -624,7 +624,8 @@ public sealed class GameDataCenter : MonoBehaviour
 
         // Reset any player attributes.
         isSuperTayalmanMode     = false;
-        // Life is not reset here, only Zon.
+        // Life and Zon go back to their first-launch values.
+        Life                    = 3;
         Zon                     = 1;
 
         // Reset all collections.

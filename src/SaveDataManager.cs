@@ -154,6 +154,8 @@ public class SaveDataManager : MonoBehaviour
 		GameDataCenter.isDamageDisplay = currentSystemSaveData.damageDisplay > 0 ? true : false;
 		GameDataCenter.musicVolume = currentSystemSaveData.musicVolume;
 		GameDataCenter.soundVolume = currentSystemSaveData.soundVolume;
+		AudioManager.instance.SetMusicVolume(currentSystemSaveData.musicVolume);
+		AudioManager.instance.SetSoundVolume(currentSystemSaveData.soundVolume);
 
 		// There is no range check, so a number with no KeyCode member is passed through as is.
 		InputController.SetKey(InputController.ActionType.Up, (KeyCode)currentSystemSaveData.inputUpByKey);
@@ -288,8 +290,8 @@ public class SaveDataManager : MonoBehaviour
 	// 내가 현재 저장해둔 데이터로 게임 진행 상태를 변경합니다.
 	public void OverrideGameDataCenterFromCurrentSaveData()
 	{
-		// Unlike OverrideGameDataCenterBySpecifySaveData, this sets the gameflow state straight
-		// from the saved number and leaves isSuperTayalmanMode unchanged.
+		// Unlike OverrideGameDataCenterBySpecifySaveData, this leaves isSuperTayalmanMode
+		// unchanged.
 		GameDataCenter.SetLife(currentPlaySaveData.life);
 		GameDataCenter.SetZon(currentPlaySaveData.zon);
 		GameDataCenter.SetPlayTime(currentPlaySaveData.playTime);
@@ -341,7 +343,8 @@ public class SaveDataManager : MonoBehaviour
 		GameDataCenter.SetZon(savedata.zon);
 		GameDataCenter.SetPlayTime(savedata.playTime);
 		GameDataCenter.isSuperTayalmanMode = savedata.isSuperTayalman;
-        // This is called last, so it runs after every flag and counter has been restored.
-        GameManager.instance.UpdateGameState();
+        // The saved flow state is restored as is: it also tells the fortress stages (9th to 11th
+        // clears) that the first eight stage flags cannot.
+        GameManager.instance.SetGameflowState((GameflowState)savedata.gamePlayState);
 	}
 }

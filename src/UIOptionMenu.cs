@@ -1324,10 +1324,10 @@ public class UIOptionMenu : UI
         {
             switch (m_curIndex)
             {
-                // Row 0 changes nothing but still closes the dialog with the confirm sound.
-                case 0:
-                    break;
+                // Row 1 (No) changes nothing but still closes the dialog with the confirm sound.
                 case 1:
+                    break;
+                case 0:
                     // Reset Option
                     GameDataCenter.isDamageDisplay = false;
                     // Defaults are written straight to GameDataCenter. Music 0.5 and sound 1.0
@@ -1396,7 +1396,7 @@ public class UIOptionMenu : UI
 
     void SetTripleResolution()
     {
-        Screen.SetResolution(1280, 800, false);
+        Screen.SetResolution(960, 600, false);
     }
 
     void SetFullResolution()

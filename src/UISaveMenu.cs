@@ -384,6 +384,8 @@ public class UISaveMenu : UI
 
 				CheckAndUpdateSaveDataStatus(m_curSaveSlot);
 
+				SaveAchievementStats(m_curSaveSlot);
+
 				m_dataHasBeenSavedGameObject.SetActive(true);
 			}
 			else
@@ -433,8 +435,8 @@ public class UISaveMenu : UI
 
 				CheckAndUpdateSaveDataStatus(m_curSaveSlot);
 
-				// Achievement flags are recorded per slot only on overwrite; the direct save into
-				// an empty slot does not record them.
+				// Achievement flags are recorded per slot, here as on the direct save into an empty
+				// slot.
 				SaveAchievementStats(m_curSaveSlot);
 
 				m_dataHasBeenSavedGameObject.SetActive(true);

@@ -406,9 +406,8 @@ public class UISelectStageMenu : UI
                 // Going back sets the stage cursor to index 0, the centre icon, which cannot be
                 // confirmed in SelectMenuState.
                 m_curIndex = 0;
-                // Always returns to SelectMenuState, even when the dialog was opened from
-                // FinalSelectMenuState.
-                CurrentState = SelectMenuState;
+                // Returns to the menu the dialog was opened from: the final one after eight clears.
+                CurrentState = GameManager.instance.gameflowState == GameflowState.Clear8thStage ? FinalSelectMenuState : (System.Action)SelectMenuState;
             }
         }
 
