@@ -226,6 +226,7 @@ public class CameraController : MonoBehaviour {
     public void SetJumpTransition(Transform endPoint, int endPoint_AreaIndex) {
         m_transitionEndPoint = endPoint;
         m_NowArea = endPoint_AreaIndex;
+        m_cameraMoveType = CameraMoveType.JumpTransition;
     }
 
     /// <summary>設定攝影機跟隨目標</summary>

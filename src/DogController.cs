@@ -118,8 +118,7 @@ public class DogController : MonoBehaviour
 
     public bool isOnCall
     {
-        get;
-        private set;
+        get { return m_isOnCall; }
     }
 
     #endregion

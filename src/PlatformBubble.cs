@@ -88,6 +88,7 @@ public class PlatformBubble : Mechanism {
     /// 重生
     /// </summary>
     public override void Spawn() {
+        isInArea = CheckIsInCurrentArea();
         isEnable = true;
     }
 

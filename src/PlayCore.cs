@@ -523,8 +523,9 @@ public class PlayCore : MonoBehaviour {
                     int mysteryState = (int)GameflowState.Clear8thStage;
                     
                     // Depends on GameflowState enum order: any state at or after Clear8thStage (the
-                    // fortress stages) goes to Continue, any earlier state goes to Save.
-                    if( gameflowState >= mysteryState ) {
+                    // fortress stages) goes to Continue, any earlier state goes to Save. The secret
+                    // Prototype stage is played in Clear8thStage too and is no fortress stage.
+                    if( gameflowState >= mysteryState && m_stage != StageType.Prototype ) {
                         CurrentState = FadeToContinueMenuState;
                     } else {
                         CurrentState = FadeToSaveMenuState;
