@@ -22,16 +22,24 @@ public static class GameHost
 
     /// <summary>
     /// Arrays whose field initializer is shorter than the count the code indexes.
-    /// GameInitializer's cursor moves m_languageTrans[m_curIndex] up to index 7 (CheckLanguageState).
+    /// GameInitializer's cursor moves m_languageTrans[m_curIndex] up to index 7 (CheckLanguageState);
+    /// the options' root menu has nine rows and its language menu four (Option.Language); the save
+    /// menu has seven slots; the pause menu's right column five rows (UIWeaponSwitcher.menuIndex).
     /// </summary>
     private static readonly Dictionary<string, int> m_fixedCounts = new Dictionary<string, int>
     {
         { "GameInitializer.m_languageTrans", 8 },
+        { "UIOptionMenu.m_rootLabels", 9 },
+        { "UIOptionMenu.m_languageLabels", 4 },
+        { "UISaveMenu.m_saveLabels", 7 },
+        { "UIPlayMenu.m_menuItemRight", 5 },
     };
 
     /// <summary>
     /// Engine components a game class gets from its own object (GetComponent, collider2D,
-    /// rigidbody2D) without a RequireComponent; added before it wherever the host makes one.
+    /// rigidbody2D) without a RequireComponent; added before it wherever the host makes one (a base
+    /// class's too). An enemy's body is on its own object: bullets hit it by its transform
+    /// (PlayDataCenter.enemyDictionary) and the engine sends it its trigger messages.
     /// </summary>
     private static readonly Dictionary<Type, Type[]> m_companions = new Dictionary<Type, Type[]>
     {
@@ -39,7 +47,18 @@ public static class GameHost
         { typeof(CameraTrigger), new[] { typeof(BoxCollider2D) } },
         { typeof(BossGate),      new[] { typeof(Animator) } },
         { typeof(DogController), new[] { typeof(Rigidbody2D) } },
-        { typeof(BossShadow),    new[] { typeof(Rigidbody2D) } },
+        { typeof(Enemy),         new[] { typeof(Rigidbody2D), typeof(BoxCollider2D) } },
+        { typeof(Item),          new[] { typeof(Rigidbody2D), typeof(BoxCollider2D) } },
+        { typeof(ItemTreasure),  new[] { typeof(Rigidbody2D), typeof(BoxCollider2D) } },
+    };
+
+    /// <summary>The kind each item and treasure prefab sets on its script, by prefab name.</summary>
+    private static readonly Dictionary<string, Enum> m_prefabKinds = new Dictionary<string, Enum>
+    {
+        { "ItemRecoverLittle", ItemType.LittleRecover }, { "ItemRecoverMore", ItemType.MoreRecover },
+        { "ItemRecoverFull", ItemType.FullRecover }, { "ItemLife", ItemType.Life }, { "ItemZon", ItemType.Zon },
+        { "ItemTreasurePants", TreasureType.Pants }, { "ItemTreasureBone", TreasureType.Bone },
+        { "ItemTreasureGoldBone", TreasureType.GoldBone }, { "ItemTreasurePad", TreasureType.Pad },
     };
 
     /// <summary>Each stage's PlayCore subclass and its boss (PlayCore.m_boss), in StageType order.</summary>
@@ -207,8 +226,10 @@ public static class GameHost
         var refer = new GameObject("ReferPoints");
         refer.transform.parent = player.transform;
         new GameObject("WeaponIconPosition").transform.parent = refer.transform;
+        AddPlayerProbes(player.GetComponent<PlayerMovementController>());
         objects.Add(player);
         objects.Add(Make("Dog", typeof(DogController)));
+        AddDogProbes(objects[objects.Count - 1].GetComponent<DogController>());
         objects.Add(Make("Ema", typeof(EmaController)));
 
         objects.Add(Make(m_stages[stage, 1].Name, m_stages[stage, 1]));
@@ -218,7 +239,7 @@ public static class GameHost
         objects.Add(Make("UIPlayMainController", typeof(UIPlayMainController)));
 
         // The map is art the code does not hold: one camera area from the start point rightwards,
-        // every checkpoint starting there, and a floor under the player's start.
+        // every checkpoint starting there, and a floor whose top the player's start (his feet) is on.
         var flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         var cameraStart = new GameObject("CameraStartPoint").transform;
         var cameraEnd = new GameObject("CameraEndPoint").transform;
@@ -229,7 +250,7 @@ public static class GameHost
         floor.layer = Layer.Ground;
         var floorCollider = floor.AddComponent<BoxCollider2D>();
         floorCollider.size = new Vector2(4400f, 16f);
-        floor.transform.position = new Vector3(900f, -88f, 0f);
+        floor.transform.position = new Vector3(900f, -68f, 0f);
 
         var areas = objects.Find(o => o.name == "CameraAreaManager").GetComponent<CameraAreaManager>();
         areas.m_CameraStartPoint = cameraStart;
@@ -244,6 +265,77 @@ public static class GameHost
         objects.Add(core);
     }
 
+    /// <summary>The dog prefab's probe points (its transform is its feet): centre, sole and back.</summary>
+    private static void AddDogProbes(DogController dog)
+    {
+        var probes = new Dictionary<string, Vector2>
+        {
+            { "m_centerPos", new Vector2(0f, 12f) }, { "m_bottomCenterPos", Vector2.zero },
+            { "m_bottomLeftPos", new Vector2(-10f, 0f) }, { "m_bottomRightPos", new Vector2(10f, 0f) },
+            { "m_topLeftPos", new Vector2(-10f, 24f) }, { "m_topRightPos", new Vector2(10f, 24f) },
+        };
+        foreach (var probe in probes)
+        {
+            var t = new GameObject(probe.Key).transform;
+            t.parent = dog.transform;
+            t.localPosition = probe.Value;
+            typeof(DogController).GetField(probe.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dog, t);
+        }
+    }
+
+    /// <summary>
+    /// The player prefab's probe points (the transform is his feet) and zone triggers: the feet
+    /// probes on his sole, the wall and head probes clear of the floor he stands on, and one
+    /// trigger a zone kind, named in its field (m_waterEventTrigger: Water), as big as his body.
+    /// </summary>
+    private static void AddPlayerProbes(PlayerMovementController movement)
+    {
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        var probes = new Dictionary<string, Vector2>
+        {
+            { "m_bottomCheckLeftTrans", new Vector2(-5f, 0f) }, { "m_bottomCheckRightTrans", new Vector2(5f, 0f) },
+            { "m_slideBottomCheckLeftTrans", new Vector2(-9f, 0f) }, { "m_playerCenterTrans", new Vector2(0f, 12f) },
+            { "m_topCheckLeftTrans", new Vector2(-5f, 26f) }, { "m_topCheckRightTrans", new Vector2(5f, 26f) },
+            { "m_frontWallCheckTopTrans", new Vector2(8f, 20f) }, { "m_frontWallCheckBottomTrans", new Vector2(8f, 4f) },
+        };
+        foreach (var probe in probes)
+        {
+            var t = new GameObject(probe.Key).transform;
+            t.parent = movement.transform;
+            t.localPosition = probe.Value;
+            typeof(PlayerMovementController).GetField(probe.Key, flags).SetValue(movement, t);
+        }
+        foreach (var f in typeof(PlayerMovementController).GetFields(flags).Where(f => f.FieldType == typeof(EventTrigger2D)))
+        {
+            var zone = new GameObject(f.Name);
+            zone.transform.parent = movement.transform;
+            var box = zone.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2(12f, 24f);
+            box.offset = new Vector2(0f, 12f);
+            var trigger = zone.AddComponent<EventTrigger2D>();
+            var kind = f.Name.Substring(2, f.Name.Length - 2 - "EventTrigger".Length);
+            typeof(EventTrigger2D).GetField("type", flags).SetValue(trigger, Enum.Parse(typeof(EnvironmentType), kind, true));
+            f.SetValue(movement, trigger);
+        }
+    }
+
+    /// <summary>
+    /// A scene object of that game class placed in the current scene, made, filled and woken as
+    /// BuildScene makes a scene's own (an enemy that a stage's scene holds, whose map is art);
+    /// values sets what the scene sets on it before it wakes.
+    /// </summary>
+    public static Component Place(Type type, Vector3 position, Action<Component> values = null)
+    {
+        var go = Make(type.Name, type);
+        foreach (var c in go.GetComponents<Component>())
+            Fill(c);
+        go.transform.position = position;
+        values?.Invoke(go.GetComponent(type));
+        go.SetActive(true);
+        return go.GetComponent(type);
+    }
+
     /// <summary>An inactive scene object carrying these components (added in this order).</summary>
     private static GameObject Make(string name, params Type[] types)
     {
@@ -256,10 +348,11 @@ public static class GameHost
 
     private static Component AddComponent(GameObject go, Type t)
     {
-        if (m_companions.TryGetValue(t, out var companions))
-            foreach (var companion in companions)
-                if (go.GetComponent(companion) == null)
-                    AddComponent(go, companion);
+        for (var b = t; b != null; b = b.BaseType)
+            if (m_companions.TryGetValue(b, out var companions))
+                foreach (var companion in companions)
+                    if (go.GetComponent(companion) == null)
+                        AddComponent(go, companion);
         var add = typeof(GameObject).GetMethods()
             .First(m => m.Name == "AddComponent" && m.IsGenericMethodDefinition && m.GetParameters().Length == 0);
         var c = (Component)add.MakeGenericMethod(t).Invoke(go, null);
@@ -283,16 +376,34 @@ public static class GameHost
             // Only a prefab asset comes here bare (scene objects carry their scripts). One named
             // after no game class (ItemZon, BossBulletLightMega, IceSpike) carries the class its
             // name starts with (Item, BossBulletLight), else the shortest one ending with its name
-            // (BulletIceSpike), as the prefab would.
-            var name = c.gameObject.name;
+            // (BulletIceSpike), as the prefab would. An enemy's bullet (EnemyBullet_Turtle) is named
+            // with an underscore; one with no class of its own (EnemyBullet_Anteater,
+            // BossBulletShaodw) carries EnemyBulletBasic, EnemyBullet's behaviour unchanged.
+            var name = c.gameObject.name.Replace("_", "");
             var scripts = m_gameAssembly.GetTypes()
                 .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && t.Name.Length >= 4).ToList();
             var script = scripts.Where(t => name.StartsWith(t.Name, StringComparison.Ordinal))
                                 .OrderByDescending(t => t.Name.Length).FirstOrDefault() ??
                          scripts.Where(t => t.Name.EndsWith(name, StringComparison.Ordinal))
-                                .OrderBy(t => t.Name.Length).FirstOrDefault();
+                                .OrderBy(t => t.Name.Length).FirstOrDefault() ??
+                         (name.StartsWith("EnemyBullet", StringComparison.Ordinal) || name.StartsWith("BossBullet", StringComparison.Ordinal) ? typeof(EnemyBulletBasic) : null);
             if (script != null)
                 c = AddComponent(c.gameObject, script);
+        }
+        if (prefab && c is Bullet && c.GetComponent<Collider2D>() == null)
+        {
+            // A bullet prefab carries its body and its trigger on itself, where the engine sends
+            // the trigger messages its script handles (leaving the camera's view returns it).
+            AddComponent(c.gameObject, typeof(Rigidbody2D));
+            AddComponent(c.gameObject, c is BulletStand ? typeof(CircleCollider2D) : typeof(BoxCollider2D));
+            c.GetComponent<Collider2D>().isTrigger = true;
+        }
+        if (prefab && m_prefabKinds.TryGetValue(c.gameObject.name, out var kind))
+        {
+            // The kind the prefab sets on its script (ItemZon's Item: type Zon).
+            var field = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                         .FirstOrDefault(f => f.FieldType == kind.GetType());
+            field?.SetValue(c, kind);
         }
         Fill(c, c, c.gameObject, 0);
         if (prefab)
@@ -318,6 +429,14 @@ public static class GameHost
                 if (ft.IsArray)
                 {
                     var et = ft.GetElementType();
+                    if (et.IsEnum && target is Boss && f.GetValue(target) == null)
+                    {
+                        // A boss's pattern (Boss.m_behaviourList) is scene data: each behaviour once.
+                        var values = Enum.GetValues(et);
+                        var list = Array.CreateInstance(et, values.Length - 1);
+                        Array.Copy(values, 1, list, 0, list.Length);
+                        f.SetValue(target, list);
+                    }
                     if (!IsReference(et) && !IsPlain(et))
                         continue;
                     var array = (Array)f.GetValue(target);
@@ -386,8 +505,8 @@ public static class GameHost
 
     /// <summary>
     /// The scene's one live object of the field's game class, else a new blank child of the owner
-    /// named after the field. An abstract field type (Boss m_bossVari) takes the game class named
-    /// after the field when there is one.
+    /// named after the field (a bullet always gets its own). An abstract field type (Boss m_bossVari)
+    /// takes the game class named after the field when there is one.
     /// </summary>
     private static object Placeholder(Type ft, string fieldName, Component self, GameObject owner, int depth)
     {
@@ -397,12 +516,24 @@ public static class GameHost
             var named = m_gameAssembly.GetType(Capitalize(fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName));
             if (named != null && !named.IsAbstract && ft.IsAssignableFrom(named))
                 want = named;
+            // A bullet of its own that the scene or prefab holds (BossPali's feathers, a rock's
+            // fragments): the kind with EnemyBullet's behaviour unchanged.
+            if (want == typeof(EnemyBullet))
+                want = typeof(EnemyBulletBasic);
         }
 
+        if ((self is Bullet || self is Enemy) && owner == self.gameObject && (want == typeof(Rigidbody2D) || typeof(Collider2D).IsAssignableFrom(want)) &&
+            self.GetComponent(want) != null)
+            return self.GetComponent(want);
         if (ft == typeof(GameObject) && self is WeaponDataCenter && fieldName.EndsWith("Prefab"))
         {
             // WeaponDataCenter's bullet prefabs (m_iceChargedPrefab: the BulletIceCharged prefab).
             return Resources.Load("Prefabs/Bullet/Bullet" + Capitalize(fieldName.Substring(2, fieldName.Length - 8)));
+        }
+        if (m_companions.TryGetValue(self.GetType(), out var own) && own.Any(ft.IsAssignableFrom) && self.GetComponent(ft) != null)
+        {
+            // The script's own companion (Item's m_collider2D: its own collider), as its prefab holds it.
+            return self.GetComponent(ft);
         }
         if (want == typeof(GameObject) || want == typeof(Transform))
         {
@@ -414,9 +545,11 @@ public static class GameHost
             if (named.Count == 1 && named[0] != self.gameObject)
                 return want == typeof(GameObject) ? (object)named[0] : named[0].transform;
         }
-        else if (want.Assembly != m_engineAssembly)
+        else if (want.Assembly != m_engineAssembly && !typeof(EnemyBullet).IsAssignableFrom(want) && want != typeof(AnimatorHandler))
         {
-            var live = Live(want).Where(c => c != self).ToList();
+            // (An AnimatorHandler passes its own sprite's animation events: each holder has its own.)
+            // Not a placeholder of the owner's other fields (WeaponDataCenter's nine BulletAttributes).
+            var live = Live(want).Where(c => c != self && c.transform.parent != owner.transform).ToList();
             if (live.Count == 1)
                 return live[0];
         }
@@ -430,6 +563,9 @@ public static class GameHost
         if (want != typeof(GameObject) && want != typeof(Transform))
         {
             made = AddComponent(go, want);
+            // The animator whose frame events BossShadow and BossBabusa take through its AnimatorHandler.
+            if (want == typeof(Animator) && (self is BossShadow || self is BossBabusa))
+                AddComponent(go, typeof(AnimatorHandler));
             if (want.Assembly == m_gameAssembly)
                 Fill(made, made, go, depth + 1);
         }

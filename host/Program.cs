@@ -3,9 +3,10 @@ using UnityEngine;
 
 /// <summary>
 /// The start: boots the game, then reads what to press from standard input, one command a line:
-/// a KeyCode name presses that key for one frame, "hold KEY N" holds it for N frames, "wait N"
-/// runs N frames; blank lines and lines starting with # are skipped. End of input runs a short
-/// grace period, quits the game and exits.
+/// a KeyCode name presses that key for one frame, "hold KEY N" holds it for N frames ("hold KEY KEY
+/// ... N" holds several together, as the title's cheats need), "wait N" runs N frames; blank lines
+/// and lines starting with # are skipped. End of input runs a short grace period, quits the game
+/// and exits.
 /// </summary>
 public static class Program
 {
@@ -28,8 +29,16 @@ public static class Program
             var command = words[0].ToLowerInvariant();
             if (command == "wait" && words.Length == 2 && int.TryParse(words[1], out int frames))
                 GameHost.Wait(frames);
-            else if (command == "hold" && words.Length == 3 && TryKey(words[1], out var held) && int.TryParse(words[2], out frames))
-                GameHost.Hold(held, frames);
+            else if (command == "hold" && words.Length >= 3 && int.TryParse(words[words.Length - 1], out frames) &&
+                     Array.TrueForAll(words[1..^1], w => TryKey(w, out _)))
+            {
+                var held = Array.ConvertAll(words[1..^1], w => { TryKey(w, out var k); return k; });
+                foreach (var k in held)
+                    Input.Press(k);
+                GameHost.Wait(frames);
+                foreach (var k in held)
+                    Input.Release(k);
+            }
             else if (words.Length == 1 && TryKey(words[0], out var key))
                 GameHost.Press(key);
             else
