@@ -1,0 +1,169 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job 17: the bosses, each in its stage as the host builds it. The intro's life fill is started
+/// by an animation event in the game (BossIntroStateMachineBehaviour calls _StartAddBossLife; for
+/// BossShadow and BossBabusa the animator's AnimatorHandler frame event A): the stand-in's
+/// Animator has no clips, so the tests make that one call. A boss's damage table, buffer time and
+/// pattern are scene values: the tests set them as the scene would.
+/// </summary>
+public class BossTests : GameTest
+{
+    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+    [Fact]
+    public void FightFillsLifeTakesTheTableDamageAndDefeatClearsTheStage()
+    {
+        var boss = StartFight(SceneType.IceFieldStage);
+        Assert.Equal(28, boss.life);
+        Assert.Equal(PlayCore.State.Fight, PlayCore.instance.state);
+
+        Hit(boss, WeaponType.Ice);
+        Assert.Equal(27, boss.life);
+        Assert.Equal(Enemy.EnemyStateType.Freeze, boss.state);
+        Hit(boss, WeaponType.Light);
+        Assert.Equal(23, boss.life);
+
+        while (!boss.isDead)
+            Hit(boss, WeaponType.Light);
+        Assert.True(WaitFor(() => scene == SceneType.GetForceMenu, 1500));
+        Assert.True(GameDataCenter.isStageClear[(int)StageType.IceField]);
+        var stats = AchievementHandler.instance.achievementStats;
+        Assert.True(stats.isDefeatAsh);
+        Assert.True(stats.isDefeatBossWithoutGettingDamaged);
+        Assert.True(stats.isDefeatBossAshWithoutGettingDamaged);
+        AssertNoExceptions();
+    }
+
+    [Theory]
+    [InlineData(WeaponType.Stand, true, false, false)]
+    [InlineData(WeaponType.Light, false, true, false)]
+    [InlineData(WeaponType.Ice, false, false, true)]
+    public void TheForceOfTheDefeatUnlocksItsAchievement(WeaponType weapon, bool stream, bool weakness, bool oneShot)
+    {
+        var boss = StartFight(SceneType.IceFieldStage);
+        Set(boss, "m_iceDamage", 28);
+        while (!boss.isDead)
+            Hit(boss, weapon);
+
+        var stats = AchievementHandler.instance.achievementStats;
+        Assert.Equal(stream, stats.isDefeatBossAshByStreamForce);
+        Assert.Equal(weakness, stats.isDefeatBossAshByWeaknessForce);
+        Assert.Equal(oneShot, stats.isDefeatBossByOneShot);
+        Assert.True(stats.isDefeatAsh);
+    }
+
+    [Fact]
+    public void AHitWhileBufferedTakesNoLife()
+    {
+        var boss = StartFight(SceneType.IceFieldStage);
+        int id = boss.transform.GetInstanceID();
+        PlayDataCenter.instance.ApplyDamageToEnemy(id, 1, WeaponType.Light);
+        PlayDataCenter.instance.ApplyDamageToEnemy(id, 1, WeaponType.Light);
+        Assert.Equal(24, boss.life);
+    }
+
+    [Theory]
+    [InlineData(15, false)]
+    [InlineData(14, true)]
+    public void BelowHalfLifeTheAttackSlideStarts(int life, bool slides)
+    {
+        var boss = StartFight(SceneType.IceFieldStage);
+        Set(boss, "m_lightDamage", 28 - life);
+        Hit(boss, WeaponType.Light);
+        Assert.Equal(life, boss.life);
+
+        var attack = Enum.Parse(typeof(Boss).GetNestedType("Behaviour", BindingFlags.NonPublic), "Attack");
+        Set(boss, "m_behaviourList", MakeList(attack));
+        Set(boss, "m_behaviourIndex", 0);
+        PlayCore.instance.Player.transform.position = new Vector3(-300f, -60f, 0f);
+        var animator = (Animator)Get(boss, "m_animator");
+        animator.Play("Stand");     // the controller's idle state, where the next behaviour starts
+        GameHost.Wait(30);
+        Assert.Equal(slides, animator.GetBool("Attack"));
+        AssertNoExceptions();
+    }
+
+    /// <summary>Each stage's boss (PlayCore.m_boss) wakes, its intro fills its life and the fight starts.</summary>
+    [Theory]
+    [InlineData(SceneType.PrototypeStage)]
+    [InlineData(SceneType.IceFieldStage)]
+    [InlineData(SceneType.WetlandStage)]
+    [InlineData(SceneType.VolcanoStage)]
+    [InlineData(SceneType.WildnessStage)]
+    [InlineData(SceneType.TempleStage)]
+    [InlineData(SceneType.CanyonStage)]
+    [InlineData(SceneType.CaveStage)]
+    [InlineData(SceneType.JungleStage)]
+    [InlineData(SceneType.LakeStage)]
+    [InlineData(SceneType.DesertStage)]
+    [InlineData(SceneType.RuinsStage)]
+    public void EachStageBossFillsItsLifeOnItsIntro(SceneType stage)
+    {
+        var boss = StartFight(stage);
+        GameHost.Wait(60);
+        Assert.Equal(28, boss.life);
+        Assert.Equal(PlayCore.State.Fight, PlayCore.instance.state);
+        Assert.True(boss.isEnable);
+        AssertNoExceptions();
+    }
+
+    /// <summary>
+    /// Boots into the stage with the boss's scene values, walks the player into the boss trigger
+    /// and sends the intro's life-fill event; returns once the fight has started.
+    /// </summary>
+    private Boss StartFight(SceneType stage)
+    {
+        BootInto(stage);
+        var core = PlayCore.instance;
+        var boss = core.Boss;
+        Set(boss, "m_bufferTime", 0.1f);
+        Set(boss, "m_iceDamage", 1);
+        Set(boss, "m_lightDamage", 4);
+        Assert.True(WaitFor(() => core.state == PlayCore.State.Intro || Get(core, "CurrentState") is Action a && a.Method.Name == "PlayState", 1000));
+        if (core.state != PlayCore.State.Intro)
+        {
+            ((BossTrigger)Get(core, "m_bossTrigger")).transform.position = core.Player.transform.position;
+            GameHost.Wait(2);
+        }
+        Assert.Equal(PlayCore.State.Intro, core.state);
+        Assert.Equal(0, boss.life);
+
+        var handler = ((Animator)Get(boss, "m_animator")).GetComponent<AnimatorHandler>();
+        if (handler != null)
+            typeof(AnimatorHandler).GetMethod("_MethodA", Fields).Invoke(handler, null);
+        else
+            boss._StartAddBossLife();
+        Assert.True(WaitFor(() => core.state == PlayCore.State.Fight, 300));
+        return boss;
+    }
+
+    /// <summary>A hit through PlayDataCenter's routing, once the last hit's buffer is over.</summary>
+    private static void Hit(Boss boss, WeaponType weapon)
+    {
+        WaitFor(() => !boss.isBuffer, 60);
+        PlayDataCenter.instance.ApplyDamageToEnemy(boss.transform.GetInstanceID(), 1, weapon);
+    }
+
+    private static Array MakeList(object behaviour)
+    {
+        var list = Array.CreateInstance(behaviour.GetType(), 1);
+        list.SetValue(behaviour, 0);
+        return list;
+    }
+
+    private static FieldInfo Field(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(name, Fields | BindingFlags.DeclaredOnly) is FieldInfo f)
+                return f;
+        throw new MissingFieldException(name);
+    }
+
+    private static object Get(object o, string name) { return Field(o, name).GetValue(o); }
+
+    private static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
+}

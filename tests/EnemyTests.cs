@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job 16: enemies placed in a stage as its scene would hold them (the host's Place, then the
+/// stage's own flow resets and spawns them), hit through PlayDataCenter's routing.
+/// </summary>
+public class EnemyTests : GameTest
+{
+    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+    [Fact]
+    public void EnemyAttacksByTouchTakesItsWeaknessDamageDiesDropsAndCountsItsKill()
+    {
+        // A save of 99 kills and every other kind defeated.
+        object stats = new AchievementStats { enemyKills = 99 };
+        foreach (var f in typeof(AchievementStats).GetFields().Where(f => f.Name.StartsWith("isDefeatEnemy")))
+            f.SetValue(stats, f.Name != "isDefeatEnemyAnteater");
+        File.WriteAllText(Path.Combine(dataPath, "achievement.json"), JsonConvert.SerializeObject(stats));
+
+        var enemy = PlaceInStage<EnemyAnteater>(new Vector3(-40f, -40f, 0f), 10);
+        var player = PlayCore.instance.Player;
+        int playerLife = player.life;
+        enemy.transform.position = player.transform.position;
+        GameHost.Wait(2);
+        Assert.Equal(playerLife - 4, player.life);
+        enemy.transform.position = new Vector3(-40f, -40f, 0f);
+
+        Hit(enemy, 2, WeaponType.Flame);
+        Assert.Equal(8, enemy.life);
+        Assert.Equal(Enemy.EnemyStateType.Burn, enemy.state);
+        Hit(enemy, 3, WeaponType.Light);
+        Assert.Equal(2, enemy.life);
+        var at = enemy.centerPosition;
+        Hit(enemy, 5, WeaponType.Stand);
+
+        Assert.True(enemy.isDead);
+        Assert.False(enemy.isVisible);
+        Assert.Equal(100, GameDataCenter.kills);
+        var now = AchievementHandler.instance.achievementStats;
+        Assert.True(now.isKill100Enemies);
+        Assert.True(now.isDefeatEnemyAnteater);
+        Assert.True(now.isDefeatAllTypeOfEnemy);
+        Assert.Contains(PlayDataCenter.instance.itemList, i => i.gameObject.activeInHierarchy && (Vector2)i.transform.position == at);
+        Assert.False(PlayDataCenter.instance.hasNotAttackEnemy);
+        AssertNoExceptions();
+    }
+
+    /// <summary>The damage a hit of each force takes, by the kind's weakness table.</summary>
+    [Theory]
+    [InlineData(typeof(EnemyAnteater), WeaponType.Light, 3, 6)]
+    [InlineData(typeof(EnemyAnteater), WeaponType.Ice, 3, 1)]
+    [InlineData(typeof(EnemyAnteater), WeaponType.Stand, 0, 1)]
+    [InlineData(typeof(EnemyBee), WeaponType.Flame, 3, 6)]
+    [InlineData(typeof(EnemyBee), WeaponType.Soundwave, 3, 0)]
+    [InlineData(typeof(EnemyLavaroom), WeaponType.Acid, 3, 6)]
+    [InlineData(typeof(EnemyLavaroom), WeaponType.Flame, 3, 1)]
+    public void AHitTakesTheLifeItsWeaknessGives(Type kind, WeaponType weapon, int damage, int taken)
+    {
+        var enemy = PlaceInStage(kind, new Vector3(-40f, -40f, 0f), 20);
+        Hit(enemy, damage, weapon);
+        Assert.Equal(20 - taken, enemy.life);
+    }
+
+    [Fact]
+    public void AHitOffScreenIsIgnored()
+    {
+        var enemy = PlaceInStage<EnemyAnteater>(new Vector3(-40f, -40f, 0f), 10);
+        enemy.transform.position = new Vector3(400f, -40f, 0f);
+        Hit(enemy, 3, WeaponType.Stand);
+        Assert.Equal(10, enemy.life);
+    }
+
+    /// <summary>
+    /// Each force's status effect and its end. Earth and storm take hold as their bullets do it:
+    /// the enemy found by its transform in PlayDataCenter's dictionary is pulled or lifted.
+    /// </summary>
+    [Theory]
+    [InlineData(WeaponType.Ice, Enemy.EnemyStateType.Freeze, 3.1f)]
+    [InlineData(WeaponType.Flame, Enemy.EnemyStateType.Burn, 3.1f)]
+    [InlineData(WeaponType.Thunder, Enemy.EnemyStateType.Palsy, 1.1f)]
+    [InlineData(WeaponType.Earth, Enemy.EnemyStateType.Gravity, 0f)]
+    [InlineData(WeaponType.Storm, Enemy.EnemyStateType.Rise, 0f)]
+    public void EachForceGivesItsStatusEffect(WeaponType weapon, Enemy.EnemyStateType effect, float lasts)
+    {
+        var enemy = PlaceInStage<EnemyAnteater>(new Vector3(-40f, -40f, 0f), 10);
+        var body = (Rigidbody2D)Get(enemy, "m_rigidbody2D");
+        var routed = PlayDataCenter.instance.enemyDictionary[enemy.transform.GetInstanceID()];
+        if (weapon == WeaponType.Earth)
+            routed.StartGravityState((Vector2)enemy.transform.position + new Vector2(100f, 0f), 20f);
+        else if (weapon == WeaponType.Storm)
+            routed.StartRiseState();
+        else
+            Hit(enemy, 1, weapon);
+        GameHost.Wait(1);
+        Assert.Equal(effect, enemy.state);
+
+        if (weapon == WeaponType.Ice)
+            Assert.Equal(8, enemy.gameObject.layer);
+        if (weapon == WeaponType.Earth)
+            Assert.Equal(new Vector2(140f, 0f), body.velocity);
+        if (weapon == WeaponType.Storm)
+            Assert.Equal(new Vector2(0f, 160f), body.velocity);
+        if (weapon == WeaponType.Flame)
+        {
+            GameHost.Wait(80);      // one burn tick every 1.25 s
+            Assert.Equal(8, enemy.life);
+        }
+        if (lasts > 0f)
+        {
+            GameHost.Wait((int)(lasts * 60f));
+            Assert.Equal(Enemy.EnemyStateType.None, enemy.state);
+        }
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void AFatalIceHitFreezesAndTheKillComesAtTheThaw()
+    {
+        var enemy = PlaceInStage<EnemyAnteater>(new Vector3(-40f, -40f, 0f), 1);
+        int kills = GameDataCenter.kills;
+        Hit(enemy, 1, WeaponType.Ice);
+        Assert.True(enemy.isDead);
+        Assert.Equal(Enemy.EnemyStateType.Freeze, enemy.state);
+        Assert.Equal(kills, GameDataCenter.kills);
+        GameHost.Wait(200);
+        Assert.Equal(kills + 1, GameDataCenter.kills);
+        Assert.False(enemy.isVisible);
+    }
+
+    private T PlaceInStage<T>(Vector3 position, int life) where T : Enemy
+    {
+        return (T)PlaceInStage(typeof(T), position, life);
+    }
+
+    /// <summary>
+    /// Boots into the Ice Field stage, places the enemy with the scene's values (its life, a body
+    /// as big as the player, a sure small drop) and lets the stage reset and spawn it.
+    /// </summary>
+    private Enemy PlaceInStage(Type kind, Vector3 position, int life)
+    {
+        BootInto(SceneType.IceFieldStage);
+        var enemy = (Enemy)GameHost.Place(kind, position, e =>
+        {
+            Set(e, "m_lifePoint", life);
+            Set(e, "m_littleRecoverRatio", 1f);
+            Set(e, "m_moreRecoverRatio", 0f);
+            e.GetComponent<BoxCollider2D>().size = new Vector2(16f, 24f);
+        });
+        PlayDataCenter.instance.AddEnemyToList(enemy);
+        Assert.True(WaitFor(() => Get(PlayCore.instance, "CurrentState") is Action a && a.Method.Name == "PlayState", 1000));
+        Assert.True(enemy.isEnable);
+        return enemy;
+    }
+
+    private static void Hit(Enemy enemy, int damage, WeaponType weapon)
+    {
+        PlayDataCenter.instance.ApplyDamageToEnemy(enemy.transform.GetInstanceID(), damage, weapon);
+    }
+
+    private static FieldInfo Field(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(name, Fields | BindingFlags.DeclaredOnly) is FieldInfo f)
+                return f;
+        throw new MissingFieldException(name);
+    }
+
+    private static object Get(object o, string name) { return Field(o, name).GetValue(o); }
+
+    private static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
+}

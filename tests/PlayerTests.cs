@@ -1,0 +1,110 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job 14: the player from the bound keys. The stand-in moves no bodies, so the tests check the
+/// velocity and state the game's code computes, and place the player themselves.
+/// </summary>
+public class PlayerTests : GameTest
+{
+    [Fact]
+    public void BoundKeysRunJumpAndSlide()
+    {
+        var player = Play();
+        GameHost.Hold(KeyCode.RightArrow, 10);   // past the first 0.1 s one-unit step
+        Assert.Equal(100f, player.velocity.x);
+        Assert.True(player.isOnRun);
+
+        GameHost.Press(KeyCode.Z);
+        Assert.Equal(310f, player.velocity.y);
+        GameHost.Wait(1);
+        Assert.True(player.isOnJump);
+
+        Stand(player);
+        GameHost.Press(KeyCode.C);
+        Assert.True(player.isOnSlide);
+        Assert.Equal(200f, player.velocity.x);
+        GameHost.Wait(30);                        // a slide lasts 0.3 s
+        Assert.False(player.isOnSlide);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void ReleasingJumpWhileRisingStopsTheRise()
+    {
+        var player = Play();
+        Input.Press(KeyCode.Z);
+        GameHost.Wait(2);
+        Assert.Equal(310f, player.velocity.y);
+        Input.Release(KeyCode.Z);
+        GameHost.Wait(1);
+        Assert.Equal(0f, player.velocity.y);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void HurtKnocksBackThenBlinksUntilTheBufferEnds()
+    {
+        var player = Play();
+        // What an enemy's touch does (Enemy.ApplyDamageToPlayer).
+        player.ApplyDamage(3);
+        player.isOnHurt = true;
+        GameHost.Wait(1);
+        Assert.Equal(25, player.life);
+        Assert.Equal(-15f, player.velocity.x);   // pushed back, away from where he faces
+        Assert.True(player.isOnBuffer);
+
+        GameHost.Wait(45);                        // the knockback lasts 0.7 s
+        Assert.False(player.isOnHurt);
+        var sprite = (SpriteRenderer)typeof(PlayerMovementController)
+            .GetField("m_spriteRenderer", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(player.GetComponent<PlayerMovementController>());
+        bool shown = sprite.enabled;
+        GameHost.Wait(4);
+        Assert.NotEqual(shown, sprite.enabled);   // blinking every 0.05 s
+        GameHost.Wait(120);                       // the buffer lasts 2 s from the end of the knockback
+        Assert.False(player.isOnBuffer);
+        Assert.True(sprite.enabled);
+        AssertNoExceptions();
+    }
+
+    [Theory]
+    [InlineData(Tag.Water, 90f)]   // speed scale 0.9
+    [InlineData("Snow", 70f)]      // speed scale 0.7
+    [InlineData("Storm", 60f)]     // a -40 push
+    public void ZonesChangeTheRunSpeed(string zone, float speed)
+    {
+        var player = Play();
+        var area = new GameObject(zone);
+        area.tag = zone;
+        var box = area.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(200f, 200f);
+        area.transform.position = player.transform.position;
+        GameHost.Hold(KeyCode.RightArrow, 10);
+        Assert.Equal(speed, player.velocity.x, 3);
+        Assert.Equal(zone == Tag.Water, player.isInWater);
+        AssertNoExceptions();
+    }
+
+    /// <summary>Boots into a stage and runs until play starts; the player stands on the floor.</summary>
+    private PlayerMainController Play()
+    {
+        Boot();
+        GameDataCenter.ResetAllGameAttribute();   // a new game's progress
+        SceneManager.instance.LoadLevel(SceneType.IceFieldStage);
+        GameHost.Wait(1);
+        var player = PlayCore.instance.Player;
+        Assert.True(WaitFor(() => player.isEnable));
+        return player;
+    }
+
+    /// <summary>Puts the player back on the floor at rest, as gravity would.</summary>
+    private static void Stand(PlayerMainController player)
+    {
+        player.transform.position = new Vector3(-100f, -60f, 0f);
+        player.SetVelocity(0f, 0f);
+        GameHost.Wait(1);
+    }
+}
