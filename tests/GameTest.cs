@@ -20,6 +20,8 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
         Engine.output = screen;
+        // A run of the program starts with Steam's stats as Steam keeps them: here, none.
+        Steamworks.SteamUserStats.ResetAll();
     }
 
     /// <summary>Boots the first scene, as the start does.</summary>
