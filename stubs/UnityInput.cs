@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Input and KeyCode: the host presses and releases keys and sets axes;
 // the game reads them as it would read Unity's input.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -33,9 +34,15 @@ namespace UnityEngine
         }
 
         // Game side.
-        public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
+        public static bool GetKey(KeyCode key) { return Has(s_held, key); }
+        public static bool GetKeyDown(KeyCode key) { return Has(s_down, key); }
+        public static bool GetKeyUp(KeyCode key) { return Has(s_up, key); }
+        /// <summary>As in Unity, JoystickButtonN answers for button N of any pad (Joystick1ButtonN..Joystick8ButtonN).</summary>
+        static bool Has(HashSet<KeyCode> keys, KeyCode key)
+        {
+            int n = key - KeyCode.JoystickButton0;
+            return keys.Contains(key) || (n >= 0 && n < 20 && keys.Any(k => k >= KeyCode.Joystick1Button0 && k <= KeyCode.Joystick8Button19 && (k - KeyCode.Joystick1Button0) % 20 == n));
+        }
         public static float GetAxis(string axisName) { return s_axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static bool anyKey { get { return s_held.Count > 0; } }
         public static bool anyKeyDown { get { return s_down.Count > 0; } }

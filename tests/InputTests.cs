@@ -18,6 +18,16 @@ public class InputTests : GameTest
     }
 
     [Fact]
+    public void PadButtonConfirmsLanguageMenu()
+    {
+        Boot();
+        GameHost.Wait(130);
+        GameHost.Press(KeyCode.Joystick1Button0);   // read as JoystickButton0, any pad's button 0
+        Assert.True(WaitFor(() => scene == SceneType.Prologue));
+        AssertNoExceptions();
+    }
+
+    [Fact]
     public void KeyReboundInOptionsComesBackOnNextLaunch()
     {
         BootInto(SceneType.OptionMenu);

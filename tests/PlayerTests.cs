@@ -88,6 +88,72 @@ public class PlayerTests : GameTest
         AssertNoExceptions();
     }
 
+    [Fact]
+    public void UpAtALadderGrabsItAndTheBoundKeysClimb()
+    {
+        var player = Play();
+        Ladder(player, -106f);                    // its spine at x -98, two units right of him
+        GameHost.Hold(KeyCode.UpArrow, 2);
+        Assert.True(player.isOnClimb);
+        Assert.Equal(-98f, player.transform.position.x);   // snapped onto the spine
+        Assert.Equal(new Vector2(0f, 80f), player.velocity);
+
+        player.transform.position = new Vector3(-98f, -30f, 0f);   // halfway up, off the floor
+        GameHost.Hold(KeyCode.DownArrow, 1);
+        Assert.Equal(new Vector2(0f, -80f), player.velocity);
+        GameHost.Wait(1);                         // no key: he holds still on it
+        Assert.True(player.isOnClimb);
+        Assert.Equal(Vector2.zero, player.velocity);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void ClimbingUpPastTheLadderTopStandsOnIt()
+    {
+        var player = Play();
+        Ladder(player, -108f);
+        GameHost.Hold(KeyCode.UpArrow, 1);
+        Assert.True(player.isOnClimb);
+        player.transform.position = new Vector3(-100f, -4f, 0f);  // the top (y 4) between his centre and feet
+        GameHost.Hold(KeyCode.UpArrow, 1);
+        Assert.False(player.isOnClimb);
+        Assert.Equal(3f, player.transform.position.y);      // one unit below the top edge
+        GameHost.Wait(2);
+        Assert.True(player.isOnGround);           // the ladder's top ground turned solid under him
+        AssertNoExceptions();
+    }
+
+    /// <summary>
+    /// A 16x64 ladder standing on the floor with its top-left corner at (x, 4), as a stage holds
+    /// one, and the player prefab's ladder parts: the probe line from his head to his feet, and
+    /// the hand at his centre that catches ladder spines.
+    /// </summary>
+    private static void Ladder(PlayerMainController player, float x)
+    {
+        GameHost.Place(typeof(LadderTrigger2D), new Vector3(x, 4f, 0f), c =>
+        {
+            var box = c.GetComponent<BoxCollider2D>();
+            box.size = new Vector2(16f, 64f);
+            box.offset = new Vector2(8f, -32f);
+        });
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        var movement = player.GetComponent<PlayerMovementController>();
+        ((Transform)typeof(PlayerMovementController).GetField("m_ladderCheckTopTrans", flags).GetValue(movement)).localPosition =
+            new Vector3(0f, 24f, 0f);
+        var hand = new GameObject("LadderBodyTrigger");
+        hand.SetActive(false);
+        hand.transform.parent = player.transform;
+        hand.transform.localPosition = Vector3.zero;
+        var handBox = hand.AddComponent<BoxCollider2D>();
+        handBox.isTrigger = true;
+        handBox.size = new Vector2(4f, 8f);
+        handBox.offset = new Vector2(0f, 12f);
+        var helper = hand.AddComponent<LadderTriggerHelper>();
+        typeof(LadderTriggerHelper).GetField("catchLayerName", flags).SetValue(helper, "LadderSpines");
+        hand.SetActive(true);
+        typeof(PlayerMovementController).GetField("m_ladderBodyTriggerHelper", flags).SetValue(movement, helper);
+    }
+
     /// <summary>Boots into a stage and runs until play starts; the player stands on the floor.</summary>
     private PlayerMainController Play()
     {
