@@ -150,6 +150,11 @@ public static class GameHost
         foreach (var go in objects)
             foreach (var c in go.GetComponents<Component>())
                 Fill(c);
+        // A stage's scene holds the player, with his parts, at his start: a fortress stage's
+        // Initialize does not move him there, and the boss trigger stands at the origin.
+        var player = objects.Find(o => o.name == "Player");
+        if (player != null)
+            player.transform.position = GameObject.Find("PlayerStartPoint").transform.position;
         foreach (var go in objects)
             go.SetActive(true);
     }
@@ -231,6 +236,9 @@ public static class GameHost
         objects.Add(Make("Dog", typeof(DogController)));
         AddDogProbes(objects[objects.Count - 1].GetComponent<DogController>());
         objects.Add(Make("Ema", typeof(EmaController)));
+        // Ema's stage, whose Zon she throws (GameDataCenter.isZonGet holds the eight stages' only:
+        // a fortress stage's Ema keeps the default).
+        typeof(EmaController).GetField("scene", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(objects[objects.Count - 1].GetComponent<EmaController>(), stage < GameDataCenter.isZonGet.Length ? (StageType)stage : StageType.Prototype);
 
         objects.Add(Make(m_stages[stage, 1].Name, m_stages[stage, 1]));
         objects.Add(Make("UIPlayStatus", typeof(UIPlayStatus)));
@@ -431,10 +439,12 @@ public static class GameHost
                     var et = ft.GetElementType();
                     if (et.IsEnum && target is Boss && f.GetValue(target) == null)
                     {
-                        // A boss's pattern (Boss.m_behaviourList) is scene data: each behaviour once.
+                        // A boss's pattern (Boss.m_behaviourList) is scene data: each behaviour once
+                        // (Dula's Move and Jump are empty and never end: its pattern is its attacks).
                         var values = Enum.GetValues(et);
-                        var list = Array.CreateInstance(et, values.Length - 1);
-                        Array.Copy(values, 1, list, 0, list.Length);
+                        int first = target is BossDula ? 3 : 1;
+                        var list = Array.CreateInstance(et, values.Length - first);
+                        Array.Copy(values, first, list, 0, list.Length);
                         f.SetValue(target, list);
                     }
                     if (!IsReference(et) && !IsPlain(et))

@@ -112,6 +112,77 @@ public class BossTests : GameTest
     }
 
     /// <summary>
+    /// The Mystery stage holds two fights: Vari, opened by a cutscene, then Dula, opened by a
+    /// second one once Vari is down. Each cutscene's animator goes from shot to shot on a key; the
+    /// stand-in's Animator has no clips, so the test plays the shot the controller would be in.
+    /// </summary>
+    [Fact]
+    public void MysteryStageFightsVariThenDulaEachFillingItsLifeAndTakingItsOwnDamage()
+    {
+        var vari = StartMysteryFight();
+        Assert.IsType<BossVari>(vari);
+        Assert.Equal(28, vari.life);
+        Hit(vari, WeaponType.Light);
+        Assert.Equal(24, vari.life);
+        while (!vari.isDead)
+            Hit(vari, WeaponType.Light);
+
+        var dula = StartDulaFight();
+        Assert.Equal(28, dula.life);
+        Assert.Equal(PlayCore.State.Fight, PlayCore.instance.state);
+        // Dula takes one life a hit whatever the force, the iron ball one or two.
+        PlayDataCenter.instance.ApplyDamageToEnemy(dula.transform.GetInstanceID(), 5, WeaponType.Light);
+        Assert.Equal(27, dula.life);
+        while (!dula.isDead)
+            Hit(dula, WeaponType.Stand);
+        Assert.True(WaitFor(() => PlayCore.instance.state == PlayCore.State.Complete, 60));
+        AssertNoExceptions();
+    }
+
+    /// <summary>
+    /// Boots into the Mystery stage with Vari's scene values, walks the player into the boss
+    /// trigger and runs the cutscene to its last shot (C5), whose key starts Vari's life fill.
+    /// </summary>
+    internal static Boss StartMysteryFight()
+    {
+        GameHost.Boot();
+        SceneManager.instance.LoadLevel(SceneType.MysteryStage);
+        GameHost.Wait(1);
+        var core = PlayCore.instance;
+        var vari = core.Boss;
+        Set(vari, "m_bufferTime", 0.1f);
+        Set(vari, "m_lightDamage", 4);
+        Set((Boss)Get(core, "m_bossDula"), "m_bufferTime", 0.1f);
+        var trigger = (BossTrigger)Get(core, "m_bossTrigger");
+        Assert.True(WaitFor(() => Get(core, "CurrentState") is Action a && a.Method.Name == "PlayState", 1000));
+        trigger.transform.position = core.Player.transform.position;
+        GameHost.Wait(2);
+        var cutscene = (Animator)Get(core, "m_animatorCutsceneEvent");
+        Assert.True(cutscene.gameObject.activeInHierarchy);
+        cutscene.Play("C5");    // the shot the controller reaches after its "Next" triggers
+        GameHost.Press(KeyCode.Z);
+        Assert.False(cutscene.gameObject.activeInHierarchy);
+        Assert.True(WaitFor(() => core.state == PlayCore.State.Fight, 300));
+        return vari;
+    }
+
+    /// <summary>
+    /// Once Vari is down the stage fades to Dula's cutscene; a key in its last shot (C3, played
+    /// through) starts Dula's fight, whose life fill the stage starts itself.
+    /// </summary>
+    internal static Boss StartDulaFight()
+    {
+        var core = PlayCore.instance;
+        var cutscene = (Animator)Get(core, "m_animatorCutsceneDulaEvent");
+        Assert.True(WaitFor(() => cutscene.gameObject.activeInHierarchy, 900));
+        cutscene.Play("C3");
+        GameHost.Wait(60);      // C3 takes a key only once 95% played
+        GameHost.Press(KeyCode.Z);
+        Assert.True(WaitFor(() => core.state == PlayCore.State.Fight && core.Boss is BossDula, 300));
+        return core.Boss;
+    }
+
+    /// <summary>
     /// Boots into the stage with the boss's scene values, walks the player into the boss trigger
     /// and sends the intro's life-fill event; returns once the fight has started.
     /// </summary>
@@ -142,7 +213,7 @@ public class BossTests : GameTest
     }
 
     /// <summary>A hit through PlayDataCenter's routing, once the last hit's buffer is over.</summary>
-    private static void Hit(Boss boss, WeaponType weapon)
+    internal static void Hit(Boss boss, WeaponType weapon)
     {
         WaitFor(() => !boss.isBuffer, 60);
         PlayDataCenter.instance.ApplyDamageToEnemy(boss.transform.GetInstanceID(), 1, weapon);

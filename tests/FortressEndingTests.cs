@@ -66,6 +66,38 @@ public class FortressEndingTests : GameTest
         AssertLeavesFor(SceneType.DesertStage);
     }
 
+    /// <summary>
+    /// Dula's defeat wins the Mystery stage (BossTests drives its two fights): beating the game
+    /// unlocks its achievement and those for a game without a Zon used, without a death, and both,
+    /// by what the run left in GameDataCenter; then the ending loads.
+    /// </summary>
+    [Theory]
+    [InlineData(false, false)]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    public void WinningTheMysteryStageUnlocksTheBeatTheGameAchievementsByTheirConditionsAndLoadsTheEnding(bool usedZon, bool died)
+    {
+        var vari = BossTests.StartMysteryFight();
+        GameDataCenter.ResetAllGameAttribute();     // the run began as the title's new game does
+        if (usedZon)
+            GameDataCenter.CutZon();
+        if (died)
+            GameDataCenter.CutLife();
+        while (!vari.isDead)
+            BossTests.Hit(vari, WeaponType.Light);
+        var dula = BossTests.StartDulaFight();
+        while (!dula.isDead)
+            BossTests.Hit(dula, WeaponType.Light);
+
+        Assert.True(WaitFor(() => scene == SceneType.EndingEvent));
+        var stats = AchievementHandler.instance.achievementStats;
+        Assert.True(stats.isBeatTheGame);
+        Assert.Equal(!usedZon, stats.isBeatTheGameWithoutUsingZon);
+        Assert.Equal(!died, stats.isBeatTheGameWithoutDying);
+        Assert.Equal(!usedZon && !died, stats.isBeatTheGameWithoutDyingAndUsingZon);
+        AssertNoExceptions();
+    }
+
     [Fact]
     public void EndingCutsceneSkipsToTheCreditsCutsceneWhoseLastEventRollsTheCredits()
     {
