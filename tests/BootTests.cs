@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -63,7 +62,6 @@ public class BootTests : GameTest
 
     private static float Volume(string player)
     {
-        var field = typeof(AudioManager).GetField(player, BindingFlags.Instance | BindingFlags.NonPublic);
-        return ((AudioSource)field.GetValue(AudioManager.instance)).volume;
+        return Get<AudioSource>(AudioManager.instance, player).volume;
     }
 }

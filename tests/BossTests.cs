@@ -12,8 +12,6 @@ using Xunit;
 /// </summary>
 public class BossTests : GameTest
 {
-    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
     [Fact]
     public void FightFillsLifeTakesTheTableDamageAndDefeatClearsTheStage()
     {
@@ -205,7 +203,7 @@ public class BossTests : GameTest
 
         var handler = ((Animator)Get(boss, "m_animator")).GetComponent<AnimatorHandler>();
         if (handler != null)
-            typeof(AnimatorHandler).GetMethod("_MethodA", Fields).Invoke(handler, null);
+            typeof(AnimatorHandler).GetMethod("_MethodA", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(handler, null);
         else
             boss._StartAddBossLife();
         Assert.True(WaitFor(() => core.state == PlayCore.State.Fight, 300));
@@ -225,16 +223,4 @@ public class BossTests : GameTest
         list.SetValue(behaviour, 0);
         return list;
     }
-
-    private static FieldInfo Field(object o, string name)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(name, Fields | BindingFlags.DeclaredOnly) is FieldInfo f)
-                return f;
-        throw new MissingFieldException(name);
-    }
-
-    private static object Get(object o, string name) { return Field(o, name).GetValue(o); }
-
-    private static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
 }

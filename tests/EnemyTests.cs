@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -12,8 +11,6 @@ using Xunit;
 /// </summary>
 public class EnemyTests : GameTest
 {
-    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
     [Fact]
     public void EnemyAttacksByTouchTakesItsWeaknessDamageDiesDropsAndCountsItsKill()
     {
@@ -162,16 +159,4 @@ public class EnemyTests : GameTest
     {
         PlayDataCenter.instance.ApplyDamageToEnemy(enemy.transform.GetInstanceID(), damage, weapon);
     }
-
-    private static FieldInfo Field(object o, string name)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(name, Fields | BindingFlags.DeclaredOnly) is FieldInfo f)
-                return f;
-        throw new MissingFieldException(name);
-    }
-
-    private static object Get(object o, string name) { return Field(o, name).GetValue(o); }
-
-    private static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
 }

@@ -27,7 +27,7 @@ public class FortressEndingTests : GameTest
         GameManager.instance.SetGameflowState(state);
         SceneManager.instance.LoadLevel(SceneType.FortnessMenu);
         GameHost.Wait(1);
-        var animator = GetField<Animator>(Find<UIFortness>(), "m_animator");
+        var animator = Get<Animator>(Find<UIFortness>(), "m_animator");
         // The map's animator controller enters "Turn" on its trigger: the stand-in keeps only what Play sets.
         Assert.True(WaitFor(() => GameManager.instance.isInFortnessState));
         animator.Play("Turn");
@@ -121,7 +121,7 @@ public class FortressEndingTests : GameTest
         GameDataCenter.hasDefeatShadow = true;
         SceneManager.instance.LoadLevel(SceneType.CreditsList);
         GameHost.Wait(2);
-        var animator = GetField<Animator>(Find<UICredits>(), "m_animatorCredit");
+        var animator = Get<Animator>(Find<UICredits>(), "m_animatorCredit");
         Assert.True(animator.GetBool("Shadow"));
         // The roll's controller ends in state "C2".
         animator.Play("C2");
@@ -167,7 +167,7 @@ public class FortressEndingTests : GameTest
         GameHost.Wait(1);
         var menu = Find<UITrialMenu>();
         foreach (var label in new[] { "m_engMessage", "m_chtMessage", "m_chsMessage" })
-            Assert.Equal(label == shown, GetField<UILabel>(menu, label).gameObject.activeInHierarchy);
+            Assert.Equal(label == shown, Get<UILabel>(menu, label).gameObject.activeInHierarchy);
         GameHost.Wait(4 * 60);
         GameHost.Press(KeyCode.A);
         GameHost.Wait(3 * 60);
@@ -183,11 +183,5 @@ public class FortressEndingTests : GameTest
     {
         Assert.True(WaitFor(() => scene == stage || Engine.exceptions.Count > 0));
         Assert.Equal(stage, scene);
-    }
-
-    private static T GetField<T>(object target, string name)
-    {
-        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        return (T)target.GetType().GetField(name, flags).GetValue(target);
     }
 }

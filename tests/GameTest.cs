@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +49,23 @@ public abstract class GameTest : IDisposable
     }
 
     protected static void AssertNoExceptions() { Assert.Empty(Engine.exceptions); }
+
+    /// <summary>The instance field of that name (any visibility) on the target's type or its bases.</summary>
+    private static FieldInfo Field(object target, string field)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
+                return f;
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    /// <summary>Reads an instance field of a game object, as the scene or the game's own code sees it.</summary>
+    protected static object Get(object target, string field) { return Field(target, field).GetValue(target); }
+
+    protected static T Get<T>(object target, string field) { return (T)Get(target, field); }
+
+    /// <summary>Writes an instance field of a game object, as the scene would hold it.</summary>
+    protected static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
 
     public void Dispose()
     {

@@ -46,19 +46,9 @@ public class MechanismTests : GameTest
         return script;
     }
 
-    private static void Set(object target, string field, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
     private static bool InArea(Mechanism mechanism)
     {
-        return (bool)typeof(Mechanism).GetField("isInArea", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mechanism);
+        return Get<bool>(mechanism, "isInArea");
     }
 
     /// <summary>A drop platform under the player's feet, in that camera area.</summary>

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -216,8 +215,7 @@ public class MenuTests : GameTest
 
     private static int IntroIndex()
     {
-        var field = typeof(UISelectStageMenu).GetField("m_introAnimator", BindingFlags.Instance | BindingFlags.NonPublic);
-        return ((Animator)field.GetValue(Find<UISelectStageMenu>())).GetInteger("index");
+        return Get<Animator>(Find<UISelectStageMenu>(), "m_introAnimator").GetInteger("index");
     }
 
     private SystemSaveData ReadSystemSave()

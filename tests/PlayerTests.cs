@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -57,9 +56,7 @@ public class PlayerTests : GameTest
 
         GameHost.Wait(45);                        // the knockback lasts 0.7 s
         Assert.False(player.isOnHurt);
-        var sprite = (SpriteRenderer)typeof(PlayerMovementController)
-            .GetField("m_spriteRenderer", BindingFlags.Instance | BindingFlags.NonPublic)
-            .GetValue(player.GetComponent<PlayerMovementController>());
+        var sprite = Get<SpriteRenderer>(player.GetComponent<PlayerMovementController>(), "m_spriteRenderer");
         bool shown = sprite.enabled;
         GameHost.Wait(4);
         Assert.NotEqual(shown, sprite.enabled);   // blinking every 0.05 s
@@ -136,9 +133,8 @@ public class PlayerTests : GameTest
             box.size = new Vector2(16f, 64f);
             box.offset = new Vector2(8f, -32f);
         });
-        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
         var movement = player.GetComponent<PlayerMovementController>();
-        ((Transform)typeof(PlayerMovementController).GetField("m_ladderCheckTopTrans", flags).GetValue(movement)).localPosition =
+        Get<Transform>(movement, "m_ladderCheckTopTrans").localPosition =
             new Vector3(0f, 24f, 0f);
         var hand = new GameObject("LadderBodyTrigger");
         hand.SetActive(false);
@@ -149,9 +145,9 @@ public class PlayerTests : GameTest
         handBox.size = new Vector2(4f, 8f);
         handBox.offset = new Vector2(0f, 12f);
         var helper = hand.AddComponent<LadderTriggerHelper>();
-        typeof(LadderTriggerHelper).GetField("catchLayerName", flags).SetValue(helper, "LadderSpines");
+        Set(helper, "catchLayerName", "LadderSpines");
         hand.SetActive(true);
-        typeof(PlayerMovementController).GetField("m_ladderBodyTriggerHelper", flags).SetValue(movement, helper);
+        Set(movement, "m_ladderBodyTriggerHelper", helper);
     }
 
     /// <summary>Boots into a stage and runs until play starts; the player stands on the floor.</summary>

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -121,14 +120,14 @@ public class SaveLoadTests : GameTest
         GameDataCenter.lastPlayedStage = StageType.Volcano;
         Open(SceneType.GetForceMenu);
         var force = Find<UIGetForce>();
-        Animator main = Field<Animator>(force, "m_mainAnimator"), cano = Field<Animator>(force, "m_canoAnimator");
+        Animator main = Get<Animator>(force, "m_mainAnimator"), cano = Get<Animator>(force, "m_canoAnimator");
 
         // The animators' controllers are art: the test enters the states their triggers lead to.
         Assert.True(WaitFor(() => main.GetBool("Intro")));
         main.Play("Intro");
         Assert.True(WaitFor(() => cano.GetBool("Intro")));
         cano.Play("Intro");
-        Assert.True(WaitFor(() => Field<GameObject>(force, "m_forceNameFlame").activeInHierarchy));
+        Assert.True(WaitFor(() => Get<GameObject>(force, "m_forceNameFlame").activeInHierarchy));
         Assert.Equal((int)StageType.Volcano, cano.GetInteger("Index"));
         cano.Play("Shot");
         Assert.True(WaitFor(() => cano.GetBool("Exit")));
@@ -154,10 +153,5 @@ public class SaveLoadTests : GameTest
     {
         SceneManager.instance.LoadLevel(menu);
         GameHost.Wait(1 + m_readyFrames);
-    }
-
-    private static T Field<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 }

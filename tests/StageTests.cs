@@ -1,12 +1,9 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Job 13: a stage's flow (PlayCore): ready, play, pause, boss intro and fight, clear, death.</summary>
 public class StageTests : GameTest
 {
-    private const BindingFlags m_flags = BindingFlags.Instance | BindingFlags.NonPublic;
-
     [Fact]
     public void StageGetsReadyPlaysAndPausesOnTheBoundKey()
     {
@@ -65,7 +62,7 @@ public class StageTests : GameTest
     public void BossTriggerIntroFightAndKillClearTheStage(SceneType stage, StageType type, SceneType next)
     {
         var core = Play(stage);
-        var trigger = (BossTrigger)typeof(PlayCore).GetField("m_bossTrigger", m_flags).GetValue(core);
+        var trigger = Get<BossTrigger>(core, "m_bossTrigger");
         trigger.transform.position = core.Player.transform.position;
         GameHost.Wait(1);
         Assert.Equal(PlayCore.State.Intro, core.state);
@@ -79,7 +76,7 @@ public class StageTests : GameTest
         Assert.True(core.Player.isEnable);
 
         // Rifle hits, each once the boss's hit buffer (its scene's value) is over, until it dies.
-        typeof(Enemy).GetField("m_bufferTime", m_flags).SetValue(core.Boss, 0.1f);
+        Set(core.Boss, "m_bufferTime", 0.1f);
         Assert.True(WaitFor(() => { core.Boss.ApplyDamage(2, WeaponType.Stand); return core.Boss.isDead; }, 3000));
         GameHost.Wait(1);
         Assert.Equal(PlayCore.State.Complete, core.state);
@@ -122,6 +119,6 @@ public class StageTests : GameTest
 
     private static PlayCore.Area Area(PlayCore core, string name)
     {
-        return (PlayCore.Area)typeof(PlayCore).GetField(name, m_flags).GetValue(core);
+        return Get<PlayCore.Area>(core, name);
     }
 }

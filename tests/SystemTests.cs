@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -68,7 +67,7 @@ public class SystemTests : GameTest
     public void DebugerShowsTheFrameRateThatFpsCounts()
     {
         Boot();
-        SetField(Debuger.instance, "m_showFPS", true);
+        Set(Debuger.instance, "m_showFPS", true);
         GameHost.Wait(30);
         Assert.Equal(60f, FPS.fps, 1);
         Assert.Contains("[gui] FPS: 60.0", screen.ToString());
@@ -147,11 +146,6 @@ public class SystemTests : GameTest
 
     private static AudioSource AudioPlayer(string field)
     {
-        return (AudioSource)typeof(AudioManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AudioManager.instance);
-    }
-
-    private static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        return Get<AudioSource>(AudioManager.instance, field);
     }
 }
