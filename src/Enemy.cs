@@ -602,8 +602,12 @@ public abstract class Enemy : MonoBehaviour
         if (m_isOnPalsy)
             EndPalsyState();
 
+        // A killed enemy's kill is already counted: its thaw here must not shatter it again.
         if (m_isOnFreeze)
+        {
+            isDead = false;
             EndFreezeState();
+        }
 
         CurrentState = OnNoneState;
         state = EnemyStateType.None;
