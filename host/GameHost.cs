@@ -24,7 +24,9 @@ public static class GameHost
     /// Arrays whose field initializer is shorter than the count the code indexes.
     /// GameInitializer's cursor moves m_languageTrans[m_curIndex] up to index 7 (CheckLanguageState);
     /// the options' root menu has nine rows and its language menu four (Option.Language); the save
-    /// menu has seven slots; the pause menu's right column five rows (UIWeaponSwitcher.menuIndex).
+    /// menu has seven slots; the pause menu's right column five rows (UIWeaponSwitcher.menuIndex);
+    /// Rikulau's skill raises three tornadoes (m_bossbulletTornadoList[0..2], one per platform spot);
+    /// Dagula's skill reads its first left splash spot (m_splashPosLeftList[0]).
     /// </summary>
     private static readonly Dictionary<string, int> m_fixedCounts = new Dictionary<string, int>
     {
@@ -33,6 +35,11 @@ public static class GameHost
         { "UIOptionMenu.m_languageLabels", 4 },
         { "UISaveMenu.m_saveLabels", 7 },
         { "UIPlayMenu.m_menuItemRight", 5 },
+        { "BossDagula.m_splashPosLeftList", 3 },
+        { "BossDagula.m_splashPosRightList", 3 },
+        { "BossRikulau.m_sandsplashPosList", 3 },
+        { "BossRikulau.m_tornadoSpawnPosPlatformList", 3 },
+        { "BossRikulau.m_tornadoSpawnPosDesertList", 3 },
     };
 
     /// <summary>
@@ -59,6 +66,13 @@ public static class GameHost
         { "ItemRecoverFull", ItemType.FullRecover }, { "ItemLife", ItemType.Life }, { "ItemZon", ItemType.Zon },
         { "ItemTreasurePants", TreasureType.Pants }, { "ItemTreasureBone", TreasureType.Bone },
         { "ItemTreasureGoldBone", TreasureType.GoldBone }, { "ItemTreasurePad", TreasureType.Pad },
+    };
+
+    /// <summary>The behaviours each boss leaves empty (their case 0 does nothing).</summary>
+    private static readonly Dictionary<Type, string[]> m_emptyBehaviours = new Dictionary<Type, string[]>
+    {
+        { typeof(BossDula), new[] { "Move", "Jump" } }, { typeof(BossWasan), new[] { "Move", "Jump" } },
+        { typeof(BossGanvan), new[] { "Attack" } }, { typeof(BossBabusa), new[] { "Skill" } },
     };
 
     /// <summary>Each stage's PlayCore subclass and its boss (PlayCore.m_boss), in StageType order.</summary>
@@ -155,6 +169,25 @@ public static class GameHost
         var player = objects.Find(o => o.name == "Player");
         if (player != null)
             player.transform.position = GameObject.Find("PlayerStartPoint").transform.position;
+        // The boss stands on the arena's floor right of the boss trigger: its feet (m_bottomPos)
+        // on the floor, its top above and its centre and shot point between.
+        var boss = player == null ? null : objects.Select(o => o.GetComponent<Boss>()).FirstOrDefault(b => b != null);
+        if (boss != null)
+        {
+            boss.transform.position = new Vector3(100f, -36f, 0f);
+            foreach (var (field, y) in new[] { ("m_topPos", 24f), ("m_bottomPos", -24f) })
+                if (typeof(Enemy).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boss) is Transform point)
+                    point.localPosition = new Vector3(0f, y, 0f);
+            // The room's markers (m_roomLeftPos, m_roomTopPos, ...) are the scene's, not the boss's:
+            // the room spans x -200..200 from the floor (y -60) up to y 100.
+            foreach (var f in boss.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.Name.StartsWith("m_room") && f.FieldType == typeof(Transform)))
+                if (f.GetValue(boss) is Transform mark)
+                {
+                    mark.parent = null;
+                    mark.position = new Vector3(f.Name.Contains("Left") ? -200f : f.Name.Contains("Right") ? 200f : 0f,
+                                                f.Name.Contains("Top") ? 100f : f.Name.Contains("Bottom") ? -60f : -36f, 0f);
+                }
+        }
         foreach (var go in objects)
             go.SetActive(true);
     }
@@ -406,6 +439,11 @@ public static class GameHost
             AddComponent(c.gameObject, c is BulletStand ? typeof(CircleCollider2D) : typeof(BoxCollider2D));
             c.GetComponent<Collider2D>().isTrigger = true;
         }
+        if (prefab && c is EnemyBullet && c.GetComponent<Rigidbody2D>() == null)
+        {
+            // An enemy bullet prefab's body is on itself (BossLoton moves its clone by rigidbody2D).
+            AddComponent(c.gameObject, typeof(Rigidbody2D));
+        }
         if (prefab && m_prefabKinds.TryGetValue(c.gameObject.name, out var kind))
         {
             // The kind the prefab sets on its script (ItemZon's Item: type Zon).
@@ -440,11 +478,13 @@ public static class GameHost
                     if (et.IsEnum && target is Boss && f.GetValue(target) == null)
                     {
                         // A boss's pattern (Boss.m_behaviourList) is scene data: each behaviour once
-                        // (Dula's Move and Jump are empty and never end: its pattern is its attacks).
-                        var values = Enum.GetValues(et);
-                        int first = target is BossDula ? 3 : 1;
-                        var list = Array.CreateInstance(et, values.Length - first);
-                        Array.Copy(values, first, list, 0, list.Length);
+                        // but the ones it leaves empty, which never end (Dula's and Wasan's Move and
+                        // Jump, Ganvan's Attack, Babusa's Skill).
+                        m_emptyBehaviours.TryGetValue(target.GetType(), out var empty);
+                        var values = Enum.GetNames(et).Skip(1).Where(n => empty == null || !empty.Contains(n))
+                                         .Select(n => Enum.Parse(et, n)).ToArray();
+                        var list = Array.CreateInstance(et, values.Length);
+                        Array.Copy(values, list, list.Length);
                         f.SetValue(target, list);
                     }
                     if (!IsReference(et) && !IsPlain(et))
@@ -532,7 +572,12 @@ public static class GameHost
                 want = typeof(EnemyBulletBasic);
         }
 
-        if ((self is Bullet || self is Enemy) && owner == self.gameObject && (want == typeof(Rigidbody2D) || typeof(Collider2D).IsAssignableFrom(want)) &&
+        // An enemy's shield (m_shieldCollider, Mantis' m_sheildCollider) is a collider on a child
+        // of its own: the Hermit's death turns off the shield's object, not the Hermit.
+        bool shield = self is Enemy && (fieldName.Contains("hield") || fieldName.Contains("heild"));
+        if (shield && want == typeof(Collider2D))
+            want = typeof(BoxCollider2D);
+        if ((self is Bullet || self is Enemy || self is EnemyBullet) && owner == self.gameObject && !shield && (want == typeof(Rigidbody2D) || typeof(Collider2D).IsAssignableFrom(want)) &&
             self.GetComponent(want) != null)
             return self.GetComponent(want);
         if (ft == typeof(GameObject) && self is WeaponDataCenter && fieldName.EndsWith("Prefab"))

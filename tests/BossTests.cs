@@ -110,6 +110,85 @@ public class BossTests : GameTest
     }
 
     /// <summary>
+    /// Each stage boss (the Mystery stage's aside) in its stage as the host builds it: the fight
+    /// runs 15 s through the boss's pattern with the player in the room, then takes a hit of each
+    /// force, goes below half life (its other pattern) and dies to the hits, ending the fight.
+    /// The test moves the boss's body and plays the idle state its controller returns to. (Duma,
+    /// Mikado and Talaluki stop in a behaviour that waits for a clip's event, shielded or out of
+    /// reach: the stand-in has no clips.)
+    /// </summary>
+    [Theory]
+    [InlineData(SceneType.PrototypeStage)]
+    [InlineData(SceneType.WetlandStage)]
+    [InlineData(SceneType.VolcanoStage)]
+    [InlineData(SceneType.WildnessStage)]
+    [InlineData(SceneType.JungleStage)]
+    [InlineData(SceneType.LakeStage)]
+    [InlineData(SceneType.DesertStage)]
+    [InlineData(SceneType.RuinsStage)]
+    public void EachStageBossFightsThroughItsPatternAndDiesEndingTheFight(SceneType stage)
+    {
+        var boss = StartFight(stage);
+        Wall(-250f);
+        Wall(250f);
+        Fight(boss, 900);
+        AssertNoExceptions();
+
+        int life = boss.life;
+        foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
+            Hit(boss, weapon);
+        Assert.True(boss.life < life);
+        for (int i = 0; i < 40 && boss.life >= 14; i++)
+            Hit(boss, WeaponType.Light);
+        Fight(boss, 300);
+        for (int i = 0; i < 40 && !boss.isDead; i++)
+            Hit(boss, WeaponType.Light);
+        Assert.True(boss.isDead);
+        Assert.True(WaitFor(() => PlayCore.instance.state == PlayCore.State.Complete, 60));
+        AssertNoExceptions();
+    }
+
+    /// <summary>
+    /// Runs the fight that many frames: the boss's body moves by its velocity (falling, landing on
+    /// the floor, stopped by the room's walls) and, once a behaviour ends, its animator returns to
+    /// "Stand", where the next one starts.
+    /// </summary>
+    private static void Fight(Boss boss, int frames)
+    {
+        var body = (Rigidbody2D)Get(boss, "m_rigidbody2D");
+        var animator = (Animator)Get(boss, "m_animator");
+        for (int i = 0; i < frames && !boss.isDead; i++)
+        {
+            if ((bool)Get(boss, "m_isInAwait"))
+                animator.Play("Stand");
+            if (!body.isKinematic && !body.IsSleeping())
+            {
+                var v = body.velocity;
+                v.y -= 980f * body.gravityScale * Time.deltaTime;
+                var p = boss.transform.position + (Vector3)(v * Time.deltaTime);
+                if (p.y < -36f && v.y <= 0f)    // the feet (24 below) on the floor's top
+                {
+                    p.y = -36f;
+                    v.y = 0f;
+                }
+                p.x = Mathf.Clamp(p.x, -250f, 250f);
+                boss.transform.position = p;
+                body.velocity = v;
+            }
+            GameHost.Wait(1);
+        }
+    }
+
+    /// <summary>A wall of the boss's room (ground layer), its inner face at x.</summary>
+    private static void Wall(float x)
+    {
+        var wall = new GameObject("Wall");
+        wall.layer = Layer.Ground;
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(32f, 400f);
+        wall.transform.position = new Vector3(x + Math.Sign(x) * 16f, 100f, 0f);
+    }
+
+    /// <summary>
     /// The Mystery stage holds two fights: Vari, opened by a cutscene, then Dula, opened by a
     /// second one once Vari is down. Each cutscene's animator goes from shot to shot on a key; the
     /// stand-in's Animator has no clips, so the test plays the shot the controller would be in.

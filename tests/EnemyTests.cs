@@ -130,6 +130,86 @@ public class EnemyTests : GameTest
         Assert.False(enemy.isVisible);
     }
 
+    /// <summary>
+    /// Kinds whose Destroy counts no kill, as the game writes them: the mini-bosses (their death
+    /// plays out in a coroutine that hides and resets them), the parts of Wasan's fight (they stay
+    /// down) and the minions a parent spawns.
+    /// </summary>
+    private static readonly Type[] m_uncounted =
+    {
+        typeof(EnemyHermit), typeof(EnemyHornet), typeof(EnemyTurtle), typeof(EnemyWasanArm), typeof(EnemyWasanHand),
+        typeof(EnemyHornetBaby), typeof(EnemyWorm),
+    };
+
+    /// <summary>
+    /// Every kind a stage's scene places (not the Baby Dragonfly, which only its parent's egg
+    /// spawns, nor the Cave-room, which leaves its shell on its animator's Idle state: the stand-in's
+    /// Animator has none, so it stays shielded).
+    /// </summary>
+    public static TheoryData<Type> PlacedKinds()
+    {
+        var kinds = new TheoryData<Type>();
+        foreach (var t in typeof(Enemy).Assembly.GetTypes().OrderBy(t => t.Name))
+            if (typeof(Enemy).IsAssignableFrom(t) && !t.IsAbstract && !typeof(Boss).IsAssignableFrom(t) &&
+                t != typeof(EnemyBabyDragonfly) && t != typeof(EnemyCaveroom))
+                kinds.Add(t);
+        return kinds;
+    }
+
+    /// <summary>
+    /// Each kind lives 10 s near the player (its moves, its bullets from Resources, the minions it
+    /// spawns) without a fault, then dies to the forces that reach it (a shell or a shield lets
+    /// some through, at its times), counts its kill where the game counts one, and is put away:
+    /// a mini-boss's death (its shield its own child object) ends hidden and reset.
+    /// </summary>
+    [Theory]
+    [MemberData(nameof(PlacedKinds))]
+    public void EachKindLivesNearThePlayerThenDiesAndCountsItsKill(Type kind)
+    {
+        var spot = new Vector3(-40f, -40f, 0f);
+        var enemy = PlaceInStage(kind, spot, 12);
+        GameHost.Wait(600);
+        AssertNoExceptions();
+
+        int kills = GameDataCenter.kills;
+        var forces = (WeaponType[])Enum.GetValues(typeof(WeaponType));
+        for (int i = 0; i < 80 && !enemy.isDead; i++)
+        {
+            enemy.transform.position = spot;
+            Hit(enemy, 50, forces[i % forces.Length]);
+            GameHost.Wait(5);
+        }
+        Assert.True(enemy.isDead);
+        GameHost.Wait(240);
+        Assert.Equal(m_uncounted.Contains(kind) ? kills : kills + 1, GameDataCenter.kills);
+        if (kind != typeof(EnemyWasanArm) && kind != typeof(EnemyWasanHand))
+        {
+            Assert.False(enemy.isVisible);
+            Assert.Equal(12, enemy.life);
+        }
+        AssertNoExceptions();
+    }
+
+    /// <summary>
+    /// A fatal hit on a frozen enemy counts one kill, whichever force lands it: its Reset thaws it
+    /// without shattering it again.
+    /// </summary>
+    [Theory]
+    [InlineData(WeaponType.Stand)]
+    [InlineData(WeaponType.Ice)]
+    [InlineData(WeaponType.Flame)]
+    public void AFatalHitOnAFrozenEnemyCountsOneKill(WeaponType weapon)
+    {
+        var enemy = PlaceInStage<EnemyBat>(new Vector3(-40f, -40f, 0f), 5);
+        Hit(enemy, 1, WeaponType.Ice);
+        Assert.Equal(Enemy.EnemyStateType.Freeze, enemy.state);
+        int kills = GameDataCenter.kills;
+        Hit(enemy, 10, weapon);
+        GameHost.Wait(240);
+        Assert.Equal(kills + 1, GameDataCenter.kills);
+        AssertNoExceptions();
+    }
+
     private T PlaceInStage<T>(Vector3 position, int life) where T : Enemy
     {
         return (T)PlaceInStage(typeof(T), position, life);
