@@ -26,7 +26,13 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Boots the first scene, as the start does.</summary>
-    protected void Boot() { GameHost.Boot(); }
+    protected void Boot()
+    {
+        GameHost.Boot();
+        // A new run of the program starts with no progress: the game keeps it in statics, which
+        // outlive a test.
+        GameDataCenter.ResetAllGameAttribute();
+    }
 
     /// <summary>Boots, then has the game load that scene and runs its first frame.</summary>
     protected void BootInto(SceneType scene)
