@@ -309,18 +309,23 @@ public static class GameHost
     /// <summary>The dog prefab's probe points (its transform is its feet): centre, sole and back.</summary>
     private static void AddDogProbes(DogController dog)
     {
-        var probes = new Dictionary<string, Vector2>
+        AddProbes(dog, new Dictionary<string, Vector2>
         {
             { "m_centerPos", new Vector2(0f, 12f) }, { "m_bottomCenterPos", Vector2.zero },
             { "m_bottomLeftPos", new Vector2(-10f, 0f) }, { "m_bottomRightPos", new Vector2(10f, 0f) },
             { "m_topLeftPos", new Vector2(-10f, 24f) }, { "m_topRightPos", new Vector2(10f, 24f) },
-        };
+        });
+    }
+
+    /// <summary>A prefab's probe points: a child at each offset, set in the field of its name.</summary>
+    private static void AddProbes(Component owner, Dictionary<string, Vector2> probes)
+    {
         foreach (var probe in probes)
         {
             var t = new GameObject(probe.Key).transform;
-            t.parent = dog.transform;
+            t.parent = owner.transform;
             t.localPosition = probe.Value;
-            typeof(DogController).GetField(probe.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dog, t);
+            owner.GetType().GetField(probe.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, t);
         }
     }
 
@@ -332,20 +337,13 @@ public static class GameHost
     private static void AddPlayerProbes(PlayerMovementController movement)
     {
         var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-        var probes = new Dictionary<string, Vector2>
+        AddProbes(movement, new Dictionary<string, Vector2>
         {
             { "m_bottomCheckLeftTrans", new Vector2(-5f, 0f) }, { "m_bottomCheckRightTrans", new Vector2(5f, 0f) },
             { "m_slideBottomCheckLeftTrans", new Vector2(-9f, 0f) }, { "m_playerCenterTrans", new Vector2(0f, 12f) },
             { "m_topCheckLeftTrans", new Vector2(-5f, 26f) }, { "m_topCheckRightTrans", new Vector2(5f, 26f) },
             { "m_frontWallCheckTopTrans", new Vector2(8f, 20f) }, { "m_frontWallCheckBottomTrans", new Vector2(8f, 4f) },
-        };
-        foreach (var probe in probes)
-        {
-            var t = new GameObject(probe.Key).transform;
-            t.parent = movement.transform;
-            t.localPosition = probe.Value;
-            typeof(PlayerMovementController).GetField(probe.Key, flags).SetValue(movement, t);
-        }
+        });
         foreach (var f in typeof(PlayerMovementController).GetFields(flags).Where(f => f.FieldType == typeof(EventTrigger2D)))
         {
             var zone = new GameObject(f.Name);
