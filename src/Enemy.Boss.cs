@@ -319,16 +319,10 @@ public abstract class Boss : Enemy
         m_rigidbody2D.velocity = m_lastVelocity;
         m_rigidbody2D.isKinematic = false;
 
-        // If the boss died while frozen, it is removed with the ice-shatter effect instead of just
-        // playing the effect and carrying on.
-        if (isDead)
-        {
-            Destroy(EffectType.DestroyIce);
-        }
-        else
-        {
-            EffectManager.instance.PlayEffect(EffectType.DestroyIce, centerPosition);
-        }
+        // A boss killed while frozen is thawed by its own Destroy, which runs its defeat: the thaw
+        // only shatters the ice (Enemy's Destroy(EffectType) would count it as an enemy kill and
+        // Reset it, raising the room's block wall again).
+        EffectManager.instance.PlayEffect(EffectType.DestroyIce, centerPosition);
 
         state = EnemyStateType.None;
         CurrentState = OnNoneState;
@@ -691,8 +685,6 @@ public abstract class Boss : Enemy
             EndPalsyState();
         }
 
-        // EndFreezeState reads isDead, which is still false at this point, so the death-by-freeze
-        // branch there is not taken.
         if (m_isOnFreeze)
         {
             EndFreezeState();
