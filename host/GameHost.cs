@@ -170,14 +170,15 @@ public static class GameHost
         if (player != null)
             player.transform.position = GameObject.Find("PlayerStartPoint").transform.position;
         // The boss stands on the arena's floor right of the boss trigger: its feet (m_bottomPos)
-        // on the floor, its top above and its centre and shot point between.
+        // on the floor, its top above, its centre between and its shot point (the front that
+        // isHitFrontGround probes for a wall) ahead of its centre.
         var boss = player == null ? null : objects.Select(o => o.GetComponent<Boss>()).FirstOrDefault(b => b != null);
         if (boss != null)
         {
             boss.transform.position = new Vector3(100f, -36f, 0f);
-            foreach (var (field, y) in new[] { ("m_topPos", 24f), ("m_bottomPos", -24f) })
+            foreach (var (field, x, y) in new[] { ("m_topPos", 0f, 24f), ("m_bottomPos", 0f, -24f), ("m_shotPos", 16f, 0f) })
                 if (typeof(Enemy).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boss) is Transform point)
-                    point.localPosition = new Vector3(0f, y, 0f);
+                    point.localPosition = new Vector3(x, y, 0f);
             // The room's markers (m_roomLeftPos, m_roomTopPos, ...) are the scene's, not the boss's:
             // the room spans x -200..200 from the floor (y -60) up to y 100.
             foreach (var f in boss.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.Name.StartsWith("m_room") && f.FieldType == typeof(Transform)))

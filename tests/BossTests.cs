@@ -36,6 +36,26 @@ public class BossTests : GameTest
         AssertNoExceptions();
     }
 
+    /// <summary>
+    /// A boss killed while frozen is defeated once, by its own Destroy: the thaw there only
+    /// shatters the ice, so the boss counts no enemy kill and its room's block wall stays down.
+    /// </summary>
+    [Fact]
+    public void ABossKilledWhileFrozenIsDefeatedOnce()
+    {
+        var boss = StartFight(SceneType.IceFieldStage);
+        Hit(boss, WeaponType.Ice);
+        Assert.Equal(Enemy.EnemyStateType.Freeze, boss.state);
+        Set(boss, "m_lightDamage", 27);
+        Hit(boss, WeaponType.Light);
+
+        Assert.True(boss.isDead);
+        Assert.Equal(0, GameDataCenter.kills);
+        Assert.False(Get<GameObject>(boss, "m_blockWallGameObject").activeInHierarchy);
+        Assert.True(WaitFor(() => PlayCore.instance.state == PlayCore.State.Complete, 60));
+        AssertNoExceptions();
+    }
+
     [Theory]
     [InlineData(WeaponType.Stand, true, false, false)]
     [InlineData(WeaponType.Light, false, true, false)]
@@ -113,15 +133,18 @@ public class BossTests : GameTest
     /// Each stage boss (the Mystery stage's aside) in its stage as the host builds it: the fight
     /// runs 15 s through the boss's pattern with the player in the room, then takes a hit of each
     /// force, goes below half life (its other pattern) and dies to the hits, ending the fight.
-    /// The test moves the boss's body and plays the idle state its controller returns to. (Duma,
-    /// Mikado and Talaluki stop in a behaviour that waits for a clip's event, shielded or out of
-    /// reach: the stand-in has no clips.)
+    /// The test moves the boss's body, plays the idle state its controller returns to and sends
+    /// the clips' shot events; each hit lands at the fight's next opening, as a shielded boss
+    /// (Duma's roll, Mikado's charge and casts) turns hits away.
     /// </summary>
     [Theory]
     [InlineData(SceneType.PrototypeStage)]
     [InlineData(SceneType.WetlandStage)]
     [InlineData(SceneType.VolcanoStage)]
     [InlineData(SceneType.WildnessStage)]
+    [InlineData(SceneType.TempleStage)]
+    [InlineData(SceneType.CanyonStage)]
+    [InlineData(SceneType.CaveStage)]
     [InlineData(SceneType.JungleStage)]
     [InlineData(SceneType.LakeStage)]
     [InlineData(SceneType.DesertStage)]
@@ -136,13 +159,15 @@ public class BossTests : GameTest
 
         int life = boss.life;
         foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
-            Hit(boss, weapon);
+            Strike(boss, weapon);
         Assert.True(boss.life < life);
+        // Talaluki takes no life from Light (its ApplyDamage sets it to 0): the stream wears it down.
+        var force = boss is BossTalaluki ? WeaponType.Stand : WeaponType.Light;
         for (int i = 0; i < 40 && boss.life >= 14; i++)
-            Hit(boss, WeaponType.Light);
+            Strike(boss, force);
         Fight(boss, 300);
         for (int i = 0; i < 40 && !boss.isDead; i++)
-            Hit(boss, WeaponType.Light);
+            Strike(boss, force);
         Assert.True(boss.isDead);
         Assert.True(WaitFor(() => PlayCore.instance.state == PlayCore.State.Complete, 60));
         AssertNoExceptions();
@@ -150,8 +175,10 @@ public class BossTests : GameTest
 
     /// <summary>
     /// Runs the fight that many frames: the boss's body moves by its velocity (falling, landing on
-    /// the floor, stopped by the room's walls) and, once a behaviour ends, its animator returns to
-    /// "Stand", where the next one starts.
+    /// the floor, stopped by the room's walls; a flier, with no gravity, dives past the floor's
+    /// top) and, once a behaviour ends, its animator returns to "Stand", where the next one
+    /// starts. Talaluki's shot and skill clips call _ShotBullet as a frame event: the stand-in has
+    /// no clips, so the test sends it every quarter second those clips play.
     /// </summary>
     private static void Fight(Boss boss, int frames)
     {
@@ -161,12 +188,15 @@ public class BossTests : GameTest
         {
             if ((bool)Get(boss, "m_isInAwait"))
                 animator.Play("Stand");
+            if (boss is BossTalaluki talaluki && Engine.frameCount % 15 == 0 &&
+                (animator.GetBool("ShotTop") || animator.GetBool("ShotBottom") || animator.GetBool("Skill")))
+                talaluki._ShotBullet();
             if (!body.isKinematic && !body.IsSleeping())
             {
                 var v = body.velocity;
                 v.y -= 980f * body.gravityScale * Time.deltaTime;
                 var p = boss.transform.position + (Vector3)(v * Time.deltaTime);
-                if (p.y < -36f && v.y <= 0f)    // the feet (24 below) on the floor's top
+                if (p.y < -36f && v.y <= 0f && body.gravityScale > 0f)    // the feet (24 below) on the floor's top
                 {
                     p.y = -36f;
                     v.y = 0f;
@@ -176,6 +206,24 @@ public class BossTests : GameTest
                 body.velocity = v;
             }
             GameHost.Wait(1);
+        }
+    }
+
+    /// <summary>
+    /// A hit through PlayDataCenter's routing at the fight's next opening: the fight runs on while
+    /// the boss is buffered or turns the hit away (it lands when the boss's buffer starts).
+    /// </summary>
+    private static void Strike(Boss boss, WeaponType weapon)
+    {
+        for (int i = 0; i < 600 && !boss.isDead; i++)
+        {
+            if (!boss.isBuffer)
+            {
+                PlayDataCenter.instance.ApplyDamageToEnemy(boss.transform.GetInstanceID(), 1, weapon);
+                if (boss.isBuffer || boss.isDead)
+                    return;
+            }
+            Fight(boss, 1);
         }
     }
 
