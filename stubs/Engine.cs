@@ -54,11 +54,6 @@ namespace UnityEngine
             quitRequested = false;
         }
 
-        public static void Run(int frames)
-        {
-            for (int i = 0; i < frames; i++) Step();
-        }
-
         /// <summary>One frame, in Unity's order.</summary>
         public static void Step()
         {

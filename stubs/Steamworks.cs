@@ -16,16 +16,10 @@ namespace Steamworks
             return true;
         }
 
-        /// <summary>Always answers; achieved is whether it was set (and not cleared).</summary>
+        /// <summary>Always answers; achieved is whether it was set.</summary>
         public static bool GetAchievement(string name, out bool achieved)
         {
             achieved = s_achievements.Contains(name);
-            return true;
-        }
-
-        public static bool ClearAchievement(string name)
-        {
-            s_achievements.Remove(name);
             return true;
         }
 
@@ -46,10 +40,6 @@ namespace Steamworks
             s_scores[leaderboardName] = score;
             return true;
         }
-
-        /// <summary>False (score 0) for a board never uploaded to.</summary>
-        public static bool GetLeaderboardScore(string leaderboardName, out int score) =>
-            s_scores.TryGetValue(leaderboardName, out score);
 
         /// <summary>Forgets everything (for tests).</summary>
         public static void ResetAll()

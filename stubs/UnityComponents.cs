@@ -41,7 +41,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { UnscaledTime = 2 }
 
     /// <summary>The state an Animator is in: its name hash and how far it has played (1 per second).</summary>
     public struct AnimatorStateInfo
@@ -105,7 +105,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { m_params[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { m_params[id] = value; }
-        public void SetFloat(string name, float value) { m_params[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { m_params[id] = value; }
         public void SetInteger(string name, int value) { m_params[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { m_params[id] = value; }
@@ -114,7 +113,6 @@ namespace UnityEngine
         public void ResetTrigger(int id) { m_params[id] = false; }
 
         public bool GetBool(string name) { return m_params.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
-        public float GetFloat(string name) { return m_params.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0f; }
         public int GetInteger(string name) { return m_params.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0; }
 
         /// <summary>CRC-32 of the name, as Unity computes it.</summary>

@@ -44,7 +44,6 @@ namespace UnityEngine
             return keys.Contains(key) || (n >= 0 && n < 20 && keys.Any(k => k >= KeyCode.Joystick1Button0 && k <= KeyCode.Joystick8Button19 && (k - KeyCode.Joystick1Button0) % 20 == n));
         }
         public static float GetAxis(string axisName) { return s_axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static bool anyKey { get { return s_held.Count > 0; } }
         public static bool anyKeyDown { get { return s_down.Count > 0; } }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's object model: Object, GameObject, Component, Behaviour, MonoBehaviour,
-// Transform, ScriptableObject and coroutines (Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame).
+// Transform, ScriptableObject and coroutines (Coroutine, WaitForSeconds, WaitForEndOfFrame).
 // Lifecycle messages and the frame loop live in Engine.cs.
 using System;
 using System.Collections;
@@ -112,7 +112,7 @@ namespace UnityEngine
         internal Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new[] { req.m_Type0 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
@@ -199,8 +199,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 
         // Unity 4 shortcuts.
@@ -320,21 +318,18 @@ namespace UnityEngine
         public void Translate(float x, float y, float z, Transform relativeTo) { Translate(new Vector3(x, y, z)); }
     }
 
-    /// <summary>Base of what a coroutine can yield.</summary>
-    public class YieldInstruction { }
-
     /// <summary>Waits the given seconds of scaled time.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
     /// <summary>Waits until the end of the frame.</summary>
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
     /// <summary>A running coroutine; yield it to wait for its end.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_owner;
         internal IEnumerator m_routine;

@@ -103,7 +103,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
         public float fraction { get; internal set; }
         public Collider2D collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
@@ -122,11 +121,6 @@ namespace UnityEngine
             ["Character"] = 18, ["Item"] = 19, ["Camera"] = 20, ["LiquidCollider"] = 21, ["WaterTop"] = 22,
             ["Trigger"] = 23, ["EnemyBullet"] = 24, ["Board"] = 25, ["Treasure"] = 26,
         };
-
-        public int value;
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int mask) => new LayerMask { value = mask };
 
         /// <summary>The layer's number, or -1 for a name the project does not have.</summary>
         public static int NameToLayer(string layerName) =>
@@ -168,13 +162,12 @@ namespace UnityEngine
         private static RaycastHit2D[] Cast(Vector2 a, Vector2 b, float r, int layerMask)
         {
             var hits = new List<RaycastHit2D>();
-            float length = (b - a).magnitude;
             foreach (var c in LiveColliders())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float t = SegmentHit(c.GetShape(), a, b, r);
                 if (t < 0f) continue;
-                hits.Add(new RaycastHit2D { collider = c, fraction = t, distance = t * length, point = a + (b - a) * t });
+                hits.Add(new RaycastHit2D { collider = c, fraction = t, point = a + (b - a) * t });
             }
             return hits.OrderBy(h => h.fraction).ToArray();
         }

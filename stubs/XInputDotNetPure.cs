@@ -1,21 +1,17 @@
 // Stand-in for XInputDotNet (namespace XInputDotNetPure): the pad's rumble, kept as state per pad.
 namespace XInputDotNetPure
 {
-    public enum PlayerIndex { One, Two, Three, Four }
+    public enum PlayerIndex { One }
 
     public static class GamePad
     {
         private static readonly float[] s_left = new float[4];
-        private static readonly float[] s_right = new float[4];
 
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
             s_left[(int)playerIndex] = leftMotor;
-            s_right[(int)playerIndex] = rightMotor;
         }
 
         public static float GetLeftMotor(PlayerIndex playerIndex) => s_left[(int)playerIndex];
-
-        public static float GetRightMotor(PlayerIndex playerIndex) => s_right[(int)playerIndex];
     }
 }
