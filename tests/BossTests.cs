@@ -105,33 +105,9 @@ public class BossTests : GameTest
         AssertNoExceptions();
     }
 
-    /// <summary>Each stage's boss (PlayCore.m_boss) wakes, its intro fills its life and the fight starts.</summary>
-    [Theory]
-    [InlineData(SceneType.PrototypeStage)]
-    [InlineData(SceneType.IceFieldStage)]
-    [InlineData(SceneType.WetlandStage)]
-    [InlineData(SceneType.VolcanoStage)]
-    [InlineData(SceneType.WildnessStage)]
-    [InlineData(SceneType.TempleStage)]
-    [InlineData(SceneType.CanyonStage)]
-    [InlineData(SceneType.CaveStage)]
-    [InlineData(SceneType.JungleStage)]
-    [InlineData(SceneType.LakeStage)]
-    [InlineData(SceneType.DesertStage)]
-    [InlineData(SceneType.RuinsStage)]
-    public void EachStageBossFillsItsLifeOnItsIntro(SceneType stage)
-    {
-        var boss = StartFight(stage);
-        GameHost.Wait(60);
-        Assert.Equal(28, boss.life);
-        Assert.Equal(PlayCore.State.Fight, PlayCore.instance.state);
-        Assert.True(boss.isEnable);
-        AssertNoExceptions();
-    }
-
     /// <summary>
-    /// Each stage boss (the Mystery stage's aside) in its stage as the host builds it: the fight
-    /// runs 15 s through the boss's pattern with the player in the room, then takes a hit of each
+    /// Each stage boss (the Mystery stage's aside) in its stage as the host builds it: its intro
+    /// fills its life, the fight runs 15 s through the boss's pattern with the player in the room, then takes a hit of each
     /// force, goes below half life (its other pattern) and dies to the hits, ending the fight.
     /// The test moves the boss's body, plays the idle state its controller returns to and sends
     /// the clips' shot events; each hit lands at the fight's next opening, as a shielded boss
@@ -152,6 +128,8 @@ public class BossTests : GameTest
     public void EachStageBossFightsThroughItsPatternAndDiesEndingTheFight(SceneType stage)
     {
         var boss = StartFight(stage);
+        Assert.Equal(28, boss.life);
+        Assert.True(boss.isEnable);
         Wall(-250f);
         Wall(250f);
         Fight(boss, 900);
