@@ -68,6 +68,18 @@ public static class GameHost
         { "ItemTreasureGoldBone", TreasureType.GoldBone }, { "ItemTreasurePad", TreasureType.Pad },
     };
 
+    /// <summary>
+    /// The script a prefab or a scene-held object carries where its name doesn't lead to it: by prefab
+    /// name (misspelt assets; the mussel's sub-shot is a plain shot) or by owner class and field.
+    /// </summary>
+    private static readonly Dictionary<string, Type> m_prefabScripts = new Dictionary<string, Type>
+    {
+        { "BossBulletRikulauSandTonendo", typeof(BossBulletRikulauSandTornado) },
+        { "BossBulletShaodwCharge", typeof(BossBulletShadowCharge) }, { "EnemyBullet_MusselSub", typeof(EnemyBulletBasic) },
+        { "EnemyCactus.m_enemybullet", typeof(EnemyBulletCactus) }, { "EnemyMussel.m_enemybullet", typeof(EnemyBulletMussel) },
+        { "BulletAcidCharged.m_pillarPrefab", typeof(BulletAcidSplashPillar) },
+    };
+
     /// <summary>The behaviours each boss leaves empty (their case 0 does nothing).</summary>
     private static readonly Dictionary<Type, string[]> m_emptyBehaviours = new Dictionary<Type, string[]>
     {
@@ -422,7 +434,8 @@ public static class GameHost
             var name = c.gameObject.name.Replace("_", "");
             var scripts = m_gameAssembly.GetTypes()
                 .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && t.Name.Length >= 4).ToList();
-            var script = scripts.Where(t => name.StartsWith(t.Name, StringComparison.Ordinal))
+            m_prefabScripts.TryGetValue(c.gameObject.name, out var script);
+            script = script ?? scripts.Where(t => name.StartsWith(t.Name, StringComparison.Ordinal))
                                 .OrderByDescending(t => t.Name.Length).FirstOrDefault() ??
                          scripts.Where(t => t.Name.EndsWith(name, StringComparison.Ordinal))
                                 .OrderBy(t => t.Name.Length).FirstOrDefault() ??
@@ -437,6 +450,16 @@ public static class GameHost
             AddComponent(c.gameObject, typeof(Rigidbody2D));
             AddComponent(c.gameObject, c is BulletStand ? typeof(CircleCollider2D) : typeof(BoxCollider2D));
             c.GetComponent<Collider2D>().isTrigger = true;
+        }
+        if (prefab && c is BulletAcidCharged)
+        {
+            // The charged acid wave's probes (its transform on the floor's top): its sole just
+            // below, its front ahead and clear of the floor.
+            AddProbes(c, new Dictionary<string, Vector2>
+            {
+                { "m_bottomPositionLeft", new Vector2(-8f, -2f) }, { "m_bottomPositionRight", new Vector2(8f, -2f) },
+                { "m_frontPositionUp", new Vector2(12f, 20f) }, { "m_frontPositionDown", new Vector2(12f, 4f) },
+            });
         }
         if (prefab && c is EnemyBullet && c.GetComponent<Rigidbody2D>() == null)
         {
@@ -560,6 +583,13 @@ public static class GameHost
     private static object Placeholder(Type ft, string fieldName, Component self, GameObject owner, int depth)
     {
         var want = ft;
+        if (m_prefabScripts.TryGetValue(self.GetType().Name + "." + fieldName, out var script))
+        {
+            // A prefab the script instantiates (the acid wave's pillars) is loaded as one.
+            if (ft == typeof(GameObject))
+                return Resources.Load("Prefabs/Bullet/" + script.Name);
+            want = script;
+        }
         if (want.IsAbstract)
         {
             var named = m_gameAssembly.GetType(Capitalize(fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName));

@@ -154,7 +154,8 @@ public class BossTests : GameTest
     /// <summary>
     /// Runs the fight that many frames: the boss's body moves by its velocity (falling, landing on
     /// the floor, stopped by the room's walls; a flier, with no gravity, dives past the floor's
-    /// top) and, once a behaviour ends, its animator returns to "Stand", where the next one
+    /// top), its animator plays "Run" while its Run parameter is set (Shadow's run ends at a wall
+    /// only in that state) and, once a behaviour ends, returns to "Stand", where the next one
     /// starts. Talaluki's shot and skill clips call _ShotBullet as a frame event: the stand-in has
     /// no clips, so the test sends it every quarter second those clips play.
     /// </summary>
@@ -166,6 +167,8 @@ public class BossTests : GameTest
         {
             if ((bool)Get(boss, "m_isInAwait"))
                 animator.Play("Stand");
+            else if (animator.GetBool("Run"))
+                animator.Play("Run");
             if (boss is BossTalaluki talaluki && Engine.frameCount % 15 == 0 &&
                 (animator.GetBool("ShotTop") || animator.GetBool("ShotBottom") || animator.GetBool("Skill")))
                 talaluki._ShotBullet();

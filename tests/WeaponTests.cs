@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -122,6 +123,42 @@ public class WeaponTests : GameTest
         GameHost.Wait(1);
         Assert.True(dog.isOnCall);
         Assert.Equal(player.GetDogSpawnPosition().x, dog.transform.position.x);
+        AssertNoExceptions();
+    }
+
+    /// <summary>
+    /// In Super Tayalman mode every force charges: the charged acid wave runs along the floor,
+    /// leaving a pillar each 0.1 s that hurts an enemy who walks into it after the wave has gone.
+    /// </summary>
+    [Fact]
+    public void SuperModeChargedAcidWaveLeavesPillarsThatHurt()
+    {
+        Play((int)WeaponType.Acid);
+        GameDataCenter.isSuperTayalmanMode = true;
+        GameHost.Press(KeyCode.W);
+        Input.Press(KeyCode.X);
+        GameHost.Wait(2);
+        // The press fires a plain shot, and a charged one waits until the force's shots are gone:
+        // it flies out of the camera's view.
+        Object.FindObjectOfType<BulletAcid>().transform.position = new Vector3(1000f, 0f, 0f);
+        GameHost.Wait(100);
+        Input.Release(KeyCode.X);
+        GameHost.Wait(1);
+        var wave = Object.FindObjectOfType<BulletAcidCharged>();
+        for (int i = 0; i < 30; i++)   // the stand-in's bodies don't move: the wave goes by its velocity
+        {
+            wave.transform.position += (Vector3)(wave.GetComponent<Rigidbody2D>().velocity * Time.deltaTime);
+            GameHost.Wait(1);
+        }
+        Assert.True(wave.gameObject.activeInHierarchy);
+        var pillars = Object.FindObjectsOfType<BulletAcidSplashPillar>();
+        Assert.InRange(pillars.Length, 3, 5);
+        var first = pillars.OrderBy(p => Mathf.Abs(p.transform.position.x - wave.transform.position.x)).Last();
+
+        var enemy = (Enemy)GameHost.Place(typeof(EnemySnail), first.transform.position, e => Set(e, "m_lifePoint", 12));
+        enemy.Spawn();                                  // the stage's spawn, in the camera's view
+        GameHost.Wait(2);
+        Assert.True(enemy.life < 12);
         AssertNoExceptions();
     }
 
