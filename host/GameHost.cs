@@ -689,9 +689,17 @@ public static class GameHost
     /// <summary>Holds the key down for that many frames, then releases it.</summary>
     public static void Hold(KeyCode key, int frames)
     {
-        Input.Press(key);
+        Hold(new[] { key }, frames);
+    }
+
+    /// <summary>Holds the keys down together for that many frames, then releases them.</summary>
+    public static void Hold(KeyCode[] keys, int frames)
+    {
+        foreach (var key in keys)
+            Input.Press(key);
         Wait(frames);
-        Input.Release(key);
+        foreach (var key in keys)
+            Input.Release(key);
     }
 
     /// <summary>Runs that many frames, stopping early once the game quits.</summary>

@@ -31,14 +31,7 @@ public static class Program
                 GameHost.Wait(frames);
             else if (command == "hold" && words.Length >= 3 && int.TryParse(words[words.Length - 1], out frames) &&
                      Array.TrueForAll(words[1..^1], w => TryKey(w, out _)))
-            {
-                var held = Array.ConvertAll(words[1..^1], w => { TryKey(w, out var k); return k; });
-                foreach (var k in held)
-                    Input.Press(k);
-                GameHost.Wait(frames);
-                foreach (var k in held)
-                    Input.Release(k);
-            }
+                GameHost.Hold(Array.ConvertAll(words[1..^1], w => Enum.Parse<KeyCode>(w, true)), frames);
             else if (words.Length == 1 && TryKey(words[0], out var key))
                 GameHost.Press(key);
             else
