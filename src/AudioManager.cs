@@ -341,6 +341,8 @@ public sealed class AudioManager : MonoBehaviour {
     public void PlayMusicWithNoLoop(MusicType track)
     {
         m_musicPlayer.Stop();
+        m_isPlayMusic       = false;
+        m_musicTimer        = 0f;
 
         m_musicPlayer.loop  = false;
         m_musicPlayer.clip  = m_tracks[(int)track].loop;
@@ -377,6 +379,7 @@ public sealed class AudioManager : MonoBehaviour {
         // This only arms the state machine; the clips actually start on the next Update, so the
         // music is silent for up to one frame.
         m_isPlayMusic           = true;
+        m_musicTimer            = 0f;
         m_isOnceIntroMusicPlay  = true;
         m_isIntroMusicPlaying   = false;
         m_curTrack              = (int)track;
