@@ -48,11 +48,11 @@ public class BarrierBlock : Mechanism
 			Destroy ();
 		}
 
-		// Damage of exactly 28 clears isBroken after any destroy above, even though the block
-		// stays hidden.
+		// Damage of exactly 28 sets isBroken from the remaining life, so it matches the
+		// block's visible state.
 		if (damage == 28)
 		{
-			isBroken = false;
+			isBroken = m_life <= 0;
 		}
 	}
 
