@@ -58,8 +58,8 @@ public class BarrierFlammable : Mechanism
 				m_isOnceSideBurn = false;
 			}
 
-			// Burning ends by hiding the barrier 1.5 seconds after it starts. The timer is never
-			// reset, so a relit barrier hides at once.
+			// Burning ends by hiding the barrier 1.5 seconds after it starts. The timer is
+			// cleared on reset.
 			if (m_burningTimer > 1.5f && m_isOnceDestroy) 
 			{
 				m_isOnceDestroy = false;
@@ -89,11 +89,14 @@ public class BarrierFlammable : Mechanism
 	// 重置
 	public override void Reset()
 	{
-		// The renderer and collider are not re-enabled here, so a burnt barrier stays hidden after
+		// The renderer and collider are re-enabled here, so a burnt barrier shows again after
 		// reset.
 		isBurning = false;
 		m_isOnceDestroy = true;
 		m_isOnceSideBurn = true;
+		m_burningTimer = 0f;
+		m_spriteRenderer.enabled = true;
+		collider2D.enabled = true;
 	}
 
 	// 發生
