@@ -32,8 +32,8 @@ public class BossBulletDulaSoundwave : EnemyBullet
         }
         if (other.gameObject.layer == 8)
         {
-            // m_isRebound is only cleared in OnEnable and never set here, so this early return
-            // never takes effect.
+            // m_isRebound is only cleared in OnEnable and is set after the first turn, so later
+            // hits return early here.
             if (m_isRebound)
             {
                 return;
@@ -53,6 +53,7 @@ public class BossBulletDulaSoundwave : EnemyBullet
                 m_rigidbody2D.velocity = new Vector2(m_speed, 0.0f);
                 isFaceRight = true;
             }
+            m_isRebound = true;
         }
     }
     protected override void OnTriggerExit2D(Collider2D other)
