@@ -84,8 +84,8 @@ public class BossBulletEarth : EnemyBullet
                     AudioManager.instance.PlaySound(SoundType.CANO_EarthBulletGravity);
                     CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 1, false, 0, gravityTime);
                     m_rigidbody2D.velocity = Vector2.zero;
-                    // Uses the value stored in OnEnable, so 8 becomes 16. The radius itself is
-                    // never set back here.
+                    // Uses the value stored in OnEnable, so 8 becomes 16. OnDisable sets the
+                    // radius back.
                     m_circleCollider2D.radius = m_circleColliderRadius * 2; //產生出範圍傷害
                     m_isOnceExplode = false;
                     m_isExploding = true;
@@ -113,6 +113,10 @@ public class BossBulletEarth : EnemyBullet
         // Clears any pull force that is still active, even if the shot is disabled in the middle
         // of the pull.
         m_playerMainController.ApplyForce(0, false);
+        if (m_circleCollider2D != null)
+        {
+            m_circleCollider2D.radius = m_circleColliderRadius;
+        }
     }
     protected override void OnTriggerEnter2D(Collider2D other)
     {
@@ -127,7 +131,7 @@ public class BossBulletEarth : EnemyBullet
         {
             m_animator.SetBool(m_animatorParameterID_Boom, true);
             AudioManager.instance.PlaySound(SoundType.CANO_EarthBulletGravity);
-            m_isOnceExplode = true;
+            m_isOnceExplode = false;
         }
     }
     protected override void OnTriggerStay2D(Collider2D other)
