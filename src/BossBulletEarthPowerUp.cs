@@ -90,6 +90,7 @@ public class BossBulletEarthPowerUp : EnemyBullet
                 else
                 {
                     m_spawnSubRockTimer = 0.0f;
+                    SpawnSubRockBullet();
                 }
 
                 // Any active rock closer than 16 units to the burst centre is switched off, so
@@ -164,6 +165,7 @@ public class BossBulletEarthPowerUp : EnemyBullet
         m_explodeTimer = 0;
         m_spawnSubRockTimer = 0;
         m_circleColliderRadius = 8.00f;
+        m_circleCollider2D.radius = m_circleColliderRadius;
         m_isExploding = false;
         m_isOnceExplode = true;
         m_cameraCenterPosition = PlayDataCenter.instance.camera.transform.position;
@@ -199,12 +201,12 @@ public class BossBulletEarthPowerUp : EnemyBullet
         else
         {
             // This only fires when m_isOnceExplode is already false, which means after the timed
-            // explosion; it sets the flag back to true without restarting the pull.
+            // explosion; the flag stays false, so the blast does not fire again.
             if (!m_isOnceExplode && other.gameObject.layer == LayerDataCenter.defaultLayerIndex)
             {
                 m_animator.SetBool(m_animatorParameterID_Boom, true);
                 AudioManager.instance.PlaySound(SoundType.CANO_EarthBulletGravity);
-                m_isOnceExplode = true;
+                m_isOnceExplode = false;
             }
         }
     }
