@@ -57,8 +57,9 @@ public class BossBulletFlame : EnemyBullet
     {
         if (other.CompareTag("MainCamera"))
         {
-            // The flame stops moving once it leaves the camera view instead of flying on.
+            // The flame stops and is put away once it leaves the camera view instead of flying on.
             m_rigidbody2D.velocity = Vector2.zero;
+            gameObject.SetActive(false);
         }
     }
 
