@@ -97,11 +97,13 @@ public class BossBulletSoundwave : EnemyBullet {
                 m_speed = -Mathf.Abs(m_speed);
                 this.transform.localScale = new Vector2(-1f, 1f);
                 this.rigidbody2D.velocity = new Vector2(-speed, speed);
+                isFaceRight = false;
             }
             else {
                 m_speed = Mathf.Abs(m_speed);
                 this.transform.localScale = new Vector2(1f, 1f);
                 this.rigidbody2D.velocity = new Vector2(speed, speed);
+                isFaceRight = true;
             }
             return;
         }
@@ -137,10 +139,11 @@ public class BossBulletSoundwave : EnemyBullet {
     #region SpecialCode
 
     /// <summary>
-    /// xSpeed is mirrored for left-facing bullets while ySpeed is kept. isFaceRight is not set
-    /// here, so horizontal bounces rely on its existing value.
+    /// xSpeed is mirrored for left-facing bullets while ySpeed is kept. isFaceRight is set
+    /// from faceRight here, and horizontal bounces rely on it.
     /// </summary>
     public override void SetBullet(bool faceRight, float xSpeed, float ySpeed) {
+        isFaceRight = faceRight;
         //面对方向
         if (faceRight) {
             m_rigidbody2D.velocity = new Vector2(xSpeed, ySpeed);
@@ -178,11 +181,11 @@ public class BossBulletSoundwave : EnemyBullet {
     private void WithSkewType() {
         // A wall across the vertical probe flips the y component and keeps the x direction. The
         // sprite's y scale mirrors to match.
+        m_speed = Mathf.Abs(m_speed);
         if (Physics2D.Linecast(m_topPos.position, m_downPos.position, 1 << (int)Layer.Wall)) {
             if (m_rigidbody2D.velocity.y > 0) {
                 if (m_rigidbody2D.velocity.x > 0) {
-                    // These diagonals use m_speed's current sign, which the horizontal and shield
-                    // bounces may have made negative.
+                    // These diagonals use m_speed, which is made non-negative on entry above.
                     m_rigidbody2D.velocity = new Vector2(m_speed, -m_speed);
                     this.transform.localScale = new Vector2(1f, -1f);
                 }
