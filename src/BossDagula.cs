@@ -27,7 +27,7 @@ public class BossDagula : Boss
     /// <summary>
     /// The left and right splash markers share one pooled array, m_enemybulletSplashList. The left
     /// splash for marker i sits in slot i. The right splash for marker i sits in slot i plus the
-    /// right list's length.
+    /// left list's length.
     /// </summary>
     [Header("Splash Position")]
     [SerializeField] private Transform[] m_splashPosLeftList;
@@ -1046,10 +1046,10 @@ public class BossDagula : Boss
                         }
                         if (m_splashIndexRight < m_splashPosRightList.Length)
                         {
-                            // Right-side splashes live after an offset equal to the right list's
+                            // Right-side splashes live after an offset equal to the left list's
                             // length. Their index is the right cursor plus that length.
-                            m_enemybulletSplashList[m_splashIndexRight + m_splashPosRightList.Length].SetActive(true);
-                            m_enemybulletSplashList[m_splashIndexRight + m_splashPosRightList.Length].transform.position = m_splashPosRightList[m_splashIndexRight].position;
+                            m_enemybulletSplashList[m_splashIndexRight + m_splashPosLeftList.Length].SetActive(true);
+                            m_enemybulletSplashList[m_splashIndexRight + m_splashPosLeftList.Length].transform.position = m_splashPosRightList[m_splashIndexRight].position;
                             m_splashIndexRight++;
                         }
 
@@ -1107,8 +1107,8 @@ public class BossDagula : Boss
                         }
                         if (m_splashIndexRight < m_splashPosRightList.Length)
                         {
-                            m_enemybulletSplashList[m_splashIndexRight + m_splashPosRightList.Length].SetActive(true);
-                            m_enemybulletSplashList[m_splashIndexRight + m_splashPosRightList.Length].transform.position = m_splashPosRightList[m_splashIndexRight].position;
+                            m_enemybulletSplashList[m_splashIndexRight + m_splashPosLeftList.Length].SetActive(true);
+                            m_enemybulletSplashList[m_splashIndexRight + m_splashPosLeftList.Length].transform.position = m_splashPosRightList[m_splashIndexRight].position;
                             m_splashIndexRight++;
                         }
 
