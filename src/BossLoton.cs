@@ -474,6 +474,7 @@ public class BossLoton : Boss {
                             m_rigidbody2D.gravityScale = 1;
                             m_rigidbody2D.velocity = Vector2.zero;
                             m_animator.SetBool(m_animatorParameterID_Climb, false);
+                            m_animator.SetBool(m_animatorParameterID_Skill, false);
 
                             m_bossBulletLightClone.animator.SetBool(m_animatorParameterID_Jump, true);
                             m_bossBulletLightClone.animator.SetBool(m_animatorParameterID_Climb, false);
