@@ -796,10 +796,9 @@ public class BossMikado : Boss {
                 }
             }
 
-            // Storm damage also lands while the buffer is active. Because the block above has just
-            // set isBuffer, a Storm hit that passed that block is applied again here with a fresh
-            // CalculateDamage value.
-            if ( isBuffer && ! isDead && weapon == WeaponType.Storm ) {
+            // Storm damage also lands while the buffer is active. Only a Storm hit that the block
+            // above skipped is applied here, with a fresh CalculateDamage value.
+            else if ( isBuffer && ! isDead && weapon == WeaponType.Storm ) {
                 damage = CalculateDamage (weapon);
                 life -= damage;
 
