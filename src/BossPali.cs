@@ -70,6 +70,7 @@ public class BossPali : Boss
     private EnemyBullet m_enemyBulletStormTornedo;
     private float m_shotTimer;
     private bool m_isShotByAnimation;
+    private bool m_isOnBurnDamage;
 
     private readonly int m_animatorParameterID_Climb = Animator.StringToHash("Climb");
     private readonly int m_animatorParameterID_Move = Animator.StringToHash("Move");
@@ -217,8 +218,8 @@ public class BossPali : Boss
                 // Reset 燃燒傷害率時間
                 m_burnDamageTimer = 0f;
 
-                // Death is checked on the tick after the killing damage, so the boss is destroyed
-                // one burnRate interval later, counted as a weakness-force defeat.
+                // A burn tick that kills destroys the boss at once, counted as a weakness-force
+                // defeat; a boss already dead here is destroyed on this tick.
                 if (isDead)
                 {
                     // 測試成就
@@ -230,7 +231,9 @@ public class BossPali : Boss
                 else
                 {
                     // 當 Boss 尚未死亡，對 Boss 疊加弱點傷害
+                    m_isOnBurnDamage = true;
                     ApplyDamage(1, WeaponType.Stand);
+                    m_isOnBurnDamage = false;
                 }
             }
         }
@@ -1887,7 +1890,14 @@ public class BossPali : Boss
                         if (isDead)
                         {
                             // 測試成就
-                            CheckAchievement_HasDefeatByStreamForce();
+                            if (m_isOnBurnDamage)
+                            {
+                                CheckAchievement_HasDefeatByWeaknessForce();
+                            }
+                            else
+                            {
+                                CheckAchievement_HasDefeatByStreamForce();
+                            }
 
                             // 確認 Boss 死亡後，執行 Boos 消滅流程
                             Destroy();
@@ -1914,6 +1924,8 @@ public class BossPali : Boss
                             LookToTarget();
 
                             m_animator.SetTrigger(m_animatorParameterID_Hurt);
+
+                            m_rigidbody2D.gravityScale = 1f;
 
                             if (isFaceRight)
                             {
