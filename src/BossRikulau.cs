@@ -953,7 +953,7 @@ public class BossRikulau : Boss
 		}
 		for (int j = 0; j < m_sandsplashPosList.Length; j++)
 		{
-			m_sandsplashPosList[j].gameObject.SetActive(false);
+			m_bossbulletSandsplashList[j].SetActive(false);
 		}
 		base.Reset();
 		// The colour overlay is cleared after base.Reset so a hit flash cut off mid-way does not
