@@ -327,7 +327,7 @@ public class BossTalaluki : Boss {
                         // at that point rather than at the player's body.
                         RaycastHit2D raycastHit2D = Physics2D.Linecast(m_playerMainController.centerPosition, new Vector2(m_playerMainController.centerPosition.x, m_playerMainController.centerPosition.y - 150f), 256);
 
-                        Vector2 targetPosition = raycastHit2D.point;
+                        Vector2 targetPosition = raycastHit2D.collider != null ? raycastHit2D.point : new Vector2(m_playerMainController.centerPosition.x, m_roomBottomPos.position.y);
                         Vector2 direction = (targetPosition - centerPosition).normalized;
 
                         // With the default speed of 130, the dive moves at 130 * 2.8 = 364 units
@@ -416,7 +416,7 @@ public class BossTalaluki : Boss {
 
                         RaycastHit2D raycastHit2D = Physics2D.Linecast(m_playerMainController.centerPosition, new Vector2(m_playerMainController.centerPosition.x, m_playerMainController.centerPosition.y - 150f), 256);
 
-                        Vector2 targetPosition = raycastHit2D.point;
+                        Vector2 targetPosition = raycastHit2D.collider != null ? raycastHit2D.point : new Vector2(m_playerMainController.centerPosition.x, m_roomBottomPos.position.y);
                         Vector2 direction = (targetPosition - centerPosition).normalized;
 
                         m_rigidbody2D.velocity = direction * m_moveSpeed * 2.8f;
