@@ -55,15 +55,14 @@ public class BulletStorm : Bullet
 				{
 					if(m_enemyList[i].gameObject.layer == (int)Layer.Enemy)
 					{
-						// The first live shielded enemy in the list stops the whole pulse, so
-						// enemies after it in the list take no damage that pulse and the
-						// end-of-storm check is skipped this frame.
+						// A live shielded enemy takes no damage from the pulse; the remaining
+						// enemies in the list are still processed.
 						if(m_enemyList[i].CompareTag("Shield"))
 						{
 							EffectManager.instance.PlayEffect(EffectType.HitHard, this.transform.position);
 							AudioManager.instance.PlaySound(SoundType.CANO_HitHard);
 
-							return;
+							continue;
 						}
 					}
 
@@ -73,9 +72,8 @@ public class BulletStorm : Bullet
 		}
 
 		// m_isOnce makes the End trigger fire once; the End animation is expected to return the
-		// storm through _PutBullet. The start time comes from GameDataCenter.time but this
-		// compares Time.time.
-		if(Time.time > m_stormTimer + m_time && m_isOnce == true)
+		// storm through _PutBullet. The start time and this comparison both use GameDataCenter.time.
+		if(GameDataCenter.time > m_stormTimer + m_time && m_isOnce == true)
 		{
 			m_isOnce = false;
 			m_animator.SetTrigger(m_animatorParameterID_End);
