@@ -819,6 +819,12 @@ public abstract class Enemy : MonoBehaviour
     /// </summary>
     public virtual void StartGravityState(Vector2 target, float range)
     {
+        if (m_isOnBurn)
+            EndBurnState();
+
+        if (m_isOnPalsy)
+            EndPalsyState();
+
         CurrentState = OnGravityState;
         state = EnemyStateType.Gravity;
 
@@ -923,6 +929,12 @@ public abstract class Enemy : MonoBehaviour
 
     public virtual void StartRiseState()
     {
+        if (m_isOnBurn)
+            EndBurnState();
+
+        if (m_isOnPalsy)
+            EndPalsyState();
+
         CurrentState = OnRiseState;
         state = EnemyStateType.Rise;
     }
