@@ -66,7 +66,7 @@ public sealed class EnemyBee : Enemy
 
             if (isDead && !isSpawnLineCastToCamera)
             {
-                if (!isInTransition) SpawnInvisible();
+                if (!isInTransition) { SpawnInvisible(); m_shieldCollider.enabled = true; }
             }
 
             if (isEnable) UpdateState();
