@@ -70,7 +70,7 @@ public class EnemyBulletRock : EnemyBullet
 
         // 碰撞得到的爆炸物件
         // 被玩家破壞後的爆炸
-        if (isExplosion)
+        if (isExplosion && !other.CompareTag("MainCamera"))
         {   
             GameObject newObj = EffectManager.instance.GetEffect(EffectType.DestroyExplode);
             newObj.transform.position = transform.position;
