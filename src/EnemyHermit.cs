@@ -282,8 +282,19 @@ public class EnemyHermit : Enemy
 
             m_bossWallGameObject.SetActive(true);
 
+            m_shieldCollider2D.gameObject.SetActive(true);
             m_shieldCollider2D.enabled = true;
         }
+    }
+
+    /// <summary>
+    /// The invisible respawn from Enemy.Update turns the shield back on too.
+    /// </summary>
+    protected override void SpawnInvisible()
+    {
+        base.SpawnInvisible();
+        m_shieldCollider2D.gameObject.SetActive(true);
+        m_shieldCollider2D.enabled = true;
     }
 
     /// <summary>
@@ -389,7 +400,7 @@ public class EnemyHermit : Enemy
     {
         m_bossWallGameObject.SetActive(false);
         // The shield collider's GameObject is turned off here, while Reset only disables the
-        // collider component.
+        // collider component; Spawn and SpawnInvisible turn both back on.
         m_shieldCollider2D.gameObject.SetActive(false);
 
         m_animator.StopPlayback();
