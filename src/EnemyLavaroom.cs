@@ -76,7 +76,6 @@ public class EnemyLavaroom : Enemy
                 // only, and is checked only while not rising, so a jump's start does not count as
                 // landing.
                 isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << 8);
-                transform.Translate(0, 4, 0);
                 m_rigidbody2D.velocity = new Vector2(0, 80);
             }
             else
