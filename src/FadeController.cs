@@ -88,8 +88,8 @@ public class FadeController : MonoBehaviour
     /// <param name="color">The color.</param>
     public void SetColor(Color color)
     {
-        // Only GUI.color is changed here and the color field is left as it was, so OnGUI
-        // overwrites this change on its next call.
+        // The color field is what OnGUI uses next frame.
+        this.color = color;
         GUI.color = color;
     }
 
@@ -98,6 +98,7 @@ public class FadeController : MonoBehaviour
     /// </summary>
     public void FadeIn()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeInCoroutine());
     }
 
@@ -106,6 +107,7 @@ public class FadeController : MonoBehaviour
     /// </summary>
     public void FadeOut()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeOutCoroutine());
     }
 

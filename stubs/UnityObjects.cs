@@ -247,6 +247,11 @@ namespace UnityEngine
                 if (co.m_routine == routine) Engine.StopCoroutine(co);
         }
 
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in m_coroutines.ToArray()) Engine.StopCoroutine(co);
+        }
+
         public static void print(object message) { Debug.Log(message); }
     }
 
