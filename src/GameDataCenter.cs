@@ -485,9 +485,8 @@ public sealed class GameDataCenter : MonoBehaviour
         deltaTimeWithoutTimeScale   = Time.realtimeSinceStartup - m_lastTime;
         m_lastTime                  = Time.realtimeSinceStartup;
 
-        // This adds the scaled Time.deltaTime, despite the property's name, so it slows down with
-        // the time scale.
-        timeWithoutTimeScale        += Time.deltaTime;
+        // This adds the real delta time, so it keeps running regardless of the time scale.
+        timeWithoutTimeScale        += deltaTimeWithoutTimeScale;
 
         time                        = Time.time;
         deltaTime                   = Time.deltaTime;
