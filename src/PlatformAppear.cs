@@ -75,14 +75,14 @@ public class PlatformAppear : Mechanism
 					PlayShowBrickSound ();
 				}
 
-				// After the index wraps to 0, bricks at the end of the list are never hidden by
-				// the rule above and stay active.
+				// After the index wraps to 0, bricks at the end of the list are hidden by
+				// the rule below.
 				m_appearList [m_appearIndex].SetActive (true);
 
-				// Two bricks stay visible at once. Showing brick i hides brick i minus 2.
-				if (m_appearIndex > 1) 
+				// Two bricks stay visible at once. Showing brick i hides brick i minus 2, wrapping around the list.
+				if (m_appearList.Length > 2) 
 				{
-					m_appearList [m_appearIndex - 2].SetActive (false);
+					m_appearList [(m_appearIndex - 2 + m_appearList.Length) % m_appearList.Length].SetActive (false);
 				}
 
 				m_isVisiable = true;
