@@ -76,12 +76,16 @@ public class PlatformBubble : Mechanism {
     /// 重回
     /// </summary>
     public override void Reset() {
-        // Reset clears the flags but not the timers or the position. A platform reset mid-rise
-        // keeps its current position until it leaves the camera again.
+        // Reset clears the flags and timers and puts the platform back at its start position,
+        // letting go of a player still riding it.
         isEnable = false;
         m_isAbove = false;
         m_isDelay = false;
         m_isMove = false;
+        m_delayTimer = 0;
+        m_startDelayTimer = 0;
+        if (m_player.transform.parent == transform) m_player.transform.parent = null;
+        transform.position = m_startPos;
     }
 
     /// <summary>
