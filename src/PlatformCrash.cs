@@ -29,11 +29,13 @@ public class PlatformCrash : Mechanism {
         }
     }
     public override void Reset() {
-        m_collider2D.enabled = true;
-        // Reset hides the sprite but turns the collider back on. Spawn then shows the sprite only
-        // when m_isCanReset is set.
-        m_spriteRenderer.enabled = false;
-        isEnable = false;
+        // With m_isCanReset, Reset hides the sprite and turns the collider back on; Spawn then
+        // shows the sprite. Otherwise the platform keeps its current state.
+        if (m_isCanReset) {
+            m_collider2D.enabled = true;
+            m_spriteRenderer.enabled = false;
+            isEnable = false;
+        }
         m_isCrash = false;
         m_delayTimer = 0;
     }
