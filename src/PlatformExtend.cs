@@ -274,8 +274,12 @@ public class PlatformExtend : Mechanism {
         else {
             m_isStart = true;
         }
-        // The vertical collider is not resized here. Its height stays at whatever it was last set
-        // to.
+        // A vertical platform also returns its vertical collider height and standing collider
+        // position to the retracted state.
+        if (m_direction != Direction.Horizontal) {
+            m_verticallCollider2D.size = new Vector2(16, 16);
+            m_platformlCollider2D.transform.localPosition = Vector3.zero;
+        }
         m_platformlCollider2D.size = new Vector2(16, 16);
         m_isForward = true;
         m_delayTimer = 0;
