@@ -43,7 +43,10 @@ public class PlatformGear : Mechanism
                 #region Player Input Horizontal
                 //玩家有去點輸入鍵
                 if (m_player.horizontalInput != 0)
+                {
                     m_isPlayerIdle = m_isRewind = false;
+                    m_rewindTimer = 0;
+                }
                 else                                        //玩家沒去點輸入鍵
                 {
                     m_isPlayerIdle = true;
