@@ -75,7 +75,8 @@ public class PlatformPedal : Mechanism
         }
         else
         {
-            m_spriteRenderer.collider2D.enabled = m_spriteRenderer.enabled = true;
+            m_spriteRenderer.collider2D.enabled = true;
+            m_spriteRenderer.enabled = isEnable;
         }
         #endregion
     }
