@@ -126,8 +126,10 @@ public class PlatformRay : Mechanism
         base.Reset();
         m_spriteRenderer.enabled = false;
         m_isForward = true;
+        m_isDelay = false;
         m_delayTimer = 0;
         isEnable = false;
+        base.transform.localPosition = new Vector2(0 * scaleSize, 0);
         m_theScale = 0.01f;
         base.transform.localScale = new Vector2(m_theScale, 1);
     }
