@@ -74,10 +74,6 @@ public class PlatformRise : Mechanism
                 m_isAbove = true;
 
                 m_player.transform.parent = transform;
-                // The player is parented and then immediately unparented, so it does not move with
-                // the platform here.
-                var nextPlatform = null as Transform;
-                m_player.transform.parent = nextPlatform;
             }
         }
     }
@@ -108,6 +104,9 @@ public class PlatformRise : Mechanism
     }
     public override void Reset()
     {
+        if (m_player.transform.parent == transform)
+            m_player.transform.parent = null;
+
         base.Reset();
         m_isAbove = false;
         isEnable = false;
