@@ -581,9 +581,9 @@ public class PlayCore : MonoBehaviour {
         } else {
             m_stateTimer = 0f;
 
-            // Fixed index 0 here, not m_stage, so this marks slot 0 whichever stage was played.
-            GameDataCenter.isStageClear[0] = true;
-            GameDataCenter.isWeaponGet[0]  = true;
+            // Indexed by m_stage, so this marks the slot of the stage that was played.
+            GameDataCenter.isStageClear[(int)m_stage] = true;
+            GameDataCenter.isWeaponGet[(int)m_stage]  = true;
 
             FadeController.instance.FadeOut();
 
