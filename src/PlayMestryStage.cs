@@ -242,11 +242,13 @@ public class PlayMestryStage : PlayCore
 	}
 	
 	/// <summary>
-	/// After three seconds a player death is handled and returns; otherwise the timer keeps running
-	/// for the boss branch.
+	/// After three seconds a player death is handled and returns; otherwise the boss branch runs
+	/// its own timer.
 	/// </summary>
 	protected override void CompleteState()
 	{
+		if(Player.isDead)
+		{
 		if(m_stateTimer < 3.0f)
 		{
 			m_stateTimer += GameDataCenter.deltaTime;
@@ -276,12 +278,12 @@ public class PlayMestryStage : PlayCore
 				return;
 			}
 		}
-
-		// With the boss dead the timer was reset at the three-second mark, so the final fight
-		// starts two seconds later, about five seconds in all.
-		if(Boss.isDead)
+		}
+		// With the boss dead and the player alive, the final fight starts after about five
+		// seconds in all.
+		else if(Boss.isDead)
 		{
-			if(m_stateTimer < 2.0f)
+			if(m_stateTimer < 5.0f)
 			{
 				m_stateTimer += GameDataCenter.deltaTime;
 			}
@@ -394,6 +396,7 @@ public class PlayMestryStage : PlayCore
 		m_bossVari.Reset();
 		// Moves the first boss 600 units to the right on x so it is out of the final fight.
 		m_bossVari.transform.position = new Vector2(m_bossVari.transform.position.x + 600, m_bossVari.transform.position.y);
+		FadeInScreenSpriteRenderer();
 		UI.ShowBossStatus(false);
 		UI.ShowPlayerStatus(false);
 		AudioManager.instance.StopMusic();
