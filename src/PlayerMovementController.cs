@@ -252,6 +252,8 @@ public sealed class PlayerMovementController : MonoBehaviour
     public void OnUpdate ()
     {
         UpdatePlayerState ();
+        if (playerState == PlayerStateType.Freeze)
+        { return; }
 
         // This is recomputed every frame from the captured base value, so the boost never
         // compounds. With a base of 310, a positive 2P horizontal axis gives 310 * 1.8 = 558.
