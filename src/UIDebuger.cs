@@ -45,9 +45,6 @@ public sealed class UIDebuger : MonoBehaviour
 
     private void Awake( )
     {
-        // Destroy is deferred to the end of the frame, so the code below still runs in this Awake.
-        Destroy( gameObject );
-
         if( instance == null )
         {
             instance = this;
