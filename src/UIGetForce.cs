@@ -225,7 +225,7 @@ public class UIGetForce : MonoBehaviour
         {
             // m_shotCount runs from 0 to 2, so three shots fire in total. Each one restarts the
             // current "Shot"-tagged clip from time 0 and fires the force animation for the stage.
-            if( m_isOnceShot && m_shotCount < 2 )
+            if( m_isOnceShot && m_shotCount <= 2 )
             {
                 m_isOnceShot = false;
                 // Replaying from 0 resets normalizedTime, so the end check below reads the new
@@ -237,7 +237,7 @@ public class UIGetForce : MonoBehaviour
                 AudioManager.instance.PlaySound( SoundType.CANO_ShotStandBullet );
             }
 
-            if( animatorStateInfo.normalizedTime > 0.99f )
+            else if( animatorStateInfo.normalizedTime > 0.99f )
             {
                 // After the third pass (count 2) the exit is triggered instead of another shot.
                 // The count then stays at 2, so no further shots start.
