@@ -109,6 +109,15 @@ public class EnemyFrog : Enemy
     }
 
     /// <summary>
+    /// The invisible respawn from Enemy.Update turns the shield back on too.
+    /// </summary>
+    protected override void SpawnInvisible()
+    {
+        base.SpawnInvisible();
+        m_shieldCollider.enabled = true;
+    }
+
+    /// <summary>
     /// Called as an animation event. The isDead check stops a death that lands in the middle of an
     /// animation from still firing.
     /// </summary>
