@@ -49,7 +49,7 @@ public sealed class EnemyBulletStand : EnemyBullet
 		// Base handling runs first; an exploding bullet then widens its hit circle to 32 for the
 		// blast.
 		base.OnTriggerEnter2D(other);
-		if (isExplosion){
+		if (isExplosion && !other.CompareTag("MainCamera")){
 			EffectManager.instance.PlayEffect(EffectType.DestroyExplode, (Vector2)transform.position);
             m_circleCollider2D.radius = 32f;
 		}
