@@ -70,6 +70,7 @@ public class BossBulletDulaSoundwave : EnemyBullet
 
     public override void SetBullet(bool faceRight, float xSpeed, float ySpeed)
     {
+        isFaceRight = faceRight;
         if (faceRight)
         {
             m_rigidbody2D.velocity = new Vector2(xSpeed, ySpeed);
