@@ -245,6 +245,34 @@ public class BossTests : GameTest
         AssertNoExceptions();
     }
 
+    /// <summary>A player who dies with Vari loses a life and starts again instead of going on to Dula.</summary>
+    [Fact]
+    public void APlayerWhoDiesWithVariLosesALife()
+    {
+        var vari = StartMysteryFight();
+        int lives = GameDataCenter.Life;
+        Set(vari, "m_lightDamage", 28);
+        Hit(vari, WeaponType.Light);
+        PlayCore.instance.Player.ApplyDamage(99);
+        GameHost.Wait(250);
+        Assert.False(((Animator)Get(PlayCore.instance, "m_animatorCutsceneDulaEvent")).gameObject.activeInHierarchy);
+        Assert.Equal(lives - 1, GameDataCenter.Life);
+        Assert.True(AchievementHandler.instance.achievementStats.isDieWithBoss);
+    }
+
+    /// <summary>Mikado takes a Storm hit once, though the hit starts its buffer.</summary>
+    [Fact]
+    public void MikadoTakesAStormHitOnce()
+    {
+        var boss = StartFight(SceneType.TempleStage);
+        Assert.IsType<BossMikado>(boss);
+        Set(boss, "m_stormDamage", 3);
+        Wall(-250f);
+        Wall(250f);
+        Strike(boss, WeaponType.Storm);
+        Assert.Equal(25, boss.life);
+    }
+
     /// <summary>
     /// Boots into the Mystery stage with Vari's scene values, walks the player into the boss
     /// trigger and runs the cutscene to its last shot (C5), whose key starts Vari's life fill.

@@ -210,6 +210,39 @@ public class EnemyTests : GameTest
         AssertNoExceptions();
     }
 
+    /// <summary>An earth pull ends a burn, so the next burn runs its course.</summary>
+    [Fact]
+    public void AnEarthPullEndsABurnSoTheNextBurnEnds()
+    {
+        var enemy = PlaceInStage<EnemyAnteater>(new Vector3(-40f, -40f, 0f), 10);
+        var routed = PlayDataCenter.instance.enemyDictionary[enemy.transform.GetInstanceID()];
+        Hit(enemy, 1, WeaponType.Flame);
+        routed.StartGravityState(enemy.transform.position, 20f);
+        routed.EndGravityState();
+        Hit(enemy, 1, WeaponType.Flame);
+        Assert.Equal(Enemy.EnemyStateType.Burn, enemy.state);
+        GameHost.Wait(190);
+        Assert.Equal(Enemy.EnemyStateType.None, enemy.state);
+    }
+
+    /// <summary>
+    /// A shielded kind, killed, comes back (invisibly, at its spawn point off screen) with its
+    /// shield.
+    /// </summary>
+    [Theory]
+    [InlineData(typeof(EnemyBee))]
+    [InlineData(typeof(EnemyFrog))]
+    public void AShieldedEnemyComesBackWithItsShield(Type kind)
+    {
+        var enemy = PlaceInStage(kind, new Vector3(-40f, -40f, 0f), 5);
+        Set(enemy, enemy is EnemyBee ? "m_initialPos" : "m_spawnPos", new Vector2(400f, -40f));
+        Hit(enemy, 99, WeaponType.Flame);
+        Assert.True(enemy.isDead);
+        GameHost.Wait(3);
+        Assert.True(enemy.isEnable);
+        Assert.True(Get<Collider2D>(enemy, "m_shieldCollider").enabled);
+    }
+
     private T PlaceInStage<T>(Vector3 position, int life) where T : Enemy
     {
         return (T)PlaceInStage(typeof(T), position, life);

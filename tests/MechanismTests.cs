@@ -83,6 +83,16 @@ public class MechanismTests : GameTest
         AssertNoExceptions();
     }
 
+    [Fact]
+    public void ACrashPlatformThatDoesNotComeBackIsShownFromTheStart()
+    {
+        BootInto(SceneType.IceFieldStage);
+        var platform = Place<PlatformCrash>(player.transform.position + new Vector3(64f, -8f, 0f), p => Set(p, "m_isCanReset", false), solid: true);
+        RunToPlay();
+        Assert.True(Get<SpriteRenderer>(platform, "m_spriteRenderer").enabled);
+        Assert.True(platform.GetComponent<BoxCollider2D>().enabled);
+    }
+
     [Theory]
     [InlineData("Spike", false, 24)]
     [InlineData("Spike", true, 28)]

@@ -130,7 +130,16 @@ public class SaveLoadTests : GameTest
         Assert.True(WaitFor(() => Get<GameObject>(force, "m_forceNameFlame").activeInHierarchy));
         Assert.Equal((int)StageType.Volcano, cano.GetInteger("Index"));
         cano.Play("Shot");
-        Assert.True(WaitFor(() => cano.GetBool("Exit")));
+        int shots = 0;
+        for (int i = 0; i < 1200 && !cano.GetBool("Exit"); i++)
+        {
+            bool armed = Get<bool>(force, "m_isOnceShot");
+            GameHost.Wait(1);
+            if (armed && !Get<bool>(force, "m_isOnceShot"))
+                shots++;
+        }
+        Assert.True(cano.GetBool("Exit"));
+        Assert.Equal(3, shots);
         cano.Play("Exit");
 
         Assert.True(WaitFor(() => scene == SceneType.SaveMenu));

@@ -144,6 +144,19 @@ public class SystemTests : GameTest
         AssertNoExceptions();
     }
 
+    /// <summary>A track played once while a scene's intro is still playing keeps its own clip.</summary>
+    [Fact]
+    public void ATrackPlayedOnceDuringAnIntroKeepsItsClip()
+    {
+        BootInto(SceneType.FortnessEvent);
+        GameHost.Wait(2);
+        AudioManager.instance.PlayMusicWithNoLoop(MusicType.GameOver);
+        GameHost.Wait(90);
+        var music = AudioPlayer("m_musicPlayer");
+        Assert.Equal("Audio/Music/track" + (int)MusicType.GameOver, music.clip.name);
+        Assert.False(music.loop);
+    }
+
     private static AudioSource AudioPlayer(string field)
     {
         return Get<AudioSource>(AudioManager.instance, field);
