@@ -2,7 +2,7 @@ using System.IO;
 using Steamworks;
 using Xunit;
 
-/// <summary>Issue 6: achievements reached by the game are sent to Steam and kept on disk.</summary>
+/// <summary>Achievements reached by the game are sent to Steam and kept on disk.</summary>
 public class AchievementTests : GameTest
 {
     public AchievementTests()

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 3: first launch, later launch, prologue.</summary>
+/// <summary>First launch, later launch, prologue.</summary>
 public class BootTests : GameTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 17: the bosses, each in its stage as the host builds it. The intro's life fill is started
+/// The bosses, each in its stage as the host builds it. The intro's life fill is started
 /// by an animation event in the game (BossIntroStateMachineBehaviour calls _StartAddBossLife; for
 /// BossShadow and BossBabusa the animator's AnimatorHandler frame event A): the stand-in's
 /// Animator has no clips, so the tests make that one call. A boss's damage table, buffer time and

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 16: enemies placed in a stage as its scene would hold them (the host's Place, then the
+/// Enemies placed in a stage as its scene would hold them (the host's Place, then the
 /// stage's own flow resets and spawns them), hit through PlayDataCenter's routing.
 /// </summary>
 public class EnemyTests : GameTest

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10 to 12: the fortress, the ending with credits, secret ending and result, the trial notice.</summary>
+/// <summary>The fortress, the ending with credits, secret ending and result, the trial notice.</summary>
 public class FortressEndingTests : GameTest
 {
     [Fact]

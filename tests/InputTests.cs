@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: input reaches the menus through InputController; a rebinding survives a restart.</summary>
+/// <summary>Input reaches the menus through InputController; a rebinding survives a restart.</summary>
 public class InputTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 18: items, treasures, slates, Ema and the dog, in a stage built by the host. Items and
+/// Items, treasures, slates, Ema and the dog, in a stage built by the host. Items and
 /// treasures are placed as the stage's scene would place them; pooled drops come from
 /// PlayDataCenter as an enemy's drop does.
 /// </summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 19: platforms, traps, barriers and the camera, in a stage built by the host. Mechanisms are
+/// Platforms, traps, barriers and the camera, in a stage built by the host. Mechanisms are
 /// placed as the stage's scene places them, before play starts, and PlayDataCenter lists them as
 /// it lists the scene's own.
 /// </summary>

@@ -3,13 +3,13 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4 to 6: the title menu, the options, the stage select.</summary>
+/// <summary>The title menu, the options, the stage select.</summary>
 public class MenuTests : GameTest
 {
     /// <summary>Frames from a menu scene's load until it takes input: its one-second wait, then the one-second fade.</summary>
     private const int m_readyFrames = 125;
 
-    // ---- 4. Title menu
+    // ---- Title menu
 
     [Fact]
     public void NewGameAfterGameOverResetsProgressLivesAndPlayTime()
@@ -78,7 +78,7 @@ public class MenuTests : GameTest
         AssertNoExceptions();
     }
 
-    // ---- 5. Options
+    // ---- Options
 
     [Fact]
     public void OptionsLanguageIsWrittenToSystemSaveOnExit()
@@ -129,7 +129,7 @@ public class MenuTests : GameTest
         AssertNoExceptions();
     }
 
-    // ---- 6. Stage select
+    // ---- Stage select
 
     [Fact]
     public void UnclearedStageShowsBossIntroThenLoadsItsStage()

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 14: the player from the bound keys. The stand-in moves no bodies, so the tests check the
+/// The player from the bound keys. The stand-in moves no bodies, so the tests check the
 /// velocity and state the game's code computes, and place the player themselves.
 /// </summary>
 public class PlayerTests : GameTest

@@ -2,13 +2,13 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7 to 9: the save menu, the load menu, the get-force screen.</summary>
+/// <summary>The save menu, the load menu, the get-force screen.</summary>
 public class SaveLoadTests : GameTest
 {
     /// <summary>Frames from a menu scene's load until it takes input: its one-second wait, then the one-second fade.</summary>
     private const int m_readyFrames = 125;
 
-    // ---- 7. Save menu
+    // ---- Save menu
 
     [Fact]
     public void SaveIntoEmptySlotWritesItAndTheRunsAchievementFlags()
@@ -62,7 +62,7 @@ public class SaveLoadTests : GameTest
         AssertNoExceptions();
     }
 
-    // ---- 8. Load menu
+    // ---- Load menu
 
     [Fact]
     public void LoadingASlotRestoresItsProgressAndGoesOnToStageSelect()
@@ -111,7 +111,7 @@ public class SaveLoadTests : GameTest
         Assert.Equal(state, GameManager.instance.gameflowState);
     }
 
-    // ---- 9. Get-force screen
+    // ---- Get-force screen
 
     [Fact]
     public void GetForceShowsTheStagesForceThenGoesToSaveMenu()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: a stage's flow (PlayCore): ready, play, pause, boss intro and fight, clear, death.</summary>
+/// <summary>A stage's flow (PlayCore): ready, play, pause, boss intro and fight, clear, death.</summary>
 public class StageTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21, 23, 24 and 25: music and sounds, debug tools, screen size, play time.</summary>
+/// <summary>Music and sounds, debug tools, screen size, play time.</summary>
 public class SystemTests : GameTest
 {
     [Fact]

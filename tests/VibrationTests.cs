@@ -2,7 +2,7 @@ using UnityEngine;
 using XInputDotNetPure;
 using Xunit;
 
-/// <summary>Issue 7: the pad rumbles only while vibration is on, and a one-shot pulse stops by itself.</summary>
+/// <summary>The pad rumbles only while vibration is on, and a one-shot pulse stops by itself.</summary>
 public class VibrationTests : GameTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 15: weapons: shots from WeaponDataCenter's pools, the charge shot, energy, switching, the
+/// Weapons: shots from WeaponDataCenter's pools, the charge shot, energy, switching, the
 /// pause menu's Zon, calling the dog.
 /// </summary>
 public class WeaponTests : GameTest
