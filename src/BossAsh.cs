@@ -62,7 +62,7 @@ public sealed class BossAsh : Boss
 
 		// Layer 24 colliders take 3 Light damage by instance id, but only while the slide flag is
 		// set by the move or attack slide.
-		if (m_isOnSlide && other.gameObject.layer == 24)
+		if (m_isOnSlide && other.gameObject.layer == Layer.EnemyBullet)
 		{
 			int id = other.transform.GetInstanceID();
 			PlayDataCenter.instance.ApplyDamageToEnemybullet(id, 3, WeaponType.Light);

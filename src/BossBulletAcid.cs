@@ -52,7 +52,7 @@ public class BossBulletAcid : EnemyBullet
 		{
 			ReboundBullet();
 		}
-		if (other.gameObject.layer == 8)
+		if (other.gameObject.layer == Layer.Ground)
 		{
 			m_rigidbody2D.velocity = Vector2.zero;
 			m_rigidbody2D.gravityScale = 0f;
@@ -64,9 +64,9 @@ public class BossBulletAcid : EnemyBullet
 			Vector2 pointB3 = new Vector2(front.position.x, front.position.y - 7.5f);
 			// The bottom probe is checked first, then front, then top, and bottom is used when
 			// none hit.
-			bool flag = Physics2D.Linecast(pointA, pointB, 256);
-			bool flag2 = Physics2D.Linecast(pointA3, pointB3, 256);
-			bool flag3 = Physics2D.Linecast(pointA2, pointB2, 256);
+			bool flag = Physics2D.Linecast(pointA, pointB, 1 << Layer.Ground);
+			bool flag2 = Physics2D.Linecast(pointA3, pointB3, 1 << Layer.Ground);
+			bool flag3 = Physics2D.Linecast(pointA2, pointB2, 1 << Layer.Ground);
 			if (flag3)
 			{
 				m_animator.SetTrigger("Bottom");

@@ -21,7 +21,7 @@ public class BossBulletBabusaAir : EnemyBullet
 	/// <summary>
 	/// Checked every frame between the two foot points against layer mask 256.
 	/// </summary>
-	private bool isOnGround => Physics2D.Linecast(m_bottomPosL.position, m_bottomPosR.position, 256);
+	private bool isOnGround => Physics2D.Linecast(m_bottomPosL.position, m_bottomPosR.position, 1 << Layer.Ground);
 
 	protected override void Update()
 	{

@@ -51,7 +51,7 @@ public class BossBulletDulaGround : EnemyBullet
         {
             return Physics2D.Linecast(new Vector2(m_bottomPosLeft.position.x, m_bottomPosLeft.position.y),
                                       new Vector2(m_bottomPosRight.position.x, m_bottomPosRight.position.y),
-                                      1 << 8);
+                                      1 << Layer.Ground);
         }
     }
     private float distanceWithPlayerByHorizontal

@@ -30,7 +30,7 @@ public class BossBulletDulaSoundwave : EnemyBullet
         {
             ApplyDamageToPlayer(attackPoint);
         }
-        if (other.gameObject.layer == 8)
+        if (other.gameObject.layer == Layer.Ground)
         {
             // m_isRebound is only cleared in OnEnable and is set after the first turn, so later
             // hits return early here.

@@ -53,7 +53,7 @@ public class BossBulletDulaStand : EnemyBullet
     protected override void OnTriggerEnter2D(Collider2D other)
     {
         // Only storm shots end their animation on touching layer 8.
-        if (other.gameObject.layer == 8 && m_type == WeaponType.Storm)
+        if (other.gameObject.layer == Layer.Ground && m_type == WeaponType.Storm)
         {
             m_animator.SetTrigger("End");
         }

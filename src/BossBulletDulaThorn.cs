@@ -30,7 +30,7 @@ public class BossBulletDulaThorn : EnemyBullet
             return Physics2D.Linecast(
                 new Vector2(m_topPosLeft.position.x, m_topPosLeft.position.y),
                 new Vector2(m_topPosRight.position.x, m_topPosRight.position.y),
-                1 << 14);
+                1 << Layer.Player);
         }
     }
     private bool isOnGroundByPhysics2D
@@ -40,7 +40,7 @@ public class BossBulletDulaThorn : EnemyBullet
             return Physics2D.Linecast(
                 new Vector2(m_bottomPosLeft.position.x, m_bottomPosLeft.position.y),
                 new Vector2(m_bottomPosRight.position.x, m_bottomPosRight.position.y),
-                1 << 8);
+                1 << Layer.Ground);
         }
     }
     #endregion
@@ -55,7 +55,7 @@ public class BossBulletDulaThorn : EnemyBullet
             m_isOnGround = true;
             // Switching to layer 8, kinematic and non-trigger turns the landed thorn into a
             // platform that other ground checks also detect.
-            gameObject.layer = 8;
+            gameObject.layer = Layer.Ground;
             m_rigidbody2D.isKinematic = true;
             m_collider2D.isTrigger = false;
             EffectManager.instance.PlayEffect(EffectType.LandingDust, m_bottomPosCenter.position);
@@ -69,7 +69,7 @@ public class BossBulletDulaThorn : EnemyBullet
         m_collider2D.isTrigger = true;
         m_rigidbody2D.isKinematic = false;
         // Layer 24 marks the falling, harmful state; OnTriggerStay2D checks for it.
-        gameObject.layer = 24;
+        gameObject.layer = Layer.EnemyBullet;
     }
     protected override void OnTriggerEnter2D(Collider2D other)
     {
@@ -77,7 +77,7 @@ public class BossBulletDulaThorn : EnemyBullet
     }
     protected override void OnTriggerStay2D(Collider2D other)
     {
-        if (other.CompareTag("Player") && !m_playerMainController.isOnBuffer && gameObject.layer == 24)
+        if (other.CompareTag("Player") && !m_playerMainController.isOnBuffer && gameObject.layer == Layer.EnemyBullet)
         {      
             ApplyDamageToPlayer(attackPoint);           
         }

@@ -127,7 +127,7 @@ public class BossBulletEarth : EnemyBullet
                 ApplyDamageToPlayer(attackPoint);
             }
         }
-        else if(!m_isOnceExplode && other.gameObject.layer == 8)
+        else if(!m_isOnceExplode && other.gameObject.layer == Layer.Ground)
         {
             m_animator.SetBool(m_animatorParameterID_Boom, true);
             AudioManager.instance.PlaySound(SoundType.CANO_EarthBulletGravity);

@@ -109,7 +109,7 @@ public class BossBulletSoundwave : EnemyBullet {
         }
 
         //当碰撞到墙面
-        if (other.gameObject.layer == (int)Layer.Wall) {
+        if (other.gameObject.layer == Layer.Wall) {
             // m_isRebounded is only ever set to false here, so this guard does not stop a bounce.
             if (m_isRebounded) {
                 return;
@@ -182,7 +182,7 @@ public class BossBulletSoundwave : EnemyBullet {
         // A wall across the vertical probe flips the y component and keeps the x direction. The
         // sprite's y scale mirrors to match.
         m_speed = Mathf.Abs(m_speed);
-        if (Physics2D.Linecast(m_topPos.position, m_downPos.position, 1 << (int)Layer.Wall)) {
+        if (Physics2D.Linecast(m_topPos.position, m_downPos.position, 1 << Layer.Wall)) {
             if (m_rigidbody2D.velocity.y > 0) {
                 if (m_rigidbody2D.velocity.x > 0) {
                     // These diagonals use m_speed, which is made non-negative on entry above.
@@ -205,7 +205,7 @@ public class BossBulletSoundwave : EnemyBullet {
                 }
             }
         }
-        else if (Physics2D.Linecast(m_leftPos.position, m_rightPos.position, 1 << (int)Layer.Wall)) {
+        else if (Physics2D.Linecast(m_leftPos.position, m_rightPos.position, 1 << Layer.Wall)) {
             if (m_rigidbody2D.velocity.x > 0) {
                 if (m_rigidbody2D.velocity.y < 0) {
                     m_rigidbody2D.velocity = new Vector2(-m_speed, -m_speed);

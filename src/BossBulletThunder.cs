@@ -84,7 +84,7 @@ public class BossBulletThunder : EnemyBullet {
             isInScreen = true;
         }
         //若碰到盾牌
-        if (other.CompareTag("Shield") && other.gameObject.layer != (int)Layer.UnWallPushableShield) {
+        if (other.CompareTag("Shield") && other.gameObject.layer != Layer.UnWallPushableShield) {
             //子弹反弹
             ReboundBullet();
         }

@@ -25,7 +25,7 @@ public class BossBulletVariDrop : EnemyBullet
         {
             // Layer mask 1 << 8 tests only layer 8, the same layer other bullets here treat as
             // ground.
-            return Physics2D.Linecast(m_bottomPosL.position, m_bottomPosR.position, 1 << 8);
+            return Physics2D.Linecast(m_bottomPosL.position, m_bottomPosR.position, 1 << Layer.Ground);
         }
     }
 

@@ -29,7 +29,7 @@ public class BossBulletVariPillar : EnemyBullet
         {
             // Vertical probe 12 units tall, from 6 below to 6 above the front point, against layer
             // 8 only.
-            return Physics2D.Linecast(new Vector2(m_frontHitPos.position.x, m_frontHitPos.position.y - 6.0f), new Vector2(m_frontHitPos.position.x, m_frontHitPos.position.y + 6.0f), 1 << 8);
+            return Physics2D.Linecast(new Vector2(m_frontHitPos.position.x, m_frontHitPos.position.y - 6.0f), new Vector2(m_frontHitPos.position.x, m_frontHitPos.position.y + 6.0f), 1 << Layer.Ground);
         }
     }
 

@@ -44,7 +44,7 @@ public class BossBulletWasanSideHand : EnemyBullet
     {
         // Only a moving hand damages layer 24 objects, dealing 3 as WeaponType.Stand to the bullet
         // with that instance id.
-        if (other.gameObject.layer == 24)
+        if (other.gameObject.layer == Layer.EnemyBullet)
         {
             if (m_rigidbody2D.velocity.x != 0.0f)
             {

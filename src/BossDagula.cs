@@ -1331,7 +1331,7 @@ public class BossDagula : Boss
     {
         m_animator.SetBool(m_animatorParameterID_Freeze, true);
         m_isOnFreeze = true;
-        gameObject.layer = 8;
+        gameObject.layer = Layer.Ground;
         m_collider2D.isTrigger = false;
         state = EnemyStateType.Freeze;
         CurrentState = OnFreezeState;

@@ -1126,7 +1126,7 @@ public class BossDula : Boss {
         m_animator.SetTrigger(m_animatorParameterID_Preset);
         transform.position = m_spawnPos;
         // The boss is placed on layer 15 when it spawns.
-        gameObject.layer = 15;
+        gameObject.layer = Layer.Enemy;
         m_spriteRenderer.enabled = true;
         isDead = false;
     }

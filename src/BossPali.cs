@@ -114,7 +114,7 @@ public class BossPali : Boss
     {
         get
         {
-            return Physics2D.Linecast(bottomPositionL, bottomPositionR, 1 << 8);
+            return Physics2D.Linecast(bottomPositionL, bottomPositionR, 1 << Layer.Ground);
         }
     }
 
@@ -122,7 +122,7 @@ public class BossPali : Boss
     {
         get
         {
-            return Physics2D.Linecast(new Vector2(m_hitWallFront.position.x, m_hitWallFront.position.y), new Vector2(m_centerPos.position.x, m_centerPos.position.y), 1 << 8);
+            return Physics2D.Linecast(new Vector2(m_hitWallFront.position.x, m_hitWallFront.position.y), new Vector2(m_centerPos.position.x, m_centerPos.position.y), 1 << Layer.Ground);
         }
     }
 
@@ -130,7 +130,7 @@ public class BossPali : Boss
     {
         get
         {
-            return Physics2D.Linecast(new Vector2(m_runDustPos.position.x, m_hitWallFront.position.y), new Vector2(m_runDustPos.position.x, m_hitWallFront.position.y + 6f), 1 << 8);
+            return Physics2D.Linecast(new Vector2(m_runDustPos.position.x, m_hitWallFront.position.y), new Vector2(m_runDustPos.position.x, m_hitWallFront.position.y + 6f), 1 << Layer.Ground);
         }
     }
 

@@ -1015,7 +1015,7 @@ public class BossRikulau : Boss
 		base.transform.position = m_spawnPos;
 		// Layer 15 is set on every spawn because other code may change the layer while the boss is
 		// inactive.
-		base.gameObject.layer = 15;
+		base.gameObject.layer = Layer.Enemy;
 		m_spriteRenderer.enabled = true;
 		isDead = false;
 		if (isFirstIntro)

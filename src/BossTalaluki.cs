@@ -325,7 +325,7 @@ public class BossTalaluki : Boss {
                         // This casts a line from the player's centre 150 units straight down
                         // against layer mask 256 to find the floor under the player. The dive aims
                         // at that point rather than at the player's body.
-                        RaycastHit2D raycastHit2D = Physics2D.Linecast(m_playerMainController.centerPosition, new Vector2(m_playerMainController.centerPosition.x, m_playerMainController.centerPosition.y - 150f), 256);
+                        RaycastHit2D raycastHit2D = Physics2D.Linecast(m_playerMainController.centerPosition, new Vector2(m_playerMainController.centerPosition.x, m_playerMainController.centerPosition.y - 150f), 1 << Layer.Ground);
 
                         Vector2 targetPosition = raycastHit2D.collider != null ? raycastHit2D.point : new Vector2(m_playerMainController.centerPosition.x, m_roomBottomPos.position.y);
                         Vector2 direction = (targetPosition - centerPosition).normalized;
@@ -414,7 +414,7 @@ public class BossTalaluki : Boss {
 
                         AudioManager.instance.PlaySound(SoundType.BOSS_TalalukiDash);
 
-                        RaycastHit2D raycastHit2D = Physics2D.Linecast(m_playerMainController.centerPosition, new Vector2(m_playerMainController.centerPosition.x, m_playerMainController.centerPosition.y - 150f), 256);
+                        RaycastHit2D raycastHit2D = Physics2D.Linecast(m_playerMainController.centerPosition, new Vector2(m_playerMainController.centerPosition.x, m_playerMainController.centerPosition.y - 150f), 1 << Layer.Ground);
 
                         Vector2 targetPosition = raycastHit2D.collider != null ? raycastHit2D.point : new Vector2(m_playerMainController.centerPosition.x, m_roomBottomPos.position.y);
                         Vector2 direction = (targetPosition - centerPosition).normalized;

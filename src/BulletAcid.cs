@@ -92,7 +92,7 @@ public class BulletAcid : Bullet
                 // the splash sits at the surface height rather than at the shot.
                 var rayCastPos1 = new Vector2(transform.position.x, transform.position.y + 16.0f);
                 var rayCastPos2 = new Vector2(transform.position.x, transform.position.y - 16.0f);
-                var hit = Physics2D.Linecast(rayCastPos1, rayCastPos2, 1 << 22);
+                var hit = Physics2D.Linecast(rayCastPos1, rayCastPos2, 1 << Layer.WaterTop);
                 var hitPos = new Vector2(transform.position.x, hit.point.y);
                 EffectManager.instance.PlayEffect(EffectType.WaterSplash, hitPos);
                 m_isOnceSplash = false;
@@ -100,14 +100,14 @@ public class BulletAcid : Bullet
         }
         // Enemy bullets take damage and end the rebound state, then return before the enemy and
         // ground checks.
-        if (other.gameObject.layer == 24)
+        if (other.gameObject.layer == Layer.EnemyBullet)
         {
             var enemybulletId = other.transform.GetInstanceID();
             PlayDataCenter.instance.ApplyDamageToEnemybullet(enemybulletId, damage, WeaponType.Acid);
             m_isRebound = false;
             return;
         }
-        if (other.gameObject.layer == 15)
+        if (other.gameObject.layer == Layer.Enemy)
         {
             if (m_isRebound) return;
             var enemyId = other.transform.GetInstanceID();
@@ -139,14 +139,14 @@ public class BulletAcid : Bullet
             }
             m_rigidbody2D.velocity = Vector2.zero;
         }
-        else if (other.gameObject.layer == 8)
+        else if (other.gameObject.layer == Layer.Ground)
         {
             AudioManager.instance.PlaySound(SoundType.CANO_AcidBulletHit);
             m_rigidbody2D.velocity = Vector2.zero;
             m_rigidbody2D.gravityScale = 0.0f;
-            bool topIsHit = Physics2D.Linecast(m_topPosL.position, m_topPosR.position, 1 << 8);
-            bool frontIsHit = Physics2D.Linecast(m_frontPosTop.position, m_frontPosDown.position, 1 << 8);
-            bool bottomIsHit = Physics2D.Linecast(m_bottomPosL.position, m_bottomPosR.position, 1 << 8);
+            bool topIsHit = Physics2D.Linecast(m_topPosL.position, m_topPosR.position, 1 << Layer.Ground);
+            bool frontIsHit = Physics2D.Linecast(m_frontPosTop.position, m_frontPosDown.position, 1 << Layer.Ground);
+            bool bottomIsHit = Physics2D.Linecast(m_bottomPosL.position, m_bottomPosR.position, 1 << Layer.Ground);
             // Ground below wins over a wall in front, which wins over a ceiling. If no probe hits,
             // the bottom animation plays.
             if (bottomIsHit)

@@ -52,7 +52,7 @@ public class BulletAcidCharged : Bullet
     {
         get
         {
-            var hit = Physics2D.Linecast(bottomPositionLeft, bottomPositionRight, 1 << 8);
+            var hit = Physics2D.Linecast(bottomPositionLeft, bottomPositionRight, 1 << Layer.Ground);
             return hit;
         }
     }
@@ -60,9 +60,9 @@ public class BulletAcidCharged : Bullet
     {
         get
         {
-            var hit1 = Physics2D.Linecast(frontPositionUp, frontPositionDown, 1 << 8);
+            var hit1 = Physics2D.Linecast(frontPositionUp, frontPositionDown, 1 << Layer.Ground);
             // Walls count on either layer 8 or layer 25.
-            var hit2 = Physics2D.Linecast(frontPositionUp, frontPositionDown, 1 << 25);
+            var hit2 = Physics2D.Linecast(frontPositionUp, frontPositionDown, 1 << Layer.Board);
             return hit1 || hit2;
         }
     }
@@ -138,11 +138,11 @@ public class BulletAcidCharged : Bullet
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.layer == 8)
+        if (other.gameObject.layer == Layer.Ground)
         {
             m_spriteRenderer.enabled = false;
         }
-        if (other.gameObject.layer == 15)
+        if (other.gameObject.layer == Layer.Enemy)
         {
             var enemyId = other.transform.GetInstanceID();
             // Charged acid deals double its charged damage on contact.

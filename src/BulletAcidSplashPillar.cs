@@ -13,12 +13,12 @@ public class BulletAcidSplashPillar : Bullet
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.layer == 15)
+        if (other.gameObject.layer == Layer.Enemy)
         {
             var enemyId = other.transform.GetInstanceID();
             PlayDataCenter.instance.ApplyDamageToEnemy(enemyId, damage, WeaponType.Acid);
         }
-        if (other.gameObject.layer == 24)
+        if (other.gameObject.layer == Layer.EnemyBullet)
         {
             var enemybulletId = other.transform.GetInstanceID();
             PlayDataCenter.instance.ApplyDamageToEnemybullet(enemybulletId, damage, WeaponType.Acid);

@@ -100,7 +100,7 @@ public class BulletEarth : Bullet
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.layer == 15)
+        if (other.gameObject.layer == Layer.Enemy)
         {
             m_isExplosing = true;
             m_rigidbody2D.velocity = Vector2.zero;
@@ -126,7 +126,7 @@ public class BulletEarth : Bullet
                 }
             }
         }
-        if (other.gameObject.layer == 8 || other.CompareTag("Block"))
+        if (other.gameObject.layer == Layer.Ground || other.CompareTag("Block"))
         {
             m_animator.speed = 0.0f;
             m_isStickingOnWall = true;

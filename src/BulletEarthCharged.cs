@@ -112,7 +112,7 @@ public class BulletEarthCharged : Bullet
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.layer == 15)
+        if (other.gameObject.layer == Layer.Enemy)
         {
             var enemyId = other.transform.GetInstanceID();
             Enemy enemy = PlayDataCenter.instance.enemyDictionary[enemyId];
@@ -122,7 +122,7 @@ public class BulletEarthCharged : Bullet
                 enemy.StartGravityState(new Vector2(_transform.position.x, _transform.position.y), 48.0f);
             }
         }
-        if (other.gameObject.layer == 24)
+        if (other.gameObject.layer == Layer.EnemyBullet)
         {
             var enemybulletId = other.transform.GetInstanceID();
             // Throws if the bullet is not registered in enemybulletDictionary.

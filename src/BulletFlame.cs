@@ -37,7 +37,7 @@ public class BulletFlame : Bullet
         if (!m_isOut)
         {
 
-            if (other.gameObject.layer == 15)
+            if (other.gameObject.layer == Layer.Enemy)
             {
                 var enemyId = other.transform.GetInstanceID();
                 PlayDataCenter.instance.ApplyDamageToEnemy(enemyId, damage, WeaponType.Flame);
@@ -61,7 +61,7 @@ public class BulletFlame : Bullet
                 PlayDataCenter.instance.ApplyDamageToBlock(blockId, damage);
                 EffectManager.instance.PlayEffect(EffectType.Hit, (Vector2)transform.position);
             }
-            if (other.gameObject.layer == 24)
+            if (other.gameObject.layer == Layer.EnemyBullet)
             {
                 var enemybulletId = other.transform.GetInstanceID();
                 var enemybullet = PlayDataCenter.instance.enemybulletDictionary[enemybulletId];

@@ -74,7 +74,7 @@ public class BulletSoundwaveCharged : Bullet
 	/// <param name="other">触发器外的物体。</param>
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if(other.gameObject.layer == (int)Layer.Enemy)
+		if(other.gameObject.layer == Layer.Enemy)
 		{
 			int _targetInstanceID = other.transform.GetInstanceID();
 			PlayDataCenter.instance.ApplyDamageToEnemy(_targetInstanceID, damage, WeaponType.Soundwave);

@@ -59,7 +59,7 @@ public class BulletStand : Bullet
 			return;
 		}
 
-		if (other.gameObject.layer == (int)Layer.Enemy)
+		if (other.gameObject.layer == Layer.Enemy)
 		{
             //处理子弹击中敌人的情况
             int _TargetInstanceID = other.transform.GetInstanceID();
@@ -125,7 +125,7 @@ public class BulletStand : Bullet
             }
 		}
 
-        if (other.gameObject.layer == (int)Layer.EnemyBullet)
+        if (other.gameObject.layer == Layer.EnemyBullet)
         {
             //处理子弹击中敌人子弹的情况
             int _TargetInstanceID = other.transform.GetInstanceID();

@@ -53,7 +53,7 @@ public class BulletStorm : Bullet
 			{
 				if(m_enemyList[i].isDead == false)
 				{
-					if(m_enemyList[i].gameObject.layer == (int)Layer.Enemy)
+					if(m_enemyList[i].gameObject.layer == Layer.Enemy)
 					{
 						// A live shielded enemy takes no damage from the pulse; the remaining
 						// enemies in the list are still processed.
@@ -98,7 +98,7 @@ public class BulletStorm : Bullet
 	/// <param name="other">触发器外的物体。</param>
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (other.gameObject.layer == (int)Layer.Enemy)
+		if (other.gameObject.layer == Layer.Enemy)
 		{
 			int _targetInstanceID = other.transform.GetInstanceID();
 			Enemy _enemy = PlayDataCenter.instance.enemyDictionary[_targetInstanceID];
@@ -129,7 +129,7 @@ public class BulletStorm : Bullet
 			this.PutBullet();
 		}
 
-		if(other.gameObject.layer == (int)Layer.Enemy)
+		if(other.gameObject.layer == Layer.Enemy)
 		{
 			Enemy _enemy = other.GetComponent<Enemy>();
 			m_enemyList.Remove(_enemy);

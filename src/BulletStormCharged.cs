@@ -92,7 +92,7 @@ public class BulletStormCharged : Bullet
 	/// <param name="other">触发器外的物体。</param>
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (other.gameObject.layer == (int)Layer.Enemy)
+		if (other.gameObject.layer == Layer.Enemy)
 		{
 			int _targetInstanceID = other.transform.GetInstanceID();
 			Enemy _enemy = PlayDataCenter.instance.enemyDictionary[_targetInstanceID];
@@ -126,7 +126,7 @@ public class BulletStormCharged : Bullet
 	/// <param name="other">触发器外的物体。</param>
 	void OnTriggerExit2D(Collider2D other)
 	{
-		if(other.gameObject.layer == (int)Layer.Enemy)
+		if(other.gameObject.layer == Layer.Enemy)
 		{
 			int _targetInstanceID = other.transform.GetInstanceID();
 			// Exit looks the enemy up by instance ID, so the enemy must still be registered in the

@@ -99,7 +99,7 @@ public class BulletThunder : Bullet
 			this.PutBullet();
 		}
 
-		else if (other.gameObject.layer == (int)Layer.Enemy)// 处理弹药击中敌人的情况
+		else if (other.gameObject.layer == Layer.Enemy)// 处理弹药击中敌人的情况
 		{
 			m_isOnceBorken = false;
 			m_animator.SetTrigger(m_animatorParameterID_Broken);
@@ -110,7 +110,7 @@ public class BulletThunder : Bullet
 
 			m_rigidbody2D.velocity = new Vector2(0, 0);
         }
-		else if (other.gameObject.layer == (int)Layer.EnemyBullet)
+		else if (other.gameObject.layer == Layer.EnemyBullet)
 		{
 			// Enemy shots neither stop nor break the bolt.
 			return;
@@ -189,7 +189,7 @@ public class BulletThunder : Bullet
         Vector2 _playPosi = PlayDataCenter.instance.camera.transform.position;
         // Collects enemies within 192 units of the camera; only those both in water and on screen
         // take one point of damage.
-        RaycastHit2D[] _enemys = Physics2D.CircleCastAll(_playPosi, 192f, Vector2.zero, 0, 1 << (int)Layer.Enemy);
+        RaycastHit2D[] _enemys = Physics2D.CircleCastAll(_playPosi, 192f, Vector2.zero, 0, 1 << Layer.Enemy);
         if (_enemys.Length == 0)
         {
             return;
@@ -296,7 +296,7 @@ public class BulletThunder : Bullet
 			// Only enemies closer than 320 units to the bolt can become targets, and the nearest
 			// such enemy wins.
 			float _minDistance = 320;
-			RaycastHit2D[] _enemys = Physics2D.CircleCastAll(_mainCameraPosi, this.range, Vector2.zero, 0, 1 << (int)Layer.Enemy);
+			RaycastHit2D[] _enemys = Physics2D.CircleCastAll(_mainCameraPosi, this.range, Vector2.zero, 0, 1 << Layer.Enemy);
 			if(_enemys.Length > 0)
 			{
 				for(int i = 0; i < _enemys.Length; i++)
@@ -376,7 +376,7 @@ public class BulletThunder : Bullet
 		{
 			Vector2 _mainCameraPosi = PlayDataCenter.instance.camera.transform.position;
 			float _minDistance = 320;
-			RaycastHit2D[] _enemys = Physics2D.CircleCastAll(_mainCameraPosi, this.range, Vector2.zero, 0, 1 << (int)Layer.Enemy);
+			RaycastHit2D[] _enemys = Physics2D.CircleCastAll(_mainCameraPosi, this.range, Vector2.zero, 0, 1 << Layer.Enemy);
 			if(_enemys.Length > 0)
 			{
 				for(int i = 0; i < _enemys.Length; i++)

@@ -62,7 +62,7 @@ public class BulletThunderCharged : Bullet {
 
 		Vector2 centerPos = PlayDataCenter.instance.camera.transform.position;		//	중심
 		// Radius 192 around the camera, on layer 15, the same layer the ropes treat as enemies.
-		RaycastHit2D[] temp = Physics2D.CircleCastAll(centerPos, 192f, Vector2.zero, 0, ((1 << 15 ))); //	피격 판정
+		RaycastHit2D[] temp = Physics2D.CircleCastAll(centerPos, 192f, Vector2.zero, 0, ((1 << Layer.Enemy ))); //	피격 판정
 		if(temp.Length == 0) {return;}
 		
 		//	업적 관련 코드

@@ -38,7 +38,7 @@ public class BulletThunderRope : Bullet {
 
 	private void OnTriggerEnter2D(Collider2D other) {
 		// Layer 15 is the enemy layer also used by the water shock.
-		if(other.gameObject.layer == 15) {
+		if(other.gameObject.layer == Layer.Enemy) {
 			int id = other.transform.GetInstanceID();
 			PlayDataCenter.instance.ApplyDamageToEnemy(id, damage, WeaponType.Thunder);
 			

@@ -41,7 +41,7 @@ public class CanyonBounceCloud : Mechanism
 			AudioManager.instance.PlaySound (SoundType.FX_Jump); 
 			m_isOnceBehaviour = true;
 		}
-		else if (other.gameObject.layer == (int)Layer.MascotBullet) 
+		else if (other.gameObject.layer == Layer.MascotBullet) 
 		{
 			m_animator.SetTrigger (m_animatorParameterID_Bounce);
 		}

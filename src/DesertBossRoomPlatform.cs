@@ -70,7 +70,7 @@ public class DesertBossRoomPlatform : MonoBehaviour
 	{
 		// The player only counts as above when the linecast across the top edge hits the player
 		// layer, so side contact does not sink the platform.
-		if (!m_isAbove && col.CompareTag (Tag.Player) && Physics2D.Linecast (m_topLeftPos.position, m_topRightPos.position, 1 << (int)Layer.Player))
+		if (!m_isAbove && col.CompareTag (Tag.Player) && Physics2D.Linecast (m_topLeftPos.position, m_topRightPos.position, 1 << Layer.Player))
 		{
 			m_isAbove = true;
 			// Parenting carries the player along as the platform sinks. Exit clears the parent for

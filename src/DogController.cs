@@ -214,7 +214,7 @@ public class DogController : MonoBehaviour
             {
                 m_playerMainController.transform.parent = null;
                 m_collider2D.isTrigger = true;
-                gameObject.layer = 0;
+                gameObject.layer = Layer.Default;
             }
         }
     }
@@ -230,7 +230,7 @@ public class DogController : MonoBehaviour
             // states.
             if (m_isPlayerAbove == false)
             {
-                if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << 14))
+                if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << Layer.Player))
                 {
                     m_animatorStateInfo = m_animator.GetCurrentAnimatorStateInfo(0);
                     if (m_animatorStateInfo.IsName(m_animationStateName_Run)
@@ -302,7 +302,7 @@ public class DogController : MonoBehaviour
             // whichever state is running.
             m_isPlayerAbove = false;
             m_collider2D.isTrigger = true;
-            gameObject.layer = 0;
+            gameObject.layer = Layer.Default;
             m_playerMainController.isOnRide = false;
             m_playerMainController.transform.parent = null;
         }
@@ -383,8 +383,8 @@ public class DogController : MonoBehaviour
         // Ground probe: a line from just below the centre down to 16 units under each bottom
         // corner, against layer 8. A hit moves the dog so its origin sits on the hit point. The
         // left foot wins when both hit.
-        RaycastHit2D leftHit = Physics2D.Linecast(new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1), new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f), 1 << 8);
-        RaycastHit2D rightHit = Physics2D.Linecast(new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1), new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f), 1 << 8);
+        RaycastHit2D leftHit = Physics2D.Linecast(new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1), new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f), 1 << Layer.Ground);
+        RaycastHit2D rightHit = Physics2D.Linecast(new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1), new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f), 1 << Layer.Ground);
 
         // X is zeroed so the snap is purely vertical. If neither foot hits, the y part keeps its
         // value from the previous frame.
@@ -436,7 +436,7 @@ public class DogController : MonoBehaviour
             case 3:
                 // Looks for a layer 26 collider between the centre and the bottom centre. Its
                 // instance ID is the key used for every later PlayDataCenter treasure call.
-                RaycastHit2D treasureHit = Physics2D.Linecast(m_centerPos.position, m_bottomCenterPos.position, 1 << 26);
+                RaycastHit2D treasureHit = Physics2D.Linecast(m_centerPos.position, m_bottomCenterPos.position, 1 << Layer.Treasure);
                 if (treasureHit)
                 {
                     m_treasureInstanceID = treasureHit.transform.GetInstanceID();
@@ -656,8 +656,8 @@ public class DogController : MonoBehaviour
         Vector2 stRigtPos = new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1.0f);
         Vector2 edLeftPos = new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f);
         Vector2 edRightPos = new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f);
-        RaycastHit2D leftHit = Physics2D.Linecast(stLeftPos, edLeftPos, 1 << 8);
-        RaycastHit2D rightHit = Physics2D.Linecast(stRigtPos, edRightPos, 1 << 8);
+        RaycastHit2D leftHit = Physics2D.Linecast(stLeftPos, edLeftPos, 1 << Layer.Ground);
+        RaycastHit2D rightHit = Physics2D.Linecast(stRigtPos, edRightPos, 1 << Layer.Ground);
 
         m_deltaMoveVec.x = 0.0f;
         if (leftHit)
@@ -836,12 +836,12 @@ public class DogController : MonoBehaviour
                 RaycastHit2D leftHit = Physics2D.Linecast(
                     new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1),
                     new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f),
-                    1 << 8);
+                    1 << Layer.Ground);
 
                 RaycastHit2D rightHit = Physics2D.Linecast(
                     new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1),
                     new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f),
-                    1 << 8);
+                    1 << Layer.Ground);
 
                 if (leftHit)
                 {
@@ -875,12 +875,12 @@ public class DogController : MonoBehaviour
                 leftHit = Physics2D.Linecast(
                     new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1),
                     new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f),
-                    1 << 8);
+                    1 << Layer.Ground);
 
                 rightHit = Physics2D.Linecast(
                     new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1),
                     new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f),
-                    1 << 8);
+                    1 << Layer.Ground);
 
                 if (leftHit == true)
                 {
@@ -901,12 +901,12 @@ public class DogController : MonoBehaviour
                     if (m_playerMainController.transform.position.y > m_centerPos.position.y + 4.0f)
                     {
                         m_collider2D.isTrigger = false;
-                        gameObject.layer = 8;
+                        gameObject.layer = Layer.Ground;
                     }
                     else
                     {
                         m_collider2D.isTrigger = true;
-                        gameObject.layer = 0;
+                        gameObject.layer = Layer.Default;
                     }
                 }
 
@@ -939,11 +939,11 @@ public class DogController : MonoBehaviour
                 // landing registers only when ground is actually under the feet.
                 leftHit = Physics2D.Linecast(
                     new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1),
-                    m_bottomLeftPos.position, 1 << 8);
+                    m_bottomLeftPos.position, 1 << Layer.Ground);
 
                 rightHit = Physics2D.Linecast(
                 new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1),
-                m_bottomRightPos.position, 1 << 8);
+                m_bottomRightPos.position, 1 << Layer.Ground);
 
                 // Snapping to ground only happens while falling, and only with the foot on the
                 // facing side. This keeps the rising part of the jump from being pulled back onto
@@ -974,20 +974,20 @@ public class DogController : MonoBehaviour
                         {
                             m_playerMainController.transform.parent = null;
                             m_collider2D.isTrigger = true;
-                            gameObject.layer = 0;
+                            gameObject.layer = Layer.Default;
                         }
                     }
                 }
                 else if (m_isPlayerAbove && m_playerMainController.transform.parent == transform)
                 {
-                    RaycastHit2D rearHit = Physics2D.Linecast(m_rearRoofPos.position, m_rearTopPos.position, 1 << 8);
-                    RaycastHit2D frontHit = Physics2D.Linecast(m_frontRoofPos.position, m_frontTopPos.position, 1 << 8);
+                    RaycastHit2D rearHit = Physics2D.Linecast(m_rearRoofPos.position, m_rearTopPos.position, 1 << Layer.Ground);
+                    RaycastHit2D frontHit = Physics2D.Linecast(m_frontRoofPos.position, m_frontTopPos.position, 1 << Layer.Ground);
                     if (rearHit || frontHit)
                     {
                         m_animator.SetBool(m_animatorParameterID_Jump, false);
                         m_playerMainController.transform.parent = null;
                         m_collider2D.isTrigger = true;
-                        gameObject.layer = 0;
+                        gameObject.layer = Layer.Default;
                         m_stateIndex += 1;
                     }
                 }
@@ -1018,12 +1018,12 @@ public class DogController : MonoBehaviour
                     RaycastHit2D leftHit = Physics2D.Linecast(
                         new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1),
                         new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f),
-                        1 << 8);
+                        1 << Layer.Ground);
 
                     RaycastHit2D rightHit = Physics2D.Linecast(
                         new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1),
                         new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f),
-                        1 << 8);
+                        1 << Layer.Ground);
 
                     if (leftHit)
                     {
@@ -1092,8 +1092,8 @@ public class DogController : MonoBehaviour
 
                 m_velocityVec.y += m_gravity * GameDataCenter.deltaTime;
                 m_velocityVec.y = Mathf.Clamp(m_velocityVec.y, -m_jumpSpeed, m_velocityVec.y);
-                RaycastHit2D leftHit = Physics2D.Linecast(new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1), new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f), 1 << 8);
-                RaycastHit2D rightHit = Physics2D.Linecast(new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1), new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f), 1 << 8);
+                RaycastHit2D leftHit = Physics2D.Linecast(new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1), new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f), 1 << Layer.Ground);
+                RaycastHit2D rightHit = Physics2D.Linecast(new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1), new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f), 1 << Layer.Ground);
 
                 m_deltaMoveVec.x = 0.0f;
                 if (leftHit)
@@ -1132,12 +1132,12 @@ public class DogController : MonoBehaviour
                     if (m_playerMainController.transform.position.y > m_topLeftPos.position.y)
                     {
                         m_collider2D.isTrigger = false;
-                        gameObject.layer = 8;
+                        gameObject.layer = Layer.Ground;
                     }
                     else
                     {
                         m_collider2D.isTrigger = true;
-                        gameObject.layer = 0;
+                        gameObject.layer = Layer.Default;
                     }
                 }
 
@@ -1153,12 +1153,12 @@ public class DogController : MonoBehaviour
                 m_velocityVec.y = Mathf.Clamp(m_velocityVec.y, -m_jumpSpeed, m_velocityVec.y);
                 leftHit = Physics2D.Linecast(
                     new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1),
-                    new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f), 1 << 8);
+                    new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f), 1 << Layer.Ground);
 
                 rightHit = Physics2D.Linecast(
                     new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1),
                     new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f),
-                    1 << 8);
+                    1 << Layer.Ground);
 
                 m_deltaMoveVec.x = 0.0f;
                 if (leftHit)
@@ -1190,12 +1190,12 @@ public class DogController : MonoBehaviour
                 }
                 leftHit = Physics2D.Linecast(
                     new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1),
-                    new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f), 1 << 8);
+                    new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f), 1 << Layer.Ground);
 
                 rightHit = Physics2D.Linecast(
                     new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1),
                     new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f),
-                    1 << 8);
+                    1 << Layer.Ground);
 
                 if (leftHit)
                 {
@@ -1214,12 +1214,12 @@ public class DogController : MonoBehaviour
                 rightPreHit = Physics2D.Linecast(
                     new Vector2(m_bottomRightPos.position.x, m_centerPos.position.y - 1),
                     new Vector2(m_bottomRightPos.position.x, m_bottomRightPos.position.y - 16.0f),
-                    1 << 22);
+                    1 << Layer.WaterTop);
 
                 leftPreHit = Physics2D.Linecast(
                     new Vector2(m_bottomLeftPos.position.x, m_centerPos.position.y - 1),
                     new Vector2(m_bottomLeftPos.position.x, m_bottomLeftPos.position.y - 16.0f),
-                    1 << 22);
+                    1 << Layer.WaterTop);
 
                 if (rightPreHit || leftPreHit)
                 {
@@ -1227,7 +1227,7 @@ public class DogController : MonoBehaviour
                     {
                         m_playerMainController.transform.parent = null;
                         m_collider2D.isTrigger = true;
-                        gameObject.layer = 0;
+                        gameObject.layer = Layer.Default;
                     }
                     m_stateIndex += 1;
                     break;
@@ -1242,7 +1242,7 @@ public class DogController : MonoBehaviour
                         {
                             m_playerMainController.transform.parent = null;
                             m_collider2D.isTrigger = true;
-                            gameObject.layer = 0;
+                            gameObject.layer = Layer.Default;
                         }
                         break;
                     }
@@ -1251,8 +1251,8 @@ public class DogController : MonoBehaviour
                 // Running stops on a wall (layer 8) at the leading edge, or on magma. The rear
                 // edge counts as leading when facing left, because the probe points do not mirror
                 // with the sprite.
-                RaycastHit2D rearHit = Physics2D.Linecast(m_rearUpPos.position, m_rearDownPos.position, 1 << 8);
-                RaycastHit2D frontHit = Physics2D.Linecast(m_frontUpPos.position, m_frontDownPos.position, 1 << 8);
+                RaycastHit2D rearHit = Physics2D.Linecast(m_rearUpPos.position, m_rearDownPos.position, 1 << Layer.Ground);
+                RaycastHit2D frontHit = Physics2D.Linecast(m_frontUpPos.position, m_frontDownPos.position, 1 << Layer.Ground);
 
                 if ((m_isFaceRight && frontHit) || (!m_isFaceRight && rearHit) || m_isEnterMagma == true)
                 {
@@ -1261,7 +1261,7 @@ public class DogController : MonoBehaviour
                     {
                         m_playerMainController.transform.parent = null;
                         m_collider2D.isTrigger = true;
-                        gameObject.layer = 0;
+                        gameObject.layer = Layer.Default;
                     }
                     m_stateIndex += 1;
                 }
@@ -1269,14 +1269,14 @@ public class DogController : MonoBehaviour
                 {
                     // Same ceiling guard as in the jump: a rider is dropped before being carried
                     // into a low roof.
-                    rearHit = Physics2D.Linecast(m_rearRoofPos.position, m_rearTopPos.position, 1 << 8);
-                    frontHit = Physics2D.Linecast(m_frontRoofPos.position, m_frontTopPos.position, 1 << 8);
+                    rearHit = Physics2D.Linecast(m_rearRoofPos.position, m_rearTopPos.position, 1 << Layer.Ground);
+                    frontHit = Physics2D.Linecast(m_frontRoofPos.position, m_frontTopPos.position, 1 << Layer.Ground);
                     if (rearHit || frontHit)
                     {
                         m_animator.SetBool(m_animatorParameterID_Run, false);
                         m_playerMainController.transform.parent = null;
                         m_collider2D.isTrigger = true;
-                        gameObject.layer = 0;
+                        gameObject.layer = Layer.Default;
                         m_stateIndex += 1;
                     }
                 }
@@ -1320,12 +1320,12 @@ public class DogController : MonoBehaviour
                     if (m_playerMainController.transform.position.y > m_topLeftPos.position.y)
                     {
                         m_collider2D.isTrigger = false;
-                        gameObject.layer = 8;
+                        gameObject.layer = Layer.Ground;
                     }
                     else
                     {
                         m_collider2D.isTrigger = true;
-                        gameObject.layer = 0;
+                        gameObject.layer = Layer.Default;
                     }
                 }
 
@@ -1381,8 +1381,8 @@ public class DogController : MonoBehaviour
                     m_swimSplashTimer = 0.0f;
                     EffectManager.instance.PlayEffect(EffectType.LandingSplashSmall, m_centerPos.position);
                 }
-                RaycastHit2D rearHit = Physics2D.Linecast(m_rearUpPos.position, m_rearDownPos.position, 1 << 8);
-                RaycastHit2D frontHit = Physics2D.Linecast(m_frontUpPos.position, m_frontDownPos.position, 1 << 8);
+                RaycastHit2D rearHit = Physics2D.Linecast(m_rearUpPos.position, m_rearDownPos.position, 1 << Layer.Ground);
+                RaycastHit2D frontHit = Physics2D.Linecast(m_frontUpPos.position, m_frontDownPos.position, 1 << Layer.Ground);
                 // Swimming ends at a wall on the leading edge, using the same facing-to-edge
                 // pairing as RunState.
                 if ((m_isFaceRight == true && frontHit) || (m_isFaceRight == false && rearHit))
@@ -1392,7 +1392,7 @@ public class DogController : MonoBehaviour
                     {
                         m_playerMainController.transform.parent = null;
                         m_collider2D.isTrigger = true;
-                        gameObject.layer = 0;
+                        gameObject.layer = Layer.Default;
                     }
                     m_stateIndex += 1;
                 }
@@ -1420,7 +1420,7 @@ public class DogController : MonoBehaviour
                 // Floating and sinking are never rideable. The collider stays a non-solid trigger
                 // on layer 0.
                 m_collider2D.isTrigger = true;
-                gameObject.layer = 0;
+                gameObject.layer = Layer.Default;
                 break;
 
             // 等待游泳入水面
@@ -1471,7 +1471,7 @@ public class DogController : MonoBehaviour
                 }
 
                 // The rise ends when the top edge touches layer 8.
-                if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << 8))
+                if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << Layer.Ground))
                 {
                     m_stateIndex += 1;
                     SetAnimatorOut();
@@ -1493,7 +1493,7 @@ public class DogController : MonoBehaviour
                 m_stateIndex += 1;
                 m_animator.SetBool(m_animatorParameterID_Swim, true);
                 m_collider2D.isTrigger = true;
-                gameObject.layer = 0;
+                gameObject.layer = Layer.Default;
                 break;
 
             // 等待游泳入水面
@@ -1543,7 +1543,7 @@ public class DogController : MonoBehaviour
                 m_stateIndex += 1;
                 m_animator.SetTrigger(m_animatorParameterID_Roll);
                 m_collider2D.isTrigger = true;
-                gameObject.layer = 0;
+                gameObject.layer = Layer.Default;
                 // Knock-up speed is 1.5 × m_jumpSpeed (480 by default). Gravity is not clamped in
                 // this state, so the fall keeps speeding up.
                 m_velocityVec.y = m_jumpSpeed * 1.5f;
@@ -1589,7 +1589,7 @@ public class DogController : MonoBehaviour
             // still false, so nothing else is reset and the next call can try again.
             Vector2 begPos = new Vector2(spawnPos.x, spawnPos.y + 8.0f);
             Vector2 endPos = new Vector2(spawnPos.x, spawnPos.y + 4.0f);
-            bool hitLayer = Physics2D.Linecast(begPos, endPos, 1 << 8);
+            bool hitLayer = Physics2D.Linecast(begPos, endPos, 1 << Layer.Ground);
             if (hitLayer)
             { // 目標位置在地底之下，播放不能降落在此
                 m_animator.SetBool(m_animatorParameterID_LandingFail, true);
@@ -1602,7 +1602,7 @@ public class DogController : MonoBehaviour
             m_isPlayerAbove = false;
             m_collider2D.isTrigger = true;
             m_spriteRenderer.enabled = true;
-            gameObject.layer = 0;
+            gameObject.layer = Layer.Default;
             m_stateIndex = 0;
             m_stateTimer = 0.0f;
             m_spawnFreezeTimer = 0.0f;
@@ -1819,7 +1819,7 @@ public class DogController : MonoBehaviour
         m_isPlayerAbove = false;
         m_isEnterMagma = false;
         m_isEnterQuicksand = false;
-        gameObject.layer = 0;
+        gameObject.layer = Layer.Default;
         m_isOnCall = false;
         m_stateTimer = 0.0f;
         // The animator is rebound last. Rebind returns its parameters and state to their defaults,

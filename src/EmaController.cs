@@ -61,7 +61,7 @@ public sealed class EmaController : MonoBehaviour
 
     #region Properties
     /// <summary>偵測Player是否靠近物件</summary>
-    private bool isPlayerDetected { get { return Physics2D.CircleCast(transform.position, m_detectRange, Vector2.zero, 0f, 1 << 14); } }
+    private bool isPlayerDetected { get { return Physics2D.CircleCast(transform.position, m_detectRange, Vector2.zero, 0f, 1 << Layer.Player); } }
     /// <summary>是否主角與此人在同一區域</summary>
     private bool isInArea { get { return m_areaIndex == CameraController.instance.currentAreaIndex; } }
     /// <summary>鏡頭邊界是否在移動</summary>

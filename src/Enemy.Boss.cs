@@ -253,7 +253,7 @@ public abstract class Boss : Enemy
         // Probes a vertical segment 12 units tall (6 below to 6 above the shot point) against
         // layer mask 256, which is layer 8 only. This is the layer StartFreezeState moves a frozen
         // body onto.
-        get { return Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 6f), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 6f), 256); }
+        get { return Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 6f), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 6f), 1 << Layer.Ground); }
     }
 
     /// <summary>
@@ -263,7 +263,7 @@ public abstract class Boss : Enemy
     {
         // Same 12-unit vertical probe at the shot point, but against mask 16384, which is layer 14
         // only.
-        get { return Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 6f), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 6f), 16384); }
+        get { return Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 6f), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 6f), 1 << Layer.Player); }
     }
 
     /// <summary>
@@ -274,7 +274,7 @@ public abstract class Boss : Enemy
         // Horizontal probe 16 units wide (8 each side of the bottom point) against layer mask 256
         // (layer 8). A frozen boss is also moved to layer 8, so a frozen body could register as
         // ground for other probes using this mask.
-        get { return Physics2D.Linecast(new Vector2(m_bottomPos.position.x - 8f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x + 8f, m_bottomPos.position.y), 256); }
+        get { return Physics2D.Linecast(new Vector2(m_bottomPos.position.x - 8f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x + 8f, m_bottomPos.position.y), 1 << Layer.Ground); }
     }
 
     protected override void StartFreezeState()
@@ -283,7 +283,7 @@ public abstract class Boss : Enemy
         m_isOnFreeze = true;
         // Layer 8 plus a non-trigger collider turns the frozen boss into solid terrain that the
         // ground probes (mask 256) can detect.
-        gameObject.layer = 8;
+        gameObject.layer = Layer.Ground;
         m_collider2D.isTrigger = false;
         state = EnemyStateType.Freeze;
         CurrentState = OnFreezeState;
@@ -309,7 +309,7 @@ public abstract class Boss : Enemy
 
         // Halving compounds on every thaw, and only Reset and Destroy set it back to 1.
         m_stateTimeScale *= 0.5f;
-        gameObject.layer = 15; // OnceEnemyLayer
+        gameObject.layer = Layer.Enemy; // OnceEnemyLayer
         m_isOnFreeze = false;
         m_collider2D.isTrigger = true;
         // Restores the original tag, which the freeze path in the base enemy may have changed.
@@ -545,7 +545,7 @@ public abstract class Boss : Enemy
 
         m_palsyTimer = m_freezeTimer = m_burnTimer = 0;
 
-        gameObject.layer = 15;
+        gameObject.layer = Layer.Enemy;
 
         // Life returns to 0 so the next intro can fill it again from empty.
         life = 0;
@@ -624,7 +624,7 @@ public abstract class Boss : Enemy
 
         this.transform.position = m_spawnPos;
 
-        gameObject.layer = 15;
+        gameObject.layer = Layer.Enemy;
 
         m_spriteRenderer.enabled = true;
 
@@ -702,7 +702,7 @@ public abstract class Boss : Enemy
 
         m_palsyTimer = m_freezeTimer = m_burnTimer = 0;
 
-        gameObject.layer = 15;
+        gameObject.layer = Layer.Enemy;
 
         life = 0;
 

@@ -301,7 +301,7 @@ public abstract class Enemy : MonoBehaviour
                     else
                         endPos = new Vector2(centerPosition.x - m_detectionRange, centerPosition.y);
 
-                    RaycastHit2D hit = Physics2D.Linecast(centerPosition, endPos, 1 << 14);
+                    RaycastHit2D hit = Physics2D.Linecast(centerPosition, endPos, 1 << Layer.Player);
 
                     // While the decoy is active, a ray that reaches the real player first does not
                     // count as a detection. Any other hit counts.
@@ -383,7 +383,7 @@ public abstract class Enemy : MonoBehaviour
     {
         get
         {
-            return Physics2D.Linecast(new Vector2(centerPosition.x + m_spawnRadius, centerPosition.y), new Vector2(centerPosition.x - m_spawnRadius, centerPosition.y), 1 << 20);
+            return Physics2D.Linecast(new Vector2(centerPosition.x + m_spawnRadius, centerPosition.y), new Vector2(centerPosition.x - m_spawnRadius, centerPosition.y), 1 << Layer.Camera);
         }
     }
 
@@ -402,7 +402,7 @@ public abstract class Enemy : MonoBehaviour
         {
             // A zero-length linecast works as a point test: true only when the centre lies inside
             // a layer-20 collider.
-            m_isInScreen = Physics2D.Linecast(new Vector2(centerPosition.x, centerPosition.y), new Vector2(centerPosition.x, centerPosition.y), 1 << 20);
+            m_isInScreen = Physics2D.Linecast(new Vector2(centerPosition.x, centerPosition.y), new Vector2(centerPosition.x, centerPosition.y), 1 << Layer.Camera);
             return m_isInScreen;
         }
     }
@@ -527,7 +527,7 @@ public abstract class Enemy : MonoBehaviour
     {
         // Layer 15 is the active enemy layer. Reset moves the enemy to layer 0, and freeze moves
         // it to layer 8.
-        gameObject.layer = 15;
+        gameObject.layer = Layer.Enemy;
 
         CurrentState = OnNoneState;
         state = EnemyStateType.None;
@@ -626,7 +626,7 @@ public abstract class Enemy : MonoBehaviour
         m_palsyTimer = m_freezeTimer = m_burnTimer = 0f;
         m_actionTimeScale = m_stateTimeScale = 1f;
 
-        gameObject.layer = 0;
+        gameObject.layer = Layer.Default;
         isVisible = false;
         isEnable = false;
         isDead = true;
@@ -644,7 +644,7 @@ public abstract class Enemy : MonoBehaviour
 
         if (isInArea && isInScreen)
         {
-            gameObject.layer = 15;
+            gameObject.layer = Layer.Enemy;
             m_rigidbody2D.WakeUp();
             isVisible = true;
             isEnable = true;
@@ -662,7 +662,7 @@ public abstract class Enemy : MonoBehaviour
         if (isInArea)
         {
             m_rigidbody2D.WakeUp();
-            gameObject.layer = 15;
+            gameObject.layer = Layer.Enemy;
             isEnable = true;
             isDead = false;
         }
@@ -760,7 +760,7 @@ public abstract class Enemy : MonoBehaviour
         m_animator.SetBool(m_animatorParameterID_Freeze, true);
 
         m_isOnFreeze = true;
-        gameObject.layer = 8;
+        gameObject.layer = Layer.Ground;
         m_collider2D.isTrigger = false;
         state = EnemyStateType.Freeze;
         CurrentState = OnFreezeState;
@@ -792,7 +792,7 @@ public abstract class Enemy : MonoBehaviour
         if (m_freezeTime > 1)
             m_stateTimeScale *= 0.5f;
 
-        gameObject.layer = 15;
+        gameObject.layer = Layer.Enemy;
         m_isOnFreeze = false;
         m_collider2D.isTrigger = true;
         tag = m_initialTag;

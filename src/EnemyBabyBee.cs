@@ -217,7 +217,7 @@ public class EnemyBabyBee : Enemy
 
                     // Layer 0 while hidden and layer 15 once visible mark the bee as inactive or
                     // active for collisions.
-                    this.gameObject.layer = 0;
+                    this.gameObject.layer = Layer.Default;
                 }
             }
         }
@@ -231,7 +231,7 @@ public class EnemyBabyBee : Enemy
         m_rigidbody2D.WakeUp();
         isVisible = true;
         m_collider2D.enabled = true;
-        this.gameObject.layer = 15;
+        this.gameObject.layer = Layer.Enemy;
     }
 
     /// <summary>

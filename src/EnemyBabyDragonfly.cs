@@ -83,7 +83,7 @@ public class EnemyBabyDragonfly : Enemy
         m_palsyTimer = m_freezeTimer = m_burnTimer = 0.0f;
         m_actionTimeScale = m_stateTimeScale = 1.0f;
 
-        gameObject.layer = 0;
+        gameObject.layer = Layer.Default;
         isVisible = false;
         isEnable = false;
         isDead = true;
@@ -107,7 +107,7 @@ public class EnemyBabyDragonfly : Enemy
             if (isInScreen)
             {
                 m_rigidbody2D.WakeUp();
-                gameObject.layer = 15;
+                gameObject.layer = Layer.Enemy;
                 isVisible = true;
                 isEnable = true;
                 isDead = false;

@@ -33,7 +33,7 @@ public class EnemyBat : Enemy
             {
                 // Layer 15 makes the revealed bat active for collisions. It happens only once per
                 // reset because of m_isOnceShow.
-                this.gameObject.layer = 15;
+                this.gameObject.layer = Layer.Enemy;
                 AudioManager.instance.PlaySound(SoundType.FX_104);
                 m_animator.ResetTrigger(m_animatorParameterID_Idle);
                 m_animator.SetTrigger(m_animatorParameterID_Show);
@@ -78,7 +78,7 @@ public class EnemyBat : Enemy
             if (isInScreen)
             {
                 m_rigidbody2D.WakeUp();
-                this.gameObject.layer = 0;
+                this.gameObject.layer = Layer.Default;
                 isVisible = true;
                 isEnable = true;
                 isDead = false;
@@ -97,7 +97,7 @@ public class EnemyBat : Enemy
         if (isInArea)
         {
             m_rigidbody2D.WakeUp();
-            this.gameObject.layer = 0;
+            this.gameObject.layer = Layer.Default;
             isEnable = true;
             isDead = false;
         }

@@ -42,7 +42,7 @@ public class EnemyBone : Enemy
                 m_isBroken = false;
                 m_brokenTimer = 0;
                 m_shotTimer = 0;
-                this.gameObject.layer = 15;
+                this.gameObject.layer = Layer.Enemy;
                 m_animator.SetBool(m_animatorParameterID_Broken, false);
             }
         }
@@ -103,7 +103,7 @@ public class EnemyBone : Enemy
                 if (damage > 1 && !m_isBroken)
                 {
                     m_isBroken = true;
-                    this.gameObject.layer = 0;
+                    this.gameObject.layer = Layer.Default;
                     m_animator.SetBool(m_animatorParameterID_Broken, true);
                     ShotBulletAll();
                 }

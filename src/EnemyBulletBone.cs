@@ -18,7 +18,7 @@ public class EnemyBulletBone : EnemyBullet
     protected override void OnTriggerEnter2D(Collider2D other)
     {
         // The flag allows only the first ground hit per activation to bounce.
-        if (m_isOnceHitGround && other.gameObject.layer == 8)
+        if (m_isOnceHitGround && other.gameObject.layer == Layer.Ground)
         {
             m_isOnceHitGround = false;
             m_rigidbody2D.velocity = new Vector2(m_rigidbody2D.velocity.x * 0.8f, 200.0f);
@@ -29,7 +29,7 @@ public class EnemyBulletBone : EnemyBullet
             isInScreen = true;
         }
         // Shield objects on layer 15 do not rebound it.
-        if (other.CompareTag("Shield") && other.gameObject.layer != 15)
+        if (other.CompareTag("Shield") && other.gameObject.layer != Layer.Enemy)
         {
             ReboundBullet();
         }

@@ -22,12 +22,12 @@ public class EnemyBulletDragonflyEgg : EnemyBullet
         // Layer 8 is ground and layer 4 water; water adds a second splash effect.
         if (m_lifeCount > 0)
         {
-            if (other.gameObject.layer == 8)
+            if (other.gameObject.layer == Layer.Ground)
             {
                 EffectManager.instance.PlayEffect(EffectType.LandingSplash, transform.position);
                 isBroken = true;
             }
-            else if (other.gameObject.layer == 4)
+            else if (other.gameObject.layer == Layer.Water)
             {
                 EffectManager.instance.PlayEffect(EffectType.LandingSplash, transform.position);
                 EffectManager.instance.PlayEffect(EffectType.WaterSplash, transform.position);

@@ -21,11 +21,11 @@ public class EnemyBulletMussel : EnemyBullet
         {
             isInScreen = true;
         }
-        else if (other.CompareTag("Shield") && other.gameObject.layer != 15)
+        else if (other.CompareTag("Shield") && other.gameObject.layer != Layer.Enemy)
         {
             ReboundBullet();
         }
-        else if (other.gameObject.layer == 8)
+        else if (other.gameObject.layer == Layer.Ground)
         {
             ShotThreeBullet();
             Reset();

@@ -6,7 +6,7 @@ public class EnemyBulletMysterySpike : EnemyBullet
 
     protected override void OnTriggerEnter2D(UnityEngine.Collider2D other)
     {
-        if (other.gameObject.layer == 8)
+        if (other.gameObject.layer == Layer.Ground)
         {
             // Stops the bullet so the splash animation plays where it hit.
             m_rigidbody2D.velocity = UnityEngine.Vector2.zero;

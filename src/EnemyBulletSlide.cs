@@ -20,7 +20,7 @@ public class EnemyBulletSlide : EnemyBullet
     /// Casts a 10-unit vertical line upward from the front point against layer mask 256 (layer 8
     /// only); any hit in front ends the bullet.
     /// </summary>
-    private bool isHitFront { get { return Physics2D.Linecast(new Vector2(m_frontPos.position.x, m_frontPos.position.y), new Vector2(m_frontPos.position.x, m_frontPos.position.y + 10f), 256); } }
+    private bool isHitFront { get { return Physics2D.Linecast(new Vector2(m_frontPos.position.x, m_frontPos.position.y), new Vector2(m_frontPos.position.x, m_frontPos.position.y + 10f), 1 << Layer.Ground); } }
 
     #region [Private Methods]
     /// <summary>

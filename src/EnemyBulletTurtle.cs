@@ -27,13 +27,13 @@ public class EnemyBulletTurtle : EnemyBullet
             isInScreen = true;
         }
         // Shields on layer 15 do not rebound this bullet.
-        if (other.CompareTag("Shield") && other.gameObject.layer != 15){
+        if (other.CompareTag("Shield") && other.gameObject.layer != Layer.Enemy){
 			ReboundBullet();
 		}
-		else if (other.gameObject.layer == 8){
+		else if (other.gameObject.layer == Layer.Ground){
 			// A 9-unit horizontal line through the bottom point, against layer 8, tells real
 			// ground from a ground edge.
-			bool isLanding = Physics2D.Linecast(new Vector2(m_bottomPos.position.x-4f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x+4f, m_bottomPos.position.y), 256);
+			bool isLanding = Physics2D.Linecast(new Vector2(m_bottomPos.position.x-4f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x+4f, m_bottomPos.position.y), 1 << Layer.Ground);
 			if (isLanding){
 				if (m_isOnceEffect){
 					m_isOnceEffect = false;

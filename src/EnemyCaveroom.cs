@@ -49,7 +49,7 @@ public class EnemyCaveroom : Enemy
 		}
 		// Vertical 8-unit probe through shotPosition against layer mask 256 (layer 8); a hit stops
 		// it and returns it to its shell.
-		m_isHitFront = Physics2D.Linecast(new Vector2(shotPosition.x, shotPosition.y + 4f), new Vector2(shotPosition.x, shotPosition.y - 4f), 256);
+		m_isHitFront = Physics2D.Linecast(new Vector2(shotPosition.x, shotPosition.y + 4f), new Vector2(shotPosition.x, shotPosition.y - 4f), 1 << Layer.Ground);
 		if (m_isHitFront)
 		{
 			m_rigidbody2D.velocity = Vector2.zero;

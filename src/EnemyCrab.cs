@@ -37,7 +37,7 @@ public class EnemyCrab : Enemy
 				m_rigidbody2D.velocity = new Vector2((0f - m_moveSpeed) * m_speedScale, m_rigidbody2D.velocity.y);
 			}
 			// Vertical 6-unit probe at the shot point on layer mask 256; a hit turns it around.
-			m_isDetectWall = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y + 3f), new Vector2(m_shotPos.position.x, m_shotPos.position.y - 3f), 256);
+			m_isDetectWall = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y + 3f), new Vector2(m_shotPos.position.x, m_shotPos.position.y - 3f), 1 << Layer.Ground);
 			if (m_isDetectWall)
 			{
 				LookToRightSide(!isFaceRight);

@@ -100,7 +100,7 @@ public class EnemyDandelion : Enemy
 		}
 		m_rigidbody2D.velocity = new Vector2(m_moveScale * 100f * m_moveVelocitySccale, 0f - m_fallSpeed);
 		// Horizontal 16-unit probe at the bottom point on layer mask 256 detects landing.
-		m_isInGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 8f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 8f, m_bottomPos.position.y), 256);
+		m_isInGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 8f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 8f, m_bottomPos.position.y), 1 << Layer.Ground);
 		if (m_isInGround)
 		{
 			m_animator.SetTrigger("Landing");

@@ -199,7 +199,7 @@ public class EnemyDragonfly : Enemy
 		{
 			m_rigidbody2D.WakeUp();
 			// Layer 15 is set on every spawn path.
-			base.gameObject.layer = 15;
+			base.gameObject.layer = Layer.Enemy;
 			isVisible = true;
 			isEnable = true;
 			isDead = false;
@@ -216,7 +216,7 @@ public class EnemyDragonfly : Enemy
 		if (isInArea)
 		{
 			m_rigidbody2D.WakeUp();
-			base.gameObject.layer = 15;
+			base.gameObject.layer = Layer.Enemy;
 			isEnable = true;
 			isDead = false;
 			m_isHoldEgg = true;

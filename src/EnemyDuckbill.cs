@@ -21,9 +21,9 @@ public class EnemyDuckbill : Enemy
 	/// Front probe is a vertical 4-unit line at the shot point; ground probe is a horizontal 8-unit
 	/// line at the bottom, both on layer mask 256.
 	/// </summary>
-	private bool isHitFront => Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 2f), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 2f), 256);
+	private bool isHitFront => Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 2f), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 2f), 1 << Layer.Ground);
 
-	protected bool isOnGround => Physics2D.Linecast(new Vector2(m_bottomPos.position.x - 4f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x + 4f, m_bottomPos.position.y), 256);
+	protected bool isOnGround => Physics2D.Linecast(new Vector2(m_bottomPos.position.x - 4f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x + 4f, m_bottomPos.position.y), 1 << Layer.Ground);
 
 	protected override void OnTriggerEnter2D(Collider2D other)
 	{

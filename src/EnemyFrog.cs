@@ -99,7 +99,7 @@ public class EnemyFrog : Enemy
         // shield collider. Reset turns the shield off again.
         if (isInArea)
         {
-            gameObject.layer = 15;
+            gameObject.layer = Layer.Enemy;
 
             m_spriteRenderer.enabled = true;
             isEnable = true;

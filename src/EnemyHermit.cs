@@ -274,7 +274,7 @@ public class EnemyHermit : Enemy
         {
             m_rigidbody2D.WakeUp();
 
-            gameObject.layer = 15;
+            gameObject.layer = Layer.Enemy;
 
             isVisible = true;
             isEnable = true;

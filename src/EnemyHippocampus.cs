@@ -150,7 +150,7 @@ public class EnemyHippocampus : Enemy
         {
             // In jump mode, touching layer 23 cancels horizontal motion and launches straight up
             // at full rising speed.
-            if (other.gameObject.layer == 23)
+            if (other.gameObject.layer == Layer.Trigger)
             {
                 m_rigidbody2D.velocity = new Vector2(0.0f, m_risingSpeed);
             }

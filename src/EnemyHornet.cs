@@ -315,7 +315,7 @@ public class EnemyHornet : Enemy
         if (isInArea && isInScreen)
         {
             m_rigidbody2D.WakeUp();
-            gameObject.layer = 15;
+            gameObject.layer = Layer.Enemy;
             isVisible = true;
             isEnable = true;
             isDead = false;

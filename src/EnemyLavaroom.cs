@@ -75,7 +75,7 @@ public class EnemyLavaroom : Enemy
                 // The ground probe runs from the bottom point 1 unit to the right against layer 8
                 // only, and is checked only while not rising, so a jump's start does not count as
                 // landing.
-                isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << 8);
+                isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << Layer.Ground);
                 m_rigidbody2D.velocity = new Vector2(0, 80);
             }
             else
@@ -95,7 +95,7 @@ public class EnemyLavaroom : Enemy
     {
         if (m_rigidbody2D.velocity.y <= 0)
         {
-            isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << 8);
+            isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << Layer.Ground);
         }
         
         if (isOnGround)
@@ -127,10 +127,10 @@ public class EnemyLavaroom : Enemy
         }
         else
         {
-            isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << 8);
+            isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << Layer.Ground);
             // A 4-unit vertical line through the shot point against layer 8 counts as a wall
             // ahead.
-            m_isHitFront = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 2), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 2), 1 << 8);
+            m_isHitFront = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 2), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 2), 1 << Layer.Ground);
 
             // A flame is dropped only on ground with no wall ahead; otherwise the timer keeps its
             // value and the probe repeats every frame.
@@ -154,7 +154,7 @@ public class EnemyLavaroom : Enemy
     /// </summary>
     private void Behaviour3()
     {
-        m_isHitFront = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 2), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 2), 1 << 8);
+        m_isHitFront = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y - 2), new Vector2(m_shotPos.position.x, m_shotPos.position.y + 2), 1 << Layer.Ground);
         if (m_isHitFront)
         {
             m_rigidbody2D.velocity = Vector2.zero;

@@ -94,7 +94,7 @@ public class EnemyMosquito : Enemy
     private void Behaviour3()
     {
         // Ground probe is a 12-unit horizontal line centred on the bottom point against layer 8.
-        isOnGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 6, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 6, m_bottomPos.position.y), 1 << 8);
+        isOnGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 6, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 6, m_bottomPos.position.y), 1 << Layer.Ground);
         if (isOnGround)
         {
             AudioManager.instance.PlaySound(SoundType.FX_Explosion);

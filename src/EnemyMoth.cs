@@ -36,7 +36,7 @@ public class EnemyMoth : Enemy
                 m_visibleTimer = 0;
                 m_isVisible = true;
                 // Layer 15 is the hittable state; a hit moves it to 23 until this timer ends.
-                gameObject.layer = 15;
+                gameObject.layer = Layer.Enemy;
                 m_animator.SetBool(m_animatorParameterID_Visible, m_isVisible);
             }
         }
@@ -61,7 +61,7 @@ public class EnemyMoth : Enemy
     {
         if (m_isVisible)
         {
-            gameObject.layer = 23;
+            gameObject.layer = Layer.Trigger;
             m_isVisible = false;
             m_visibleTimer = 0;
             m_animator.SetBool(m_animatorParameterID_Visible, false);

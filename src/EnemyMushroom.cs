@@ -51,7 +51,7 @@ public class EnemyMushroom : Enemy
             // Ground is tested only while not rising. Otherwise the frame right after a launch
             // could still read as grounded and set the jump velocity again.
             if (m_rigidbody2D.velocity.y <= 0)
-                isOnGround = Physics2D.Linecast(lineStart, lineEnd, 256);
+                isOnGround = Physics2D.Linecast(lineStart, lineEnd, 1 << Layer.Ground);
             else
                 isOnGround = false;
 

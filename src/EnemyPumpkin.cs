@@ -82,7 +82,7 @@ public class EnemyPumpkin : Enemy
     {
         // Checks for ground along the line from m_bottomPos to m_bottomPos2. Only the layers in
         // mask 256 count.
-        isOnGround = Physics2D.Linecast(m_bottomPos.position, m_bottomPos2.position, 256); // 적이 땅 위에 닿았을 시
+        isOnGround = Physics2D.Linecast(m_bottomPos.position, m_bottomPos2.position, 1 << Layer.Ground); // 적이 땅 위에 닿았을 시
         if (isOnGround == true)
         {
             m_behaviourIndex++;
@@ -122,7 +122,7 @@ public class EnemyPumpkin : Enemy
     /// </summary>
     private void Behaviour3()
     {
-        isOnGround = Physics2D.Linecast(m_bottomPos.position, m_bottomPos2.position, 256);
+        isOnGround = Physics2D.Linecast(m_bottomPos.position, m_bottomPos2.position, 1 << Layer.Ground);
         // Keeps the Jump animation on while airborne and turns it off on landing.
         m_animator.SetBool(m_animatorParameterID_Jump, !isOnGround);
         if (isOnGround == true)

@@ -80,7 +80,7 @@ public class EnemyRushroom : Enemy
                     m_moveTimer = 0;
                     // The layer goes to 15 when shown and back to 0 when hidden, so the layer
                     // differs between the surfaced and hidden states.
-                    gameObject.layer = 15;
+                    gameObject.layer = Layer.Enemy;
                 }
             }
             // While in Stand the upward leap and the Move bool are set again each frame until the
@@ -121,7 +121,7 @@ public class EnemyRushroom : Enemy
                 {
                     // The linecast runs one unit to the right along the bottom point against layer
                     // mask 256.
-                    isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 256);
+                    isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << Layer.Ground);
                 }
                 else
                 {
@@ -148,7 +148,7 @@ public class EnemyRushroom : Enemy
                 // land before hiding.
                 if (m_rigidbody2D.velocity.y <= 0)
                 {
-                    isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 256);
+                    isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1, m_bottomPos.position.y), 1 << Layer.Ground);
                 }
                 else
                 {
@@ -159,7 +159,7 @@ public class EnemyRushroom : Enemy
                     m_rigidbody2D.velocity = Vector2.zero;
                     m_animator.SetBool (m_animatorParameterID_Move, false);
                     m_animator.SetTrigger (m_animatorParameterID_Hide);
-                    gameObject.layer = 0;
+                    gameObject.layer = Layer.Default;
                     // The timer is shared by the Idle wait and the move phase, so it restarts from
                     // 0 here for the next Idle wait.
                     m_moveTimer = 0;
@@ -193,7 +193,7 @@ public class EnemyRushroom : Enemy
     {
         base.Spawn();
         // A spawned mushroom starts on layer 0, the same layer it uses when hidden.
-        gameObject.layer = 0;
+        gameObject.layer = Layer.Default;
     }
     /// <summary>
     /// Initialize the value of m_hasDefeated

@@ -88,7 +88,7 @@ public class EnemySand : Enemy
         // limit points on layer mask 16384.
         if (m_playerMainController.isOnGround)
         {
-            m_isPlayerInSideOnRange = Physics2D.Linecast(new Vector2(m_limitPosLeft.position.x, m_limitPosLeft.position.y), new Vector2(m_limitPosRight.position.x, m_limitPosRight.position.y), 16384);
+            m_isPlayerInSideOnRange = Physics2D.Linecast(new Vector2(m_limitPosLeft.position.x, m_limitPosLeft.position.y), new Vector2(m_limitPosRight.position.x, m_limitPosRight.position.y), 1 << Layer.Player);
         }
         else
         {

@@ -83,7 +83,7 @@ public class EnemySilkworm : Enemy
             }
             // This ground check runs every frame while hanging; the line spans 12 units across the
             // bottom point on layer mask 256.
-            isOnGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 6, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 6, m_bottomPos.position.y), 256);
+            isOnGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 6, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 6, m_bottomPos.position.y), 1 << Layer.Ground);
             if (isOnGround)
             {
                 // Once m_isMove is true the hanging branch is skipped until Reset clears it.
@@ -106,7 +106,7 @@ public class EnemySilkworm : Enemy
             }
             // A vertical 6 unit line at the front point on mask 256 finds walls; on a hit the worm
             // turns around.
-            m_isDetectWall = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y + 3f), new Vector2(m_shotPos.position.x, m_shotPos.position.y - 3f), 256);
+            m_isDetectWall = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y + 3f), new Vector2(m_shotPos.position.x, m_shotPos.position.y - 3f), 1 << Layer.Ground);
             if (m_isDetectWall)
             {
                 LookToRightSide (!isFaceRight);

@@ -189,7 +189,7 @@ public sealed class EnemySnail : Enemy
     {
         // Ground check is a 12-unit horizontal line across the bottom point against layer mask 256
         // (layer 8).
-        isOnGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 6f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 6f, m_bottomPos.position.y), 256);
+        isOnGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 6f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 6f, m_bottomPos.position.y), 1 << Layer.Ground);
 
         if (isOnGround)
         {

@@ -126,7 +126,7 @@ public class EnemySnowfly : Enemy
             if (m_rigidbody2D.velocity.y > 1f)
             {
                 var posTarget = Vector2.zero;
-                var result = Physics2D.Linecast(centerPosition, m_spawnPos, 256);
+                var result = Physics2D.Linecast(centerPosition, m_spawnPos, 1 << Layer.Ground);
                 {
                     if (result)
                     {
@@ -141,7 +141,7 @@ public class EnemySnowfly : Enemy
             if (m_rigidbody2D.velocity.y > 1f)
             {
                 var posTarget = Vector2.zero;
-                var result = Physics2D.Linecast(centerPosition, m_spawnPos, 256);
+                var result = Physics2D.Linecast(centerPosition, m_spawnPos, 1 << Layer.Ground);
                 {
                     if (result)
                     {

@@ -128,7 +128,7 @@ public class EnemySpider : Enemy {
 		if (isInArea && isInScreen)
 		{
 			m_rigidbody2D.WakeUp();
-			gameObject.layer = 15;
+			gameObject.layer = Layer.Enemy;
 
 			isVisible = true;
 			isEnable = true;

@@ -50,11 +50,11 @@ public class EnemyTadpole : Enemy
 
             // Ground probe is a 17-unit horizontal line at the bottom point, and the wall probe a
             // 16-unit vertical line at the front point, both against layer mask 256.
-            m_isDetectGround = Physics2D.Linecast(m_bottomPositionLeft, m_bottomPositionRight, 256);
+            m_isDetectGround = Physics2D.Linecast(m_bottomPositionLeft, m_bottomPositionRight, 1 << Layer.Ground);
 
             m_frontPositionUp = new Vector2(m_shotPos.position.x, m_shotPos.position.y + 8f);
             m_frontPositionDown = new Vector2(m_shotPos.position.x, m_shotPos.position.y - 8f);
-            m_isDetectWall = Physics2D.Linecast(m_frontPositionUp, m_frontPositionDown, 256);
+            m_isDetectWall = Physics2D.Linecast(m_frontPositionUp, m_frontPositionDown, 1 << Layer.Ground);
 
             // Priority: open ground means walk; a wall means climb diagonally at move speed on
             // both axes; no ground and no wall means fall, with the sprite flipped on both axes.
@@ -119,7 +119,7 @@ public class EnemyTadpole : Enemy
 
         m_frontPositionUp = new Vector2(m_shotPos.position.x, m_bottomPos.position.y + 7.5f);
         m_frontPositionDown = new Vector2(m_shotPos.position.x, m_bottomPos.position.y - 7.5f);
-        m_isDetectWall = Physics2D.Linecast(m_frontPositionUp, m_frontPositionDown, 256);
+        m_isDetectWall = Physics2D.Linecast(m_frontPositionUp, m_frontPositionDown, 1 << Layer.Ground);
     }
 
     /// <summary>

@@ -301,7 +301,7 @@ public class EnemyTurtle : Enemy
         {
             m_rigidbody2D.WakeUp ();
             // Layer 15 is what this enemy uses while active.
-            gameObject.layer = 15;
+            gameObject.layer = Layer.Enemy;
 
             isVisible = true;
             isEnable = true;

@@ -212,7 +212,7 @@ public class EnemyWasanHand : Enemy
 		if (isInArea)
 		{
 			m_rigidbody2D.WakeUp();
-			base.gameObject.layer = 15;
+			base.gameObject.layer = Layer.Enemy;
 			isVisible = true;
 			isEnable = true;
 			isDead = false;

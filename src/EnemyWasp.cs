@@ -64,7 +64,7 @@ public class EnemyWasp : Enemy
 		m_rigidbody2D.velocity = new Vector2(0f, 0f - m_moveSpeed);
 		m_behaviourIndex++;
 		// Layer 15 is set only while attacking; Reset, Spawn and SpawnInvisible put it back to 0.
-		base.gameObject.layer = 15;
+		base.gameObject.layer = Layer.Enemy;
 		m_isAttack = true;
 		AudioManager.instance.PlaySound(104);
 	}
@@ -114,21 +114,21 @@ public class EnemyWasp : Enemy
 		base.Reset();
 		m_behaviourIndex = 0;
 		m_stayTimer = 0f;
-		base.gameObject.layer = 0;
+		base.gameObject.layer = Layer.Default;
 		m_isAttack = false;
 	}
 
 	public override void Spawn()
 	{
 		base.Spawn();
-		base.gameObject.layer = 0;
+		base.gameObject.layer = Layer.Default;
 		m_isAttack = false;
 	}
 
 	protected override void SpawnInvisible()
 	{
 		base.SpawnInvisible();
-		base.gameObject.layer = 0;
+		base.gameObject.layer = Layer.Default;
 		m_isAttack = false;
 	}
 

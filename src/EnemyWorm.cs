@@ -43,7 +43,7 @@ public class EnemyWorm : Enemy
 	{
 		// Probes a short 1-unit segment at the feet against the same mask to wait for landing
 		// before crawling.
-		isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1f, m_bottomPos.position.y), 256);
+		isOnGround = Physics2D.Linecast(m_bottomPos.position, new Vector2(m_bottomPos.position.x + 1f, m_bottomPos.position.y), 1 << Layer.Ground);
 		if (isOnGround)
 		{
 			m_rigidbody2D.velocity = new Vector2(0f, m_rigidbody2D.velocity.y);
@@ -63,7 +63,7 @@ public class EnemyWorm : Enemy
 			m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed, m_rigidbody2D.velocity.y);
 		}
 		// A vertical 2-unit probe at m_shotPos; a hit turns the worm around.
-		m_isDetectWall = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y + 1f), new Vector2(m_shotPos.position.x, m_shotPos.position.y - 1f), 256);
+		m_isDetectWall = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y + 1f), new Vector2(m_shotPos.position.x, m_shotPos.position.y - 1f), 1 << Layer.Ground);
 		if (m_isDetectWall)
 		{
 			LookToRightSide(!isFaceRight);

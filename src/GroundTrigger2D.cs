@@ -26,11 +26,11 @@ public sealed class GroundTrigger2D : MonoBehaviour
         // the player can climb through and then stand on it.
         if (isPlayerAbove){
             m_boxCollider2D.isTrigger = false;
-            gameObject.layer = 8;
+            gameObject.layer = Layer.Ground;
         }
         else{
             m_boxCollider2D.isTrigger = true;
-            gameObject.layer = 0;
+            gameObject.layer = Layer.Default;
         }
     }
 

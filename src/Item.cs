@@ -91,7 +91,7 @@ public sealed class Item : MonoBehaviour
     private void OnEnable()
     {
         // 道具在牆中SetActive的防呆機制
-        bool isStuck = Physics2D.Linecast(transform.position, transform.position, (1 << 8));
+        bool isStuck = Physics2D.Linecast(transform.position, transform.position, (1 << Layer.Ground));
         if (isStuck && !fixedItem) 
         { 
             gameObject.SetActive(false);
@@ -170,7 +170,7 @@ public sealed class Item : MonoBehaviour
         }
 
         // 碰到地板以及牆壁停留
-        if(other.gameObject.layer == 8)
+        if(other.gameObject.layer == Layer.Ground)
         {
             // On touching ground or a wall, the item floats in place as a trigger with gravity
             // turned off. OnEnable puts gravity back but not isTrigger.
@@ -204,7 +204,7 @@ public sealed class Item : MonoBehaviour
     private void Initialize()
     {
         // Forces layer 19 at runtime, whatever is set on the prefab.
-        gameObject.layer = 19;
+        gameObject.layer = Layer.Item;
         m_player = PlayDataCenter.instance.player;
         // Fixed items never expire, because a destroyTime of 0 turns off the timer branch.
         destroyTime = fixedItem ? 0f : destroyTime;

@@ -91,7 +91,7 @@ public class ItemAirBubble : MonoBehaviour
                 AudioManager.instance.PlaySound(SoundType.CANO_WaterBubble);
             }
         }
-        else if (other.gameObject.layer == 8)
+        else if (other.gameObject.layer == Layer.Ground)
         {
             Broken();
         }

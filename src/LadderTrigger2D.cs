@@ -30,11 +30,11 @@ public class LadderTrigger2D : MonoBehaviour
 
         // Layers 10, 11 and 12 are the values LadderTriggerHelper expects for tops, spines and
         // bottoms.
-        ladderTop.layer = 10;
-        ladderSpine.layer = 11;
-        ladderBottom.layer = 12;
+        ladderTop.layer = Layer.LadderTops;
+        ladderSpine.layer = Layer.LadderSpines;
+        ladderBottom.layer = Layer.LadderBottoms;
 
-        gameObject.layer = 9;
+        gameObject.layer = Layer.Ladders;
 
         ladderTop.transform.parent = gameObject.transform;
         ladderSpine.transform.parent = gameObject.transform;

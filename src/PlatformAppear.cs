@@ -38,7 +38,7 @@ public class PlatformAppear : Mechanism
 
 	private bool CheckInScreen (Vector2 position)
 	{
-		return Physics2D.Linecast (position, position, 1 << (int)Layer.MainCamera);
+		return Physics2D.Linecast (position, position, 1 << Layer.MainCamera);
 	}
 
 	protected override void OnUpdate ()

@@ -50,8 +50,8 @@ public class PlatformBlender : Mechanism
 	protected override void OnUpdate ()
 	{
 		// Both top edges are tested each frame. When the player spans both, the left side wins.
-		m_isAboveLeft = Physics2D.Linecast (m_leftBlendPlatformTopPosLeft.position, m_leftBlendPlatformTopPosRight.position, 1 << (int)Layer.Player);
-		m_isAboveRight = Physics2D.Linecast (m_rightBlendPlatformTopPosLeft.position, m_rightBlendPlatformTopPosRight.position, 1 << (int)Layer.Player);
+		m_isAboveLeft = Physics2D.Linecast (m_leftBlendPlatformTopPosLeft.position, m_leftBlendPlatformTopPosRight.position, 1 << Layer.Player);
+		m_isAboveRight = Physics2D.Linecast (m_rightBlendPlatformTopPosLeft.position, m_rightBlendPlatformTopPosRight.position, 1 << Layer.Player);
 
 		if (m_isAboveLeft) 
 		{

@@ -107,7 +107,7 @@ public class PlatformBubble : Mechanism {
             if (col.CompareTag("Player")) {
                 // The line across the top (layer mask 16384) has to hit something before the
                 // countdown starts. Contact from the side or below only parents the player.
-                if (Physics2D.Linecast(m_topPosLeft.position, m_topPosRight.position, 16384)) {
+                if (Physics2D.Linecast(m_topPosLeft.position, m_topPosRight.position, 1 << Layer.Player)) {
                     m_isAbove = true;
                 }
                 // Parenting makes the player ride along with Translate during the rise.

@@ -58,7 +58,7 @@ public class PlatformCrash : Mechanism {
             // Both conditions are needed: something is on the top line (mask 16384), and the
             // player reports a landing. Touching the platform mid-jump does not start the
             // countdown.
-            if (Physics2D.Linecast(m_TopLeftTrans.position, m_TopRightTrans.position, 16384) && m_player.isOnLanding) {
+            if (Physics2D.Linecast(m_TopLeftTrans.position, m_TopRightTrans.position, 1 << Layer.Player) && m_player.isOnLanding) {
                 m_isCrash = true;
             }
         }

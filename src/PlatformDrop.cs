@@ -42,7 +42,7 @@ public class PlatformDrop : Mechanism {
         else {
             // The probe points are fixed world positions taken at Initialize. They do not follow
             // the platform as it falls.
-            if (Physics2D.Linecast(m_topLeftPosition, m_topRightPosition, 16384)) {
+            if (Physics2D.Linecast(m_topLeftPosition, m_topRightPosition, 1 << Layer.Player)) {
                 m_isAbove = true;
             }
         }

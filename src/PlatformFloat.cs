@@ -56,7 +56,7 @@ public class PlatformFloat : Mechanism {
             if (col.CompareTag("Player")) {
                 // The player is counted as standing on top only when the top line (mask 16384) is
                 // hit. A side contact neither sinks nor parents the player.
-                if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 16384)) {
+                if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << Layer.Player)) {
                     m_isAbove = true;
                     col.transform.parent = gameObject.transform;
                 }

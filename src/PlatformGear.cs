@@ -186,7 +186,7 @@ public class PlatformGear : Mechanism
         {
             // The player is counted as above only if layer mask 0x4000 hits the line across the
             // gear's top edge. Entering from the side does not count.
-            if (Physics2D.Linecast(m_topPosLeft.position, m_topPosRight.position, 0x4000) == true)
+            if (Physics2D.Linecast(m_topPosLeft.position, m_topPosRight.position, 1 << Layer.Player) == true)
                 m_isAbove = true;
 
             // Parenting is set even when the top-edge check fails, so the player moves with the

@@ -77,7 +77,7 @@ public class PlatformIce : Mechanism
             return;
         // Any landing while the top-edge line hits layer 0x4000 starts the crack countdown. This
         // repeats every landing frame until the ice breaks.
-        if(Physics2D.Linecast(m_topLeftPosition, m_topRightPosition, 0x4000) == true 
+        if(Physics2D.Linecast(m_topLeftPosition, m_topRightPosition, 1 << Layer.Player) == true 
             && m_player.isOnLanding == true)
         {
             m_isCrash = true;

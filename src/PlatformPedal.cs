@@ -90,7 +90,7 @@ public class PlatformPedal : Mechanism
         if (m_isAbove == false && col.CompareTag("Player"))
         {
             //Set Above
-            if (Physics2D.Linecast(m_topLeftPos, m_topRightPos, 0x4000) == true)
+            if (Physics2D.Linecast(m_topLeftPos, m_topRightPos, 1 << Layer.Player) == true)
                 m_isAbove = true;
         }
     }

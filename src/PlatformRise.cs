@@ -69,7 +69,7 @@ public class PlatformRise : Mechanism
         if (m_isAbove == false && col.CompareTag("Player") == true)
         {
             // A landing counts only if layer mask 0x4000 hits the top-edge line.
-            if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 0x4000) == true)
+            if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << Layer.Player) == true)
             {
                 m_isAbove = true;
 

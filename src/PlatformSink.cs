@@ -63,7 +63,7 @@ public class PlatformSink : Mechanism
     {
         if (m_isAbove == false && col.CompareTag("Player") == true)
         {
-            if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 0x4000) == true)
+            if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << Layer.Player) == true)
             {
                 m_isAbove = true;
                 col.transform.parent = transform;

@@ -82,7 +82,7 @@ public class PlatformSinkTransfer : Mechanism
             {
                 // The player counts as standing on the platform only when the line across its top
                 // edge hits layer 14, so touching it from the side or below does nothing.
-                if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << 14))
+                if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << Layer.Player))
                 {
                     m_isAbove = true;
                     // Parenting the player makes them ride along with the sink and the slide.

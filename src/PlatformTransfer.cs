@@ -181,7 +181,7 @@ public class PlatformTransfer : Mechanism {
     {
         // Any trigger contact checks the top-edge line on layer 14, then parents m_player
         // whichever collider came in.
-        if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << 14))
+        if (Physics2D.Linecast(m_topLeftPos.position, m_topRightPos.position, 1 << Layer.Player))
         {
             // A player already parented elsewhere is left alone, so two platforms never take the
             // player from each other.

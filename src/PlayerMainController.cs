@@ -369,8 +369,8 @@ public class PlayerMainController : MonoBehaviour
 		Vector2 endPos = new Vector2( m_baleSpawnTrans.position.x , m_baleSpawnTrans.position.y - 200.0f );
 
 		// Both casts use the same segment and differ only in layer mask.
-		RaycastHit2D hit1 = Physics2D.Linecast( startPos , endPos , 1 << 8 );
-		RaycastHit2D hit2 = Physics2D.Linecast( startPos , endPos , 1 << 22 );
+		RaycastHit2D hit1 = Physics2D.Linecast( startPos , endPos , 1 << Layer.Ground );
+		RaycastHit2D hit2 = Physics2D.Linecast( startPos , endPos , 1 << Layer.WaterTop );
 
 		if( hit2 )
 			return hit2.point;
@@ -390,7 +390,7 @@ public class PlayerMainController : MonoBehaviour
 		Vector2 startPos = new Vector2( m_baleSpawnTrans.position.x , m_baleSpawnTrans.position.y );
 		Vector2 endPos = new Vector2( m_baleSpawnTrans.position.x , m_baleSpawnTrans.position.y - 160.0f );
 
-		RaycastHit2D hit1 = Physics2D.Linecast( startPos , endPos , 1 << 8 );
+		RaycastHit2D hit1 = Physics2D.Linecast( startPos , endPos , 1 << Layer.Ground );
 
 		if( hit1 )
 			return true;
@@ -402,7 +402,7 @@ public class PlayerMainController : MonoBehaviour
 	{
 		Vector2 startPos = new Vector2( m_baleSpawnTrans.position.x , m_baleSpawnTrans.position.y );
 		Vector2 endPos = new Vector2( m_baleSpawnTrans.position.x , m_baleSpawnTrans.position.y - 160.0f );
-		RaycastHit2D hit2 = Physics2D.Linecast( startPos , endPos , 1 << 22 );
+		RaycastHit2D hit2 = Physics2D.Linecast( startPos , endPos , 1 << Layer.WaterTop );
 
 		if( hit2 )
 			return true;
@@ -417,7 +417,7 @@ public class PlayerMainController : MonoBehaviour
 	{
 		Vector2 startPos = new Vector2( m_baleSpawnTrans.position.x , m_baleSpawnTrans.position.y );
 		Vector2 endPos = new Vector2( m_baleSpawnTrans.position.x , m_baleSpawnTrans.position.y + 60.0f );
-		RaycastHit2D hit2 = Physics2D.Linecast( startPos , endPos , 1 << 4 );
+		RaycastHit2D hit2 = Physics2D.Linecast( startPos , endPos , 1 << Layer.Water );
 
 		if( hit2 )
 			return true;

@@ -66,7 +66,7 @@ public class TempleBlockSpike : Mechanism
             m_topLeftPos = new Vector2(this.transform.position.x + 1f, this.transform.position.y + 1f);
             m_topRightPos = new Vector2(this.transform.position.x + 15.0f, this.transform.position.y + 1f);
 
-            m_isPlayerDetected = Physics2D.Linecast(m_topLeftPos, m_topRightPos, 1 << 14);
+            m_isPlayerDetected = Physics2D.Linecast(m_topLeftPos, m_topRightPos, 1 << Layer.Player);
 
             if (m_isPlayerDetected)
             {
@@ -75,7 +75,7 @@ public class TempleBlockSpike : Mechanism
         }
         else
         {
-            m_isPlayerDetected = Physics2D.Linecast(m_topLeftPos, m_topRightPos, 1 << 14);
+            m_isPlayerDetected = Physics2D.Linecast(m_topLeftPos, m_topRightPos, 1 << Layer.Player);
 
             if (m_isPlayerDetected)
             {

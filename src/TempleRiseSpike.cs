@@ -43,7 +43,7 @@ public class TempleRiseSpike : Mechanism {
 			}
 		} else {
 			// Layer mask 16384 is 1 << 14, so only colliders on layer 14 start the wall.
-			if(Physics2D.Linecast(m_detectLeftPos, m_detectRightPos, 16384)) {
+			if(Physics2D.Linecast(m_detectLeftPos, m_detectRightPos, 1 << Layer.Player)) {
 				m_isStart = true;
 				CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 2.0f, false, 30.0f, m_cameraShakeTimeLength);
 				AudioManager.instance.PlaySound(SoundType.FX_Earthquake);
@@ -58,7 +58,7 @@ public class TempleRiseSpike : Mechanism {
 			if(col.CompareTag("Player")) {
 				m_player.ApplyDamage(28);
 			}
-			if(col.gameObject.layer == 15) {
+			if(col.gameObject.layer == Layer.Enemy) {
 				int enemyInstanceID = col.transform.GetInstanceID();
 				PlayDataCenter.instance.ApplyDamageToEnemy(enemyInstanceID, 28, WeaponType.Stand);
 			}

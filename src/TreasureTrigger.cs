@@ -59,7 +59,7 @@ public class TreasureTrigger : MonoBehaviour
         {
             // Layer 0 takes the trigger out of the treasure layer (26); FoundOutTreasure only acts
             // while the layer is 26.
-            gameObject.layer = 0;
+            gameObject.layer = Layer.Default;
         }
     }
 
@@ -71,7 +71,7 @@ public class TreasureTrigger : MonoBehaviour
     {
         // Layer 26 marks the treasure as not yet found; FoundOutTreasure clears it, so the
         // treasure fires only once.
-        gameObject.layer = 26;
+        gameObject.layer = Layer.Treasure;
 
         // This is keyed by the transform's instance ID; the same ID added twice would throw, so
         // each trigger may register only once.
@@ -113,9 +113,9 @@ public class TreasureTrigger : MonoBehaviour
     public void FoundOutTreasure(Vector2 SpawnPos)
     {
         // The layer check makes this run only once; the layer is cleared before any item spawns.
-        if (gameObject.layer == 26)
+        if (gameObject.layer == Layer.Treasure)
         {
-            gameObject.layer = 0;
+            gameObject.layer = Layer.Default;
 
             if (treasureType == TreasureType.None)
             {

@@ -78,7 +78,7 @@ public class VolcanoFlameRainController : Mechanism {
 			m_player.isOnBuffer = true;
 			m_player.ApplyDamage(12);
 		}
-		if(other.gameObject.layer == 15) {
+		if(other.gameObject.layer == Layer.Enemy) {
 			int enemyInstanceID = other.transform.GetInstanceID();
 			PlayDataCenter.instance.ApplyDamageToEnemy(enemyInstanceID, 12, WeaponType.Stand);
 		}
