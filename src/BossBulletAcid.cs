@@ -28,7 +28,7 @@ public class BossBulletAcid : EnemyBullet
 		}
 		else
 		{
-			speed = 0f - Mathf.Abs(speed);
+			speed = -Mathf.Abs(speed);
 			base.transform.localScale = new Vector2(-1f, 1f);
 		}
 		// The vertical speed equals the horizontal magnitude, so the launch is always upward at 45
@@ -56,26 +56,26 @@ public class BossBulletAcid : EnemyBullet
 		{
 			m_rigidbody2D.velocity = Vector2.zero;
 			m_rigidbody2D.gravityScale = 0f;
-			Vector2 pointA = new Vector2(top.position.x - 7.5f, top.position.y);
-			Vector2 pointB = new Vector2(top.position.x + 7.5f, top.position.y);
-			Vector2 pointA2 = new Vector2(bottom.position.x - 6f, bottom.position.y - 2f);
-			Vector2 pointB2 = new Vector2(bottom.position.x + 6f, bottom.position.y - 2f);
-			Vector2 pointA3 = new Vector2(front.position.x, front.position.y + 7.5f);
-			Vector2 pointB3 = new Vector2(front.position.x, front.position.y - 7.5f);
+			Vector2 topLeft = new Vector2(top.position.x - 7.5f, top.position.y);
+			Vector2 topRight = new Vector2(top.position.x + 7.5f, top.position.y);
+			Vector2 bottomLeft = new Vector2(bottom.position.x - 6f, bottom.position.y - 2f);
+			Vector2 bottomRight = new Vector2(bottom.position.x + 6f, bottom.position.y - 2f);
+			Vector2 frontTop = new Vector2(front.position.x, front.position.y + 7.5f);
+			Vector2 frontBottom = new Vector2(front.position.x, front.position.y - 7.5f);
 			// The bottom probe is checked first, then front, then top, and bottom is used when
 			// none hit.
-			bool flag = Physics2D.Linecast(pointA, pointB, 1 << Layer.Ground);
-			bool flag2 = Physics2D.Linecast(pointA3, pointB3, 1 << Layer.Ground);
-			bool flag3 = Physics2D.Linecast(pointA2, pointB2, 1 << Layer.Ground);
-			if (flag3)
+			bool isTopHit = Physics2D.Linecast(topLeft, topRight, 1 << Layer.Ground);
+			bool isFrontHit = Physics2D.Linecast(frontTop, frontBottom, 1 << Layer.Ground);
+			bool isBottomHit = Physics2D.Linecast(bottomLeft, bottomRight, 1 << Layer.Ground);
+			if (isBottomHit)
 			{
 				m_animator.SetTrigger("Bottom");
 			}
-			else if (flag2)
+			else if (isFrontHit)
 			{
 				m_animator.SetTrigger("Front");
 			}
-			else if (flag)
+			else if (isTopHit)
 			{
 				m_animator.SetTrigger("Top");
 			}
@@ -89,7 +89,7 @@ public class BossBulletAcid : EnemyBullet
 		{
 			ApplyDamageToPlayer(attackPoint);
 			Reset();
-			base.gameObject.SetActive(value: false);
+			base.gameObject.SetActive(false);
 		}
 	}
 
@@ -99,13 +99,13 @@ public class BossBulletAcid : EnemyBullet
 	public void _EndBullet()
 	{
 		Reset();
-		base.gameObject.SetActive(value: false);
+		base.gameObject.SetActive(false);
 	}
 
 	protected override void Initialize()
 	{
 		base.Initialize();
 		m_animator = GetComponent<Animator>();
-		base.gameObject.SetActive(value: false);
+		base.gameObject.SetActive(false);
 	}
 }

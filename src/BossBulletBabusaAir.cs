@@ -57,6 +57,6 @@ public class BossBulletBabusaAir : EnemyBullet
 		m_collider2D.enabled = true;
 		m_rigidbody2D.velocity = Vector2.zero;
 		base.transform.position = Vector2.zero;
-		base.gameObject.SetActive(value: false);
+		base.gameObject.SetActive(false);
 	}
 }

@@ -211,17 +211,17 @@ public class BossDuma : Boss
                     m_animator.SetBool(m_animatorParameterID_Move, true);
                     // The hop covers twice the distance while life is 14 or more, and drops to
                     // m_moveSpeed once life falls below 14.
-                    float num = (float)((life < 14) ? 1 : 2);
+                    float speedScale = (life < 14) ? 1f : 2f;
                     // Raising the boss by 4 units before launch lifts it off the floor, so
                     // isOnGround is false on the next frame and step 1 waits for the real landing.
                     base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y + 4f);
                     if (isFaceRight)
                     {
-                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * num, m_jumpSpeed * 0.9f);
+                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * speedScale, m_jumpSpeed * 0.9f);
                     }
                     else
                     {
-                        m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed * num, m_jumpSpeed * 0.9f);
+                        m_rigidbody2D.velocity = new Vector2(-m_moveSpeed * speedScale, m_jumpSpeed * 0.9f);
                     }
                     m_behaviourStateIndex++;
                     break;
@@ -271,15 +271,15 @@ public class BossDuma : Boss
                     LookToTarget();
                     m_rigidbody2D.gravityScale = 1f;
                     m_animator.SetBool(m_animatorParameterID_Jump, true);
-                    float num = (float)((life < 14) ? 1 : 2);
+                    float speedScale = (life < 14) ? 1f : 2f;
                     base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y + 4f);
                     if (isFaceRight)
                     {
-                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * num, m_jumpSpeed);
+                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * speedScale, m_jumpSpeed);
                     }
                     else
                     {
-                        m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed * num, m_jumpSpeed);
+                        m_rigidbody2D.velocity = new Vector2(-m_moveSpeed * speedScale, m_jumpSpeed);
                     }
                     m_behaviourStateIndex++;
                     break;
@@ -352,14 +352,14 @@ public class BossDuma : Boss
                     // Unlike the hops, the roll doubles its speed below 14 life. Step 1 overwrites
                     // this velocity on the next frame with m_moveSpeed times 1 or 0.15, so this
                     // doubled speed lasts a single frame.
-                    float num = (float)((life < 14) ? 2 : 1);
+                    float speedScale = (life < 14) ? 2f : 1f;
                     if (isFaceRight)
                     {
-                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * num, 0f);
+                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * speedScale, 0f);
                     }
                     else
                     {
-                        m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed * num, 0f);
+                        m_rigidbody2D.velocity = new Vector2(-m_moveSpeed * speedScale, 0f);
                     }
                     AudioManager.instance.PlaySound(SoundType.BOSS_DumaRotate);
                     m_behaviourStateIndex++;
@@ -382,14 +382,14 @@ public class BossDuma : Boss
                     }
                     // A Stream hit during the roll cuts speed to 15% for 0.5 s, e.g. 130 becomes
                     // 19.5. Another hit in that window does not restart the 0.5 s.
-                    float num3 = (float)(m_isStopByPlayerShot ? 0.15 : 1.0);
+                    float speedScale = m_isStopByPlayerShot ? 0.15f : 1f;
                     if (isFaceRight)
                     {
-                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * num3, 0f);
+                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * speedScale, 0f);
                     }
                     else
                     {
-                        m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed * num3, 0f);
+                        m_rigidbody2D.velocity = new Vector2(-m_moveSpeed * speedScale, 0f);
                     }
                     if (m_skillDustTimer < 0.25f)
                     {
@@ -402,8 +402,8 @@ public class BossDuma : Boss
                     }
                     // Below 14 life the roll lasts twice as long, e.g. 2 s becomes 4 s of scaled
                     // time.
-                    float num2 = (float)((life >= 14) ? m_attackTime : (m_attackTime * 2f));
-                    if (m_behaviourTimer < num2)
+                    float attackTime = (life >= 14) ? m_attackTime : (m_attackTime * 2f);
+                    if (m_behaviourTimer < attackTime)
                     {
                         m_behaviourTimer += GameDataCenter.deltaTime * m_actionTimeScale;
                         break;
@@ -465,23 +465,23 @@ public class BossDuma : Boss
             case 10:
                 {
                     m_animator.SetBool(m_animatorParameterID_Move, true);
-                    float num;
+                    float leapSpeed;
                     // The boss leaps toward the side it is farther from the room center, with
                     // horizontal speed equal to its distance to that edge, e.g. 200 units from the
                     // left edge gives -200.
                     if (centerPosition.x > m_roomCenterTrans.position.x)
                     {
                         LookToRightSide(false);
-                        num = Mathf.Abs(centerPosition.x - m_roomLeftTrans.position.x);
+                        leapSpeed = Mathf.Abs(centerPosition.x - m_roomLeftTrans.position.x);
                         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y + 4f);
-                        m_rigidbody2D.velocity = new Vector2(0f - num, m_jumpSpeed * 1f);
+                        m_rigidbody2D.velocity = new Vector2(-leapSpeed, m_jumpSpeed * 1f);
                     }
                     else
                     {
                         LookToRightSide(true);
-                        num = Mathf.Abs(centerPosition.x - m_roomRightTrans.position.x);
+                        leapSpeed = Mathf.Abs(centerPosition.x - m_roomRightTrans.position.x);
                         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y + 4f);
-                        m_rigidbody2D.velocity = new Vector2(num, m_jumpSpeed * 1f);
+                        m_rigidbody2D.velocity = new Vector2(leapSpeed, m_jumpSpeed * 1f);
                     }
                     m_behaviourStateIndex++;
                     break;
@@ -554,14 +554,14 @@ public class BossDuma : Boss
                     LookToTarget();
                     base.tag = "Shield";
                     m_animator.SetBool(m_animatorParameterID_Attack, true);
-                    float num = (float)((life < 14) ? 2 : 1);
+                    float speedScale = (life < 14) ? 2f : 1f;
                     if (isFaceRight)
                     {
-                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * num, 0f);
+                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * speedScale, 0f);
                     }
                     else
                     {
-                        m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed * num, 0f);
+                        m_rigidbody2D.velocity = new Vector2(-m_moveSpeed * speedScale, 0f);
                     }
                     AudioManager.instance.PlaySound(SoundType.BOSS_DumaRotate);
                     m_behaviourStateIndex++;
@@ -582,14 +582,14 @@ public class BossDuma : Boss
                             m_isStopByPlayerShot = false;
                         }
                     }
-                    float num3 = (float)(m_isStopByPlayerShot ? 0.15 : 1.0);
+                    float speedScale = m_isStopByPlayerShot ? 0.15f : 1f;
                     if (isFaceRight)
                     {
-                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * num3, 0f);
+                        m_rigidbody2D.velocity = new Vector2(m_moveSpeed * speedScale, 0f);
                     }
                     else
                     {
-                        m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed * num3, 0f);
+                        m_rigidbody2D.velocity = new Vector2(-m_moveSpeed * speedScale, 0f);
                     }
                     if (m_skillDustTimer < 0.25f)
                     {
@@ -600,8 +600,8 @@ public class BossDuma : Boss
                         m_skillDustTimer = 0f;
                         EffectManager.instance.PlayEffect(EffectType.LandingDust, bottomPosition, isFaceRight);
                     }
-                    float num2 = (float)((life >= 14) ? m_attackTime : (m_attackTime * 2f));
-                    if (m_behaviourTimer < num2)
+                    float attackTime = (life >= 14) ? m_attackTime : (m_attackTime * 2f);
+                    if (m_behaviourTimer < attackTime)
                     {
                         m_behaviourTimer += GameDataCenter.deltaTime * m_actionTimeScale;
                         break;
@@ -819,22 +819,22 @@ public class BossDuma : Boss
         // m_bulletAmount rock bullets are pooled once here and reused round-robin by
         // _ShotRockBullet; the single earth bullet is a separate instance.
         m_enemybulletList = new EnemyBullet[m_bulletAmount];
-        GameObject gameObject = Resources.Load("Prefabs/EnemyBullet/BossBulletEarth") as GameObject;
-        GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-        m_enemyBulletEarth = gameObject2.GetComponent<EnemyBullet>();
+        GameObject prefab = Resources.Load("Prefabs/EnemyBullet/BossBulletEarth") as GameObject;
+        GameObject bullet = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        m_enemyBulletEarth = bullet.GetComponent<EnemyBullet>();
         // Bullets are parented to the boss's parent, not the boss, so they do not follow the
         // boss's movement or flipping.
         m_enemyBulletEarth.transform.parent = base.transform.parent;
         m_enemyBulletEarth.transform.position = Vector2.zero;
-        m_enemyBulletEarth.gameObject.SetActive(value: false);
-        gameObject = (Resources.Load("Prefabs/EnemyBullet/BossBulletEarthRock") as GameObject);
+        m_enemyBulletEarth.gameObject.SetActive(false);
+        prefab = (Resources.Load("Prefabs/EnemyBullet/BossBulletEarthRock") as GameObject);
         for (int i = 0; i < m_enemybulletList.Length; i++)
         {
-            gameObject2 = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
-            m_enemybulletList[i] = gameObject2.GetComponent<EnemyBullet>();
+            bullet = (UnityEngine.Object.Instantiate(prefab) as GameObject);
+            m_enemybulletList[i] = bullet.GetComponent<EnemyBullet>();
             m_enemybulletList[i].transform.parent = base.transform.parent;
             m_enemybulletList[i].transform.position = Vector2.zero;
-            m_enemybulletList[i].gameObject.SetActive(value: false);
+            m_enemybulletList[i].gameObject.SetActive(false);
         }
     }
 
@@ -848,7 +848,7 @@ public class BossDuma : Boss
         if (!m_enemyBulletEarth.gameObject.activeInHierarchy)
         {
             m_enemyBulletEarth.transform.position = new Vector2(centerPosition.x, centerPosition.y + 32f);
-            m_enemyBulletEarth.gameObject.SetActive(value: true);
+            m_enemyBulletEarth.gameObject.SetActive(true);
             m_enemyBulletEarth.SetBullet(0f, 100f);
         }
     }
@@ -857,12 +857,12 @@ public class BossDuma : Boss
     {
         // Rocks drop at the player's x plus or minus up to 12 units, at the height of
         // m_rockSpawnPosLeft; m_rockSpawnPosRight is not read in this class.
-        float num = UnityEngine.Random.Range(-12f, 12f);
+        float offsetX = UnityEngine.Random.Range(-12f, 12f);
         // Deactivating and reactivating restarts the pooled rock even if it is still in flight, so
         // with 6 rocks a seventh throw recycles the oldest.
-        m_enemybulletList[m_enemybulletIndex].gameObject.SetActive(value: false);
-        m_enemybulletList[m_enemybulletIndex].gameObject.SetActive(value: true);
-        m_enemybulletList[m_enemybulletIndex].transform.position = new Vector2(m_playerMainController.centerPosition.x + num, m_rockSpawnPosLeft.position.y);
+        m_enemybulletList[m_enemybulletIndex].gameObject.SetActive(false);
+        m_enemybulletList[m_enemybulletIndex].gameObject.SetActive(true);
+        m_enemybulletList[m_enemybulletIndex].transform.position = new Vector2(m_playerMainController.centerPosition.x + offsetX, m_rockSpawnPosLeft.position.y);
         m_enemybulletIndex++;
         if (m_enemybulletIndex == m_enemybulletList.Length)
         {

@@ -450,15 +450,15 @@ public class BossRikulau : Boss
 				{
 					// Each shot aims at the player's x on the quicksand surface, taken again at
 					// fire time, so later shots follow a moving player.
-					Vector2 vector6 = new Vector2(m_playerMainController.centerPosition.x, m_quicksandTopPos.position.y);
-					Vector2 vector7 = m_sandBulletSpeed * (vector6 - shotPosition).normalized;
+					Vector2 targetPosition = new Vector2(m_playerMainController.centerPosition.x, m_quicksandTopPos.position.y);
+					Vector2 velocity = m_sandBulletSpeed * (targetPosition - shotPosition).normalized;
 					// Only the x part gets the random boost, so shots land beyond the player. For
 					// example, speed 120 with direction (0.6, -0.8) gives (72, -96); a factor of
 					// 1.2 makes it (86.4, -96).
-					float num5 = UnityEngine.Random.Range(1.1f, 1.35f);
+					float boostX = UnityEngine.Random.Range(1.1f, 1.35f);
 					m_bossbulletList[0].gameObject.SetActive(true);
 					m_bossbulletList[0].transform.position = shotPosition;
-					m_bossbulletList[0].SetBullet(vector7.x * num5, vector7.y);
+					m_bossbulletList[0].SetBullet(velocity.x * boostX, velocity.y);
 					AudioManager.instance.PlaySound(SoundType.BOSS_RikulaSkill2);
 					m_behaviourStateIndex++;
 				}
@@ -471,12 +471,12 @@ public class BossRikulau : Boss
 				}
 				m_behaviourTimer = 0f;
 				{
-					Vector2 vector8 = new Vector2(m_playerMainController.centerPosition.x, m_quicksandTopPos.position.y);
-					Vector2 vector9 = m_sandBulletSpeed * (vector8 - shotPosition).normalized;
-					float num6 = UnityEngine.Random.Range(1.1f, 1.35f);
+					Vector2 targetPosition = new Vector2(m_playerMainController.centerPosition.x, m_quicksandTopPos.position.y);
+					Vector2 velocity = m_sandBulletSpeed * (targetPosition - shotPosition).normalized;
+					float boostX = UnityEngine.Random.Range(1.1f, 1.35f);
 					m_bossbulletList[1].gameObject.SetActive(true);
 					m_bossbulletList[1].transform.position = shotPosition;
-					m_bossbulletList[1].SetBullet(vector9.x * num6, vector9.y);
+					m_bossbulletList[1].SetBullet(velocity.x * boostX, velocity.y);
 					AudioManager.instance.PlaySound(SoundType.BOSS_RikulaSkill2);
 					m_behaviourStateIndex++;
 				}
@@ -489,12 +489,12 @@ public class BossRikulau : Boss
 				}
 				m_behaviourTimer = 0f;
 				{
-					Vector2 vector10 = new Vector2(m_playerMainController.centerPosition.x, m_quicksandTopPos.position.y);
-					Vector2 vector11 = m_sandBulletSpeed * (vector10 - shotPosition).normalized;
-					float num7 = UnityEngine.Random.Range(1.1f, 1.35f);
+					Vector2 targetPosition = new Vector2(m_playerMainController.centerPosition.x, m_quicksandTopPos.position.y);
+					Vector2 velocity = m_sandBulletSpeed * (targetPosition - shotPosition).normalized;
+					float boostX = UnityEngine.Random.Range(1.1f, 1.35f);
 					m_bossbulletList[2].gameObject.SetActive(true);
 					m_bossbulletList[2].transform.position = shotPosition;
-					m_bossbulletList[2].SetBullet(vector11.x * num7, vector11.y);
+					m_bossbulletList[2].SetBullet(velocity.x * boostX, velocity.y);
 					AudioManager.instance.PlaySound(SoundType.BOSS_RikulaSkill2);
 					// Below 14 life a fourth shot (state 4) is fired; otherwise the sequence skips
 					// straight to ending the shot pose. m_bossbulletList holds 5, so indices 0 to
@@ -517,12 +517,12 @@ public class BossRikulau : Boss
 				}
 				m_behaviourTimer = 0f;
 				{
-					Vector2 vector12 = new Vector2(m_playerMainController.centerPosition.x, m_quicksandTopPos.position.y);
-					Vector2 vector13 = m_sandBulletSpeed * (vector12 - shotPosition).normalized;
-					float num8 = UnityEngine.Random.Range(1.1f, 1.35f);
+					Vector2 targetPosition = new Vector2(m_playerMainController.centerPosition.x, m_quicksandTopPos.position.y);
+					Vector2 velocity = m_sandBulletSpeed * (targetPosition - shotPosition).normalized;
+					float boostX = UnityEngine.Random.Range(1.1f, 1.35f);
 					m_bossbulletList[3].gameObject.SetActive(true);
 					m_bossbulletList[3].transform.position = shotPosition;
-					m_bossbulletList[3].SetBullet(vector13.x * num8, vector13.y);
+					m_bossbulletList[3].SetBullet(velocity.x * boostX, velocity.y);
 					AudioManager.instance.PlaySound(SoundType.BOSS_RikulaSkill2);
 					m_behaviourStateIndex++;
 				}
@@ -972,14 +972,14 @@ public class BossRikulau : Boss
 		// flag is cleared elsewhere.
 		isFirstIntro = true;
 		m_bossbulletList = new EnemyBullet[5];
-		GameObject gameObject;
+		GameObject clone;
 		// The bullets, splashes and tornadoes are created once and share the boss's parent.
 		// Attacks only turn them on and move them.
 		GameObject original = Resources.Load("Prefabs/EnemyBullet/BossBulletRikulauSand") as GameObject;
 		for (int i = 0; i < m_bossbulletList.Length; i++)
 		{
-			gameObject = (UnityEngine.Object.Instantiate(original) as GameObject);
-			m_bossbulletList[i] = gameObject.GetComponent<EnemyBullet>();
+			clone = (UnityEngine.Object.Instantiate(original) as GameObject);
+			m_bossbulletList[i] = clone.GetComponent<EnemyBullet>();
 			m_bossbulletList[i].transform.parent = base.transform.parent;
 			m_bossbulletList[i].transform.position = Vector2.zero;
 			m_bossbulletList[i].gameObject.SetActive(false);
@@ -988,11 +988,11 @@ public class BossRikulau : Boss
 		original = (Resources.Load("Prefabs/EnemyBullet/BossBulletRikulauSandsplash") as GameObject);
 		for (int j = 0; j < m_sandsplashPosList.Length; j++)
 		{
-			gameObject = (UnityEngine.Object.Instantiate(original) as GameObject);
-			m_bossbulletSandsplashList[j] = gameObject;
-			gameObject.transform.parent = base.transform.parent;
-			gameObject.transform.position = Vector2.zero;
-			gameObject.SetActive(false);
+			clone = (UnityEngine.Object.Instantiate(original) as GameObject);
+			m_bossbulletSandsplashList[j] = clone;
+			clone.transform.parent = base.transform.parent;
+			clone.transform.position = Vector2.zero;
+			clone.SetActive(false);
 		}
 		// The number of tornadoes follows the platform spawn list, which also sets how many wall
 		// tornadoes appear.
@@ -1000,11 +1000,11 @@ public class BossRikulau : Boss
 		original = (Resources.Load("Prefabs/EnemyBullet/BossBulletRikulauSandTonendo") as GameObject);
 		for (int k = 0; k < m_tornadoSpawnPosPlatformList.Length; k++)
 		{
-			gameObject = (UnityEngine.Object.Instantiate(original) as GameObject);
-			m_bossbulletTornadoList[k] = gameObject.GetComponent<EnemyBullet>();
+			clone = (UnityEngine.Object.Instantiate(original) as GameObject);
+			m_bossbulletTornadoList[k] = clone.GetComponent<EnemyBullet>();
 			m_bossbulletTornadoList[k].transform.parent = base.transform.parent;
 			m_bossbulletTornadoList[k].transform.position = m_tornadoSpawnPosPlatformList[k].position;
-			gameObject.SetActive(false);
+			clone.SetActive(false);
 		}
 	}
 

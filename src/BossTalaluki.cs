@@ -1081,11 +1081,11 @@ public class BossTalaluki : Boss {
         }
 
         // The skew pool holds four bullets, but the attack uses only indices 0 and 1.
-        GameObject gameObject = Resources.Load("Prefabs/EnemyBullet/BossBulletSoundwaveSkew") as GameObject;
+        GameObject prefab = Resources.Load("Prefabs/EnemyBullet/BossBulletSoundwaveSkew") as GameObject;
         GameObject enemyBullet = null;
 
         for (int i = 0; i < m_enemybulletSkewList.Length; i += 1) {
-            enemyBullet = Instantiate(gameObject) as GameObject;
+            enemyBullet = Instantiate(prefab) as GameObject;
 
             m_enemybulletSkewList[i] = enemyBullet.GetComponent<EnemyBullet>();
             m_enemybulletSkewList[i].transform.parent = transform.parent;

@@ -97,9 +97,9 @@ public class BulletIceCharged : Bullet {
 
     void _Broken () {
         // The break effect appears 24 units above the shot.
-        GameObject gameObject = EffectManager.instance.GetEffect (EffectType.IceBroken);
-        gameObject.transform.position = new Vector2 (transform.position.x, transform.position.y + 24f);
-        gameObject.SetActive (true);
+        GameObject effect = EffectManager.instance.GetEffect (EffectType.IceBroken);
+        effect.transform.position = new Vector2 (transform.position.x, transform.position.y + 24f);
+        effect.SetActive (true);
         PutBullet ();
         AudioManager.instance.PlaySound (SoundType.FX_IceBroken);
     }

@@ -1778,10 +1778,10 @@ public class DogController : MonoBehaviour
         GetComponent<Rigidbody2D>().Sleep();
 
         // 實例化屎物件
-        GameObject gameObject = (GameObject)Resources.Load("Prefabs/Item/ItemShit");
+        GameObject prefab = (GameObject)Resources.Load("Prefabs/Item/ItemShit");
         // One dropping object is made per dog and reused. It is parented under PlayDataCenter and
         // kept inactive until placed.
-        m_shitGameObject = (GameObject)GameObject.Instantiate(gameObject);
+        m_shitGameObject = (GameObject)GameObject.Instantiate(prefab);
         m_shitGameObject.transform.position = Vector2.zero;
         m_shitGameObject.transform.parent = PlayDataCenter.instance.transform;
         m_shitGameObject.SetActive(false);

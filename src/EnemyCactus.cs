@@ -46,8 +46,8 @@ public class EnemyCactus : Enemy
 			// Move the bullet before deactivating it so it never reappears at its last position on
 			// reactivation.
 			m_enemybullet.transform.position = Vector2.zero;
-			m_animator.SetBool(m_animatorParameterID_Shot, value: false);
-			m_enemybullet.gameObject.SetActive(value: false);
+			m_animator.SetBool(m_animatorParameterID_Shot, false);
+			m_enemybullet.gameObject.SetActive(false);
 		}
 	}
 
@@ -58,7 +58,7 @@ public class EnemyCactus : Enemy
 		// Being hit from Stand fires back even when the player is outside detection range.
 		if (m_animatorStateInfo.IsName(m_animatorStateInfoName_Stand))
 		{
-			m_animator.SetBool(m_animatorParameterID_Shot, value: true);
+			m_animator.SetBool(m_animatorParameterID_Shot, true);
 		}
 	}
 
@@ -69,21 +69,21 @@ public class EnemyCactus : Enemy
 	public void _Shot()
 	{
 		AudioManager.instance.PlaySound(106);
-		m_enemybullet.gameObject.SetActive(value: true);
+		m_enemybullet.gameObject.SetActive(true);
 		m_enemybullet.transform.position = shotPosition;
 	}
 
 	public void _ResetShot()
 	{
 		m_enemybullet.transform.position = Vector2.zero;
-		m_enemybullet.gameObject.SetActive(value: false);
+		m_enemybullet.gameObject.SetActive(false);
 	}
 
 	public override void Initialize()
 	{
 		base.Initialize();
 		m_enemybullet.transform.position = Vector2.zero;
-		m_enemybullet.gameObject.SetActive(value: false);
+		m_enemybullet.gameObject.SetActive(false);
 	}
 
 	public override void Reset()
@@ -92,7 +92,7 @@ public class EnemyCactus : Enemy
 		m_shotTimer = 0f;
 		m_animator.Rebind();
 		m_enemybullet.transform.position = Vector2.zero;
-		m_enemybullet.gameObject.SetActive(value: false);
+		m_enemybullet.gameObject.SetActive(false);
 	}
 
 	protected override void InitializeAchievementDefeatStats()

@@ -39,7 +39,7 @@ public class EnemyCaveroom : Enemy
 			if (m_animatorStateInfo.IsName(m_animatorStateInfoName_Stand))
 			{
 				LookToTarget();
-				m_animator.SetBool(m_animatorParameterID_Move, value: true);
+				m_animator.SetBool(m_animatorParameterID_Move, true);
 			}
 		}
 		// Movement and wall checks only run while the Move animation state is playing.
@@ -53,7 +53,7 @@ public class EnemyCaveroom : Enemy
 		if (m_isHitFront)
 		{
 			m_rigidbody2D.velocity = Vector2.zero;
-			m_animator.SetBool(m_animatorParameterID_Move, value: false);
+			m_animator.SetBool(m_animatorParameterID_Move, false);
 			m_animator.SetTrigger(m_animatorParameterID_Hide);
 			base.tag = "Shield";
 		}
@@ -63,7 +63,7 @@ public class EnemyCaveroom : Enemy
 		}
 		else
 		{
-			m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed, m_rigidbody2D.velocity.y);
+			m_rigidbody2D.velocity = new Vector2(-m_moveSpeed, m_rigidbody2D.velocity.y);
 		}
 	}
 

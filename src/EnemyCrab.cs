@@ -34,7 +34,7 @@ public class EnemyCrab : Enemy
 			}
 			else
 			{
-				m_rigidbody2D.velocity = new Vector2((0f - m_moveSpeed) * m_speedScale, m_rigidbody2D.velocity.y);
+				m_rigidbody2D.velocity = new Vector2(-m_moveSpeed * m_speedScale, m_rigidbody2D.velocity.y);
 			}
 			// Vertical 6-unit probe at the shot point on layer mask 256; a hit turns it around.
 			m_isDetectWall = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y + 3f), new Vector2(m_shotPos.position.x, m_shotPos.position.y - 3f), 1 << Layer.Ground);
@@ -65,7 +65,7 @@ public class EnemyCrab : Enemy
 			m_speedScale = 1.5f;
 			m_animator.speed = 2f;
 			m_animator.SetTrigger(m_animatorParameterID_Break);
-			m_enemybullet.gameObject.SetActive(value: true);
+			m_enemybullet.gameObject.SetActive(true);
 			m_enemybullet.transform.position = centerPosition;
 			m_enemybullet.SetBullet(isFaceRight, 0f, 300f);
 		}
@@ -183,12 +183,12 @@ public class EnemyCrab : Enemy
 		base.Initialize();
 		// Each crab instantiates its own shell bullet under its parent; Initialize must run once
 		// or extra bullets accumulate.
-		GameObject obj = Resources.Load("Prefabs/EnemyBullet/EnemyBullet_Crab") as GameObject;
-		GameObject gameObject = Object.Instantiate(obj) as GameObject;
-		m_enemybullet = gameObject.GetComponent<EnemyBullet>();
+		GameObject prefab = Resources.Load("Prefabs/EnemyBullet/EnemyBullet_Crab") as GameObject;
+		GameObject clone = Object.Instantiate(prefab) as GameObject;
+		m_enemybullet = clone.GetComponent<EnemyBullet>();
 		m_enemybullet.transform.parent = base.transform.parent;
 		m_enemybullet.transform.position = Vector2.zero;
-		m_enemybullet.gameObject.SetActive(value: false);
+		m_enemybullet.gameObject.SetActive(false);
 	}
 
 	public override void Spawn()

@@ -72,7 +72,7 @@ public class EnemyDandelion : Enemy
 		if (distanceWithTargetByHorizontal < m_detectionRange)
 		{
 			isVisible = true;
-			m_rigidbody2D.velocity = new Vector2(m_rigidbody2D.velocity.x, 0f - m_fallSpeed);
+			m_rigidbody2D.velocity = new Vector2(m_rigidbody2D.velocity.x, -m_fallSpeed);
 			m_behaviourIndex++;
 		}
 	}
@@ -82,7 +82,7 @@ public class EnemyDandelion : Enemy
 		if (m_isStormMode)
 		{
 			// Storm mode drifts left at a fixed 64 and never checks for ground, so it never lands.
-			m_rigidbody2D.velocity = new Vector2(-64f, 0f - m_fallSpeed);
+			m_rigidbody2D.velocity = new Vector2(-64f, -m_fallSpeed);
 			return;
 		}
 		// Normal mode sways: the speed factor drops from 1 by elapsed time, and every 0.35 seconds
@@ -98,7 +98,7 @@ public class EnemyDandelion : Enemy
 			m_moveVelocitySccale = 1f;
 			m_moveScale *= -1f;
 		}
-		m_rigidbody2D.velocity = new Vector2(m_moveScale * 100f * m_moveVelocitySccale, 0f - m_fallSpeed);
+		m_rigidbody2D.velocity = new Vector2(m_moveScale * 100f * m_moveVelocitySccale, -m_fallSpeed);
 		// Horizontal 16-unit probe at the bottom point on layer mask 256 detects landing.
 		m_isInGround = Physics2D.Linecast(new Vector2(m_bottomPos.position.x + 8f, m_bottomPos.position.y), new Vector2(m_bottomPos.position.x - 8f, m_bottomPos.position.y), 1 << Layer.Ground);
 		if (m_isInGround)

@@ -104,7 +104,7 @@ public class EnemyDragonfly : Enemy
 			}
 			else
 			{
-				m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed, 0f);
+				m_rigidbody2D.velocity = new Vector2(-m_moveSpeed, 0f);
 			}
 			m_behaviourIndex++;
 			// While held, the egg has zero gravity and is pinned to the bottom point every frame.
@@ -169,15 +169,15 @@ public class EnemyDragonfly : Enemy
 	{
 		base.Initialize();
 		// Young are created once, registered in the global enemy list and share this area index.
-		GameObject obj = Resources.Load("Prefabs/Enemy/EnemyBabyDragonfly") as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Enemy/EnemyBabyDragonfly") as GameObject;
 		for (int i = 0; i < m_enemyBabyDragonflyList.Length; i++)
 		{
-			GameObject gameObject = Object.Instantiate(obj) as GameObject;
+			GameObject clone = Object.Instantiate(prefab) as GameObject;
 			if (base.transform.parent != null)
 			{
-				gameObject.transform.parent = base.transform.parent;
+				clone.transform.parent = base.transform.parent;
 			}
-			m_enemyBabyDragonflyList[i] = gameObject.GetComponentInChildren<EnemyBabyDragonfly>();
+			m_enemyBabyDragonflyList[i] = clone.GetComponentInChildren<EnemyBabyDragonfly>();
 			m_enemyBabyDragonflyList[i].areaIndex = areaIndex;
 			m_enemyBabyDragonflyList[i].transform.position = Vector2.zero;
 			PlayDataCenter.instance.enemyList.Add(m_enemyBabyDragonflyList[i]);
@@ -204,7 +204,7 @@ public class EnemyDragonfly : Enemy
 			isEnable = true;
 			isDead = false;
 			m_isHoldEgg = true;
-			m_enemybulletDragonflyEgg.gameObject.SetActive(value: true);
+			m_enemybulletDragonflyEgg.gameObject.SetActive(true);
 			m_enemybulletDragonflyEgg.SetRigidbodyGravityScale(0f);
 			m_enemybulletDragonflyEgg.transform.position = bottomPosition;
 		}
@@ -220,7 +220,7 @@ public class EnemyDragonfly : Enemy
 			isEnable = true;
 			isDead = false;
 			m_isHoldEgg = true;
-			m_enemybulletDragonflyEgg.gameObject.SetActive(value: true);
+			m_enemybulletDragonflyEgg.gameObject.SetActive(true);
 			m_enemybulletDragonflyEgg.SetRigidbodyGravityScale(0f);
 			m_enemybulletDragonflyEgg.transform.position = bottomPosition;
 		}

@@ -56,7 +56,7 @@ public class EnemyDuckbill : Enemy
 	{
 		if (isTargetDetect)
 		{
-			m_animator.SetBool(m_animatorParameterID_Attack, value: true);
+			m_animator.SetBool(m_animatorParameterID_Attack, true);
 			LookToTarget();
 			// The 4-unit lift clears the ground probe so the jump is not read as landing on the
 			// next frame.
@@ -67,7 +67,7 @@ public class EnemyDuckbill : Enemy
 			}
 			else
 			{
-				m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed, m_jumpSpeed);
+				m_rigidbody2D.velocity = new Vector2(-m_moveSpeed, m_jumpSpeed);
 			}
 			m_behaviourIndex = 2;
 		}
@@ -86,7 +86,7 @@ public class EnemyDuckbill : Enemy
 			}
 			else
 			{
-				m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed * 0.25f, m_rigidbody2D.velocity.y);
+				m_rigidbody2D.velocity = new Vector2(-m_moveSpeed * 0.25f, m_rigidbody2D.velocity.y);
 			}
 		}
 		else if (isOnGround)
@@ -97,7 +97,7 @@ public class EnemyDuckbill : Enemy
 			// jumps again at once.
 			if (distanceWithTargetByRange > m_detectionRange)
 			{
-				m_animator.SetBool(m_animatorParameterID_Attack, value: false);
+				m_animator.SetBool(m_animatorParameterID_Attack, false);
 				m_rigidbody2D.velocity = Vector2.zero;
 				m_behaviourIndex = 1;
 			}
@@ -111,7 +111,7 @@ public class EnemyDuckbill : Enemy
 				}
 				else
 				{
-					m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed, m_jumpSpeed);
+					m_rigidbody2D.velocity = new Vector2(-m_moveSpeed, m_jumpSpeed);
 				}
 			}
 		}
@@ -121,14 +121,14 @@ public class EnemyDuckbill : Enemy
 		}
 		else
 		{
-			m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed, m_rigidbody2D.velocity.y);
+			m_rigidbody2D.velocity = new Vector2(-m_moveSpeed, m_rigidbody2D.velocity.y);
 		}
 	}
 
 	public override void Reset()
 	{
 		base.Reset();
-		m_animator.SetBool(m_animatorParameterID_Attack, value: false);
+		m_animator.SetBool(m_animatorParameterID_Attack, false);
 		m_behaviourIndex = 1;
 	}
 

@@ -125,7 +125,7 @@ public class EnemyWasanArm : Enemy
 			return;
 		}
 		m_behaviourTimer = 0f;
-		m_animator.SetBool(m_animatorParameterID_Up, value: true);
+		m_animator.SetBool(m_animatorParameterID_Up, true);
 		m_behaviourIndex++;
 		if (m_groundIndexList.Count == 0)
 		{
@@ -163,7 +163,7 @@ public class EnemyWasanArm : Enemy
 		if (m_bossBulletWasanTopHand.transform.position.y < m_roomGroundPos.position.y)
 		{
 			m_bossBulletWasanTopHand.SetBullet(0f, 0f);
-			m_groundGameObjectList[m_nextGroundIndex].gameObject.SetActive(value: false);
+			m_groundGameObjectList[m_nextGroundIndex].gameObject.SetActive(false);
 			CameraController.instance.ShakeCamera(CameraShakeType.Vertical, 8f, true, 30f);
 			EffectManager.instance.PlayEffect(EffectType.DestroyBubble, m_groundGameObjectList[m_nextGroundIndex].transform.position);
 			EffectManager.instance.PlayEffect(EffectType.Bubble, m_groundGameObjectList[m_nextGroundIndex].transform.position);
@@ -192,7 +192,7 @@ public class EnemyWasanArm : Enemy
 		if (m_bossBulletWasanTopHand.transform.position.y > m_roomTopPos.position.y)
 		{
 			m_bossBulletWasanTopHand.SetBullet(0f, 0f);
-			m_animator.SetBool(m_animatorParameterID_Up, value: false);
+			m_animator.SetBool(m_animatorParameterID_Up, false);
 			m_behaviourIndex++;
 		}
 	}
@@ -250,8 +250,8 @@ public class EnemyWasanArm : Enemy
 		// Loads and instantiates the bubble once per arm and disables auto-respawn, so it
 		// reappears only through the spawn helpers.
 		GameObject original = Resources.Load("Prefabs/Item/ItemAirBubble") as GameObject;
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
-		m_itemAirBubble = gameObject.GetComponent<ItemAirBubble>();
+		GameObject clone = UnityEngine.Object.Instantiate(original) as GameObject;
+		m_itemAirBubble = clone.GetComponent<ItemAirBubble>();
 		m_itemAirBubble.isAutoRespawn = false;
 		m_itemAirBubble.transform.parent = base.transform.parent;
 		m_itemAirBubble.transform.position = Vector2.zero;
@@ -265,7 +265,7 @@ public class EnemyWasanArm : Enemy
 	{
 		if (isDead)
 		{
-			m_bossWallGameObject.SetActive(value: false);
+			m_bossWallGameObject.SetActive(false);
 		}
 		base.Reset();
 		m_animator.Rebind();
@@ -275,10 +275,10 @@ public class EnemyWasanArm : Enemy
 		for (int i = 0; i < m_groundGameObjectList.Length; i++)
 		{
 			m_groundIndexList.Add(i);
-			m_groundGameObjectList[i].SetActive(value: true);
+			m_groundGameObjectList[i].SetActive(true);
 		}
-		m_animator.SetBool(m_animatorParameterID_Up, value: true);
-		m_bossBulletWasanTopHand.gameObject.SetActive(value: false);
+		m_animator.SetBool(m_animatorParameterID_Up, true);
+		m_bossBulletWasanTopHand.gameObject.SetActive(false);
 		m_behaviourIndex = 0;
 	}
 
@@ -292,7 +292,7 @@ public class EnemyWasanArm : Enemy
 			isVisible = true;
 			isEnable = true;
 			isDead = false;
-			m_bossWallGameObject.SetActive(value: true);
+			m_bossWallGameObject.SetActive(true);
 		}
 		m_bossBulletWasanTopHand.gameObject.SetActive(isInArea);
 	}
@@ -304,9 +304,9 @@ public class EnemyWasanArm : Enemy
 	protected override void Destroy()
 	{
 		StartCoroutine(DieEffectCoroutine());
-		m_animator.SetBool(m_animatorParameterID_Up, value: true);
-		m_bossBulletWasanTopHand.gameObject.SetActive(value: false);
-		m_bossWallGameObject.SetActive(value: false);
+		m_animator.SetBool(m_animatorParameterID_Up, true);
+		m_bossBulletWasanTopHand.gameObject.SetActive(false);
+		m_bossWallGameObject.SetActive(false);
 	}
 
 	/// <summary>

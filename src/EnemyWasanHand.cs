@@ -117,10 +117,10 @@ public class EnemyWasanHand : Enemy
 			return;
 		}
 		m_behaviourTimer = 0f;
-		float num = UnityEngine.Random.Range(0f, 1f);
+		float chance = UnityEngine.Random.Range(0f, 1f);
 		// About a 40% chance, since values above 0.6 out of 0..1 set it.
-		m_isHandUp = ((num > 0.6f) ? true : false);
-		m_animator.SetBool(m_animatorParameterID_Side, value: true);
+		m_isHandUp = chance > 0.6f;
+		m_animator.SetBool(m_animatorParameterID_Side, true);
 		m_behaviourIndex++;
 	}
 
@@ -168,8 +168,8 @@ public class EnemyWasanHand : Enemy
 		{
 			m_bossBulletWasanSideHand.SetBullet(0f, 0f);
 			m_bossBulletWasanSideHand.isOverSide = false;
-			m_animator.SetBool(m_animatorParameterID_Up, value: false);
-			m_animator.SetBool(m_animatorParameterID_Side, value: false);
+			m_animator.SetBool(m_animatorParameterID_Up, false);
+			m_animator.SetBool(m_animatorParameterID_Side, false);
 			m_behaviourIndex++;
 		}
 	}
@@ -198,12 +198,12 @@ public class EnemyWasanHand : Enemy
 	{
 		if (isDead)
 		{
-			m_bossWallGameObject.SetActive(value: false);
+			m_bossWallGameObject.SetActive(false);
 		}
 		base.Reset();
 		m_animator.Rebind();
 		m_behaviourIndex = 0;
-		m_bossBulletWasanSideHand.gameObject.SetActive(value: false);
+		m_bossBulletWasanSideHand.gameObject.SetActive(false);
 	}
 
 	public override void Spawn()
@@ -216,7 +216,7 @@ public class EnemyWasanHand : Enemy
 			isVisible = true;
 			isEnable = true;
 			isDead = false;
-			m_bossWallGameObject.SetActive(value: true);
+			m_bossWallGameObject.SetActive(true);
 		}
 		m_bossBulletWasanSideHand.gameObject.SetActive(isInArea);
 	}
@@ -224,9 +224,9 @@ public class EnemyWasanHand : Enemy
 	protected override void Destroy()
 	{
 		StartCoroutine(DieEffectCoroutine());
-		m_animator.SetBool(m_animatorParameterID_Up, value: true);
-		m_bossBulletWasanSideHand.gameObject.SetActive(value: false);
-		m_bossWallGameObject.SetActive(value: false);
+		m_animator.SetBool(m_animatorParameterID_Up, true);
+		m_bossBulletWasanSideHand.gameObject.SetActive(false);
+		m_bossWallGameObject.SetActive(false);
 	}
 
 	private Vector2 RandomEffectPosition(Vector2 refPosition)

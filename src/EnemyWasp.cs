@@ -61,7 +61,7 @@ public class EnemyWasp : Enemy
 			return;
 		}
 		LookToTarget();
-		m_rigidbody2D.velocity = new Vector2(0f, 0f - m_moveSpeed);
+		m_rigidbody2D.velocity = new Vector2(0f, -m_moveSpeed);
 		m_behaviourIndex++;
 		// Layer 15 is set only while attacking; Reset, Spawn and SpawnInvisible put it back to 0.
 		base.gameObject.layer = Layer.Enemy;
@@ -89,7 +89,7 @@ public class EnemyWasp : Enemy
 			return;
 		}
 		m_stayTimer = 0f;
-		m_rigidbody2D.velocity = new Vector2(isFaceRight ? m_moveSpeed : (0f - m_moveSpeed), 0f);
+		m_rigidbody2D.velocity = new Vector2(isFaceRight ? m_moveSpeed : -m_moveSpeed, 0f);
 		AudioManager.instance.PlaySound(36);
 		// Index 4 has no case, so the wasp keeps its last velocity until it is reset.
 		m_behaviourIndex++;

@@ -60,7 +60,7 @@ public class EnemyWorm : Enemy
 		}
 		else
 		{
-			m_rigidbody2D.velocity = new Vector2(0f - m_moveSpeed, m_rigidbody2D.velocity.y);
+			m_rigidbody2D.velocity = new Vector2(-m_moveSpeed, m_rigidbody2D.velocity.y);
 		}
 		// A vertical 2-unit probe at m_shotPos; a hit turns the worm around.
 		m_isDetectWall = Physics2D.Linecast(new Vector2(m_shotPos.position.x, m_shotPos.position.y + 1f), new Vector2(m_shotPos.position.x, m_shotPos.position.y - 1f), 1 << Layer.Ground);
