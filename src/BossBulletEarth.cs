@@ -131,7 +131,6 @@ public class BossBulletEarth : EnemyBullet
         {
             m_animator.SetBool(m_animatorParameterID_Boom, true);
             AudioManager.instance.PlaySound(SoundType.CANO_EarthBulletGravity);
-            m_isOnceExplode = false;
         }
     }
     protected override void OnTriggerStay2D(Collider2D other)

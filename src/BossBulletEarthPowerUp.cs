@@ -201,12 +201,11 @@ public class BossBulletEarthPowerUp : EnemyBullet
         else
         {
             // This only fires when m_isOnceExplode is already false, which means after the timed
-            // explosion; the flag stays false, so the blast does not fire again.
+            // explosion; the flag is left false, so the blast does not fire again.
             if (!m_isOnceExplode && other.gameObject.layer == LayerDataCenter.defaultLayerIndex)
             {
                 m_animator.SetBool(m_animatorParameterID_Boom, true);
                 AudioManager.instance.PlaySound(SoundType.CANO_EarthBulletGravity);
-                m_isOnceExplode = false;
             }
         }
     }
