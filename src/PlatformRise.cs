@@ -45,10 +45,6 @@ public class PlatformRise : Mechanism
                 {
                     m_delayTimer = 0;
 
-                    //把物件的親綁定子移除
-                    if (m_player.transform.parent == transform)
-                        m_player.transform.parent = null;
-
                     Reset();
                 }
                 return;
@@ -104,6 +100,7 @@ public class PlatformRise : Mechanism
     }
     public override void Reset()
     {
+        //把物件的親綁定子移除
         if (m_player.transform.parent == transform)
             m_player.transform.parent = null;
 
