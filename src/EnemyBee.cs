@@ -66,7 +66,7 @@ public sealed class EnemyBee : Enemy
 
             if (isDead && !isSpawnLineCastToCamera)
             {
-                if (!isInTransition) { SpawnInvisible(); m_shieldCollider.enabled = true; }
+                if (!isInTransition) SpawnInvisible();
             }
 
             if (isEnable) UpdateState();
@@ -153,6 +153,15 @@ public sealed class EnemyBee : Enemy
     public override void Spawn()
     {
         base.Spawn();
+        m_shieldCollider.enabled = true;
+    }
+
+    /// <summary>
+    /// The invisible respawn turns the shield back on too.
+    /// </summary>
+    protected override void SpawnInvisible()
+    {
+        base.SpawnInvisible();
         m_shieldCollider.enabled = true;
     }
 
