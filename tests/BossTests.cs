@@ -274,6 +274,29 @@ public class BossTests : GameTest
     }
 
     /// <summary>
+    /// The earth burst pulls once: ground it touches after the pull has ended does not start the
+    /// pull's explosion (the shake, the stop) again.
+    /// </summary>
+    [Fact]
+    public void AnEarthBurstTouchingGroundAfterItsPullDoesNotExplodeAgain()
+    {
+        BootInto(SceneType.TempleStage);
+        var burst = GameHost.Place(typeof(BossBulletEarthPowerUp), new Vector3(200f, 40f, 0f),
+            c => c.gameObject.AddComponent<CircleCollider2D>().isTrigger = true);
+        GameHost.Wait(30);
+        Assert.True(Get<bool>(burst, "m_isExploding"));
+        Assert.True(WaitFor(() => !Get<bool>(burst, "m_isExploding"), 400));
+        var ground = new GameObject("Ground");
+        ground.layer = LayerDataCenter.defaultLayerIndex;
+        ground.AddComponent<BoxCollider2D>().size = new Vector2(64f, 16f);
+        ground.transform.position = burst.transform.position;
+        GameHost.Wait(30);
+        Assert.False(Get<bool>(burst, "m_isExploding"));
+        Assert.False(CameraController.instance.isOnShaking);
+        AssertNoExceptions();
+    }
+
+    /// <summary>
     /// Boots into the Mystery stage with Vari's scene values, walks the player into the boss
     /// trigger and runs the cutscene to its last shot (C5), whose key starts Vari's life fill.
     /// </summary>
