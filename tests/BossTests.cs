@@ -274,8 +274,8 @@ public class BossTests : GameTest
     }
 
     /// <summary>
-    /// The earth burst pulls once: ground it touches after the pull has ended does not start the
-    /// pull's explosion (the shake, the stop) again.
+    /// The earth burst pulls once: ground (the default layer) it touches after the pull has ended
+    /// does not start the pull's explosion (the shake, the stop) again.
     /// </summary>
     [Fact]
     public void AnEarthBurstTouchingGroundAfterItsPullDoesNotExplodeAgain()
@@ -286,10 +286,7 @@ public class BossTests : GameTest
         GameHost.Wait(30);
         Assert.True(Get<bool>(burst, "m_isExploding"));
         Assert.True(WaitFor(() => !Get<bool>(burst, "m_isExploding"), 400));
-        var ground = new GameObject("Ground");
-        ground.layer = LayerDataCenter.defaultLayerIndex;
-        ground.AddComponent<BoxCollider2D>().size = new Vector2(64f, 16f);
-        ground.transform.position = burst.transform.position;
+        Wall(burst.transform.position.x);
         GameHost.Wait(30);
         Assert.False(Get<bool>(burst, "m_isExploding"));
         Assert.False(CameraController.instance.isOnShaking);
